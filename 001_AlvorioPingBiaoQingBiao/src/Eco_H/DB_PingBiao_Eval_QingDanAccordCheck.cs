@@ -1,0 +1,195 @@
+namespace Alvorio.PingBiao.QingBiao.Eco_H
+{
+    using Alvorio.PingBiao.QingBiao.Entity;
+    using System;
+    using System.Collections.Generic;
+    using System.Configuration;
+    using System.Data;
+    using System.Data.SqlClient;
+
+    public class DB_PingBiao_Eval_QingDanAccordCheck : QingBiaoBase
+    {
+        private Dictionary<string, Dictionary<string, PingBiao_ZB_QdCSData>> lstZBs = null;
+        private SqlDataAdapter sd = null;
+        private DataSet dataset = null;
+
+        private static string SqlText(string value)
+        {
+            return value == null ? null : value.Replace("'", "''");
+        }
+
+        public override void CheckItem(string BiaoDuanGuid)
+        {
+            this.BeginInsert();
+            // Earlier results for the tender are deleted first, so repeated checks do not pile up
+            // rows.
+            this.ExecuteNonQuery("delete from PingBiao_Eval_QingDanAccordCheck where BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "'");
+            this.lstZBs = new PingBiao_ZB_QdCSData(this).GetItems(BiaoDuanGuid);
+            DataView view = this.SelectPassRecord(BiaoDuanGuid);
+            // Every unit project in the tender data is checked for each bidder, so a bidder with
+            // no data for a unit project is still reported.
+            DataView view2 = this.ExecuteDataView("SELECT DISTINCT (DanWeiGcNo)  FROM PingBiao_ZB_QdCSData where BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "'");
+            for (int i = 0; i < view.Count; i++)
+            {
+                Dictionary<string, Dictionary<string, PingBiao_TB_QdCSData>> dictionary = new PingBiao_TB_QdCSData(this).GetItems(BiaoDuanGuid, view[i]["DanWeiGuid"].ToString());
+                for (int j = 0; j < view2.Count; j++)
+                {
+                    Dictionary<string, PingBiao_TB_QdCSData> lstPB = new Dictionary<string, PingBiao_TB_QdCSData>();
+                    if (dictionary.ContainsKey(view2[j]["DanWeiGCNo"].ToString()))
+                        lstPB = dictionary[view2[j]["DanWeiGCNo"].ToString()];
+                    this.QingDan_ValidCheck(BiaoDuanGuid, view2[j]["DanWeiGCNo"].ToString(), view[i]["DanWeiGuid"].ToString(), view[i]["DanWeiName"].ToString(), lstPB);
+                }
+            }
+            this.EndInsert();
+        }
+
+        public void QingDan_ValidCheck(string BiaoDuanGuid, string DanWeiGCNo, string DanWeiGuid, string DanWeiName, Dictionary<string, PingBiao_TB_QdCSData> lstPB)
+        {
+            Dictionary<string, PingBiao_ZB_QdCSData> dictionary = null;
+            if (this.lstZBs.ContainsKey(DanWeiGCNo))
+                dictionary = this.lstZBs[DanWeiGCNo];
+            else
+                dictionary = new Dictionary<string, PingBiao_ZB_QdCSData>();
+            string str = "";
+            foreach (KeyValuePair<string, PingBiao_ZB_QdCSData> pair in dictionary)
+            {
+                // A tender parameter absent from the bidder is recorded as a missing item with
+                // error count 1, adjustment type "100" and error type "8".
+                if (!lstPB.ContainsKey(pair.Key))
+                {
+                    this.InsertError(BiaoDuanGuid, DanWeiGCNo, pair.Value.DanWeiGcName, DanWeiGuid, DanWeiName, Convert.ToString(pair.Value.CanShuNumber), pair.Value.CanShuName, "", "", 1, 0M, "100", "8", pair.Value.Row_ID);
+                }
+            }
+            foreach (KeyValuePair<string, PingBiao_TB_QdCSData> pair2 in lstPB)
+            {
+                str = pair2.Value.CanShuData.ToString();
+                string canShuType = "";
+                string str3 = "";
+                string str4 = "";
+                // Indexes the tender dictionary directly, so every parameter key the bidder has is
+                // expected to exist in the tender data for that unit project.
+                if (str != dictionary[pair2.Key].CanShuData.ToString())
+                {
+                    // Error codes are collected as a comma-separated list and resolved by
+                    // ComFunction.GetErrorType into "type~count".
+                    canShuType = canShuType + "4,";
+                    str3 = str3 + "正确参数值：" + dictionary[pair2.Key].CanShuData.ToString() + "~";
+                    str4 = str4 + "错误参数值：" + str + "~";
+                }
+                if (canShuType != "")
+                {
+                    string biaoDuanGuid = BiaoDuanGuid;
+                    string danWeiGCNo = DanWeiGCNo;
+                    string danWeiGcName = pair2.Value.DanWeiGcName;
+                    string danWeiGuid = DanWeiGuid;
+                    string danWeiName = DanWeiName;
+                    string qingDanNo = Convert.ToString(pair2.Value.CanShuNumber);
+                    string qingDanName = pair2.Value.CanShuName;
+                    string errorContent = str4;
+                    string rightContent = str3;
+                    int errorNum = Convert.ToInt32(ComFunction.GetErrorType(canShuType).Split(new char[] { '~' })[1]);
+                    decimal tiaoZhengTotal = 0M;
+                    string tiaoZhengType = "100";
+                    string errorType = ComFunction.GetErrorType(canShuType).Split(new char[] { '~' })[0];
+                    this.InsertError(biaoDuanGuid, danWeiGCNo, danWeiGcName, danWeiGuid, danWeiName, qingDanNo, qingDanName, errorContent, rightContent, errorNum, tiaoZhengTotal, tiaoZhengType, errorType, pair2.Value.Row_ID);
+                }
+            }
+        }
+
+        public void BeginInsert()
+        {
+        }
+
+        public void CommonData()
+        {
+            string connectionString = ConfigurationManager.ConnectionStrings["AlvorioMis_ConnectionString"].ConnectionString;
+            using (System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(connectionString))
+            {
+                conn.Open();
+                // The adapter's commands get a fresh connection for each flush, and the table is
+                // cleared afterwards so rows are not inserted twice.
+                sd.SelectCommand.Connection = conn;
+                sd.InsertCommand.Connection = conn;
+                sd.Update(dataset.Tables[0]);
+                dataset.Tables[0].Clear();
+                conn.Close();
+            }
+        }
+
+        public void EndInsert()
+        {
+            // The final flush must run before the adapter and dataset are disposed.
+            this.CommonData();
+            this.sd.Dispose();
+            this.dataset.Dispose();
+        }
+
+        public void InsertError(string BiaoDuanGuid, string DanWeiGCNo, string DanWeiGCName, string DanWeiGuid, string DanWeiName, string QingDanNo, string QingDanName, string ErrorContent, string RightContent, int ErrorNum, decimal TiaoZhengTotal, string TiaoZhengType, string ErrorType, int RowID_QingDanItem)
+        {
+            object[] values = new object[] { Guid.NewGuid().ToString(), BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, DanWeiGuid, DanWeiName, QingDanNo, QingDanName, ErrorContent, RightContent, ErrorNum, TiaoZhengTotal, "1", TiaoZhengType, "", ErrorType, RowID_QingDanItem };
+            dataset.Tables[0].Rows.Add(values);
+            // Rows are flushed to the database every 100 rows so the pending table stays small;
+            // EndInsert writes the remainder.
+            if (dataset.Tables[0].Rows.Count >= 100)
+                CommonData();
+        }
+
+        private decimal GetTiaoZhengJE(string QingDanNo, string DanWeiGCNo, string DanWeiGuid, string TiaoZhengType, string ErrorType, string BiaoDuanGuid, Dictionary<string, PingBiao_ZB_QingDanItem> lstZB, Dictionary<string, PingBiao_TB_QingDanItem> lstTB)
+        {
+            decimal num = new decimal(0);
+            decimal num2 = new decimal(0);
+            decimal num3 = new decimal(0);
+            if (lstTB.ContainsKey(QingDanNo))
+                num = lstTB[QingDanNo].ZongHeUnitPrice;
+            if (lstZB.ContainsKey(QingDanNo))
+                num2 = lstZB[QingDanNo].Quantity;
+            if (lstTB.ContainsKey(QingDanNo))
+                num3 = lstTB[QingDanNo].Quantity;
+            if (TiaoZhengType == "801")
+                return (num * num2);
+            if (TiaoZhengType == "802")
+                return 0M;
+            if (TiaoZhengType == "803")
+                return 0M;
+            if (TiaoZhengType == "901")
+                return -num;
+            if (TiaoZhengType == "902")
+                return 0M;
+            if (TiaoZhengType == "100")
+            {
+                if ((((ErrorType == "1") || (ErrorType == "3")) || ((ErrorType == "4") || (ErrorType == "7"))) || (((ErrorType == "10") || (ErrorType == "12")) || ((ErrorType == "13") || (ErrorType == "16"))))
+                {
+                    // For these error types the adjustment is unit price times (tender quantity
+                    // minus bid quantity). Example: price 10, quantities 100 and 90 give 100.
+                    return (num * (num2 - num3));
+                }
+                return 0M;
+            }
+            return 0M;
+        }
+
+        public DataView GetErrorType(string ErrorType)
+        {
+            // Only the leading digit of ItemValue is selected: 9 or 8 for those codes, and 1 for
+            // anything else.
+            switch (Convert.ToInt16(ErrorType))
+            {
+                case 9:
+                    return this.ExecuteDataView("select * from VIEW_CodeMain_CodeItems where codename='符合性检查_调整方式' and substring(ItemValue,1,1)='9'");
+
+                case 8:
+                    return this.ExecuteDataView("select * from VIEW_CodeMain_CodeItems where codename='符合性检查_调整方式' and substring(ItemValue,1,1)='8'");
+            }
+            return this.ExecuteDataView("select * from VIEW_CodeMain_CodeItems where codename='符合性检查_调整方式' and substring(ItemValue,1,1)='1'");
+        }
+
+        public void PingBiao_QingDanItemAccordCheck_Reset(string BiaoDuanGuid)
+        {
+            this.ExecuteNonQuery("delete from PingBiao_Eval_QingDanAccordCheck where BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "'");
+            // Reset removes rows added for extra or missing items (DuoQueX=1) and copies the
+            // original values back into the _OK columns of the adjusted rows.
+            this.ExecuteNonQuery("delete from PingBiao_TB_QingDanItem where BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "' and DuoQueX=1");
+            this.ExecuteNonQuery("Update PingBiao_TB_QingDanItem set QingDanName_OK=QingDanName,\tXiangMuTZ_OK =XiangMuTZ,Unit_OK =Unit, Quantity_OK =Quantity,ZongHeUnitPrice_OK =ZongHeUnitPrice ,ZongHeTotalPrice_OK = ZongHeTotalPrice,DuoQueX =0 Where IS_Accord_TZ=1 and BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "'");
+        }
+    }
+}
