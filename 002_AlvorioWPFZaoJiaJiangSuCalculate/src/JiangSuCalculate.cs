@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Alvorio.WPF.ZaoJia.Model;
 using Alvorio.WPF.ZaoJia.Calculate;
-using Alvorio.WPF.ZaoJia.Common;
 
 namespace Alvorio.WPF.ZaoJia.JiangSuCalculate
 {
