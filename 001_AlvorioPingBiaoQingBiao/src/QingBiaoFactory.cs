@@ -87,10 +87,9 @@ namespace Alvorio.PingBiao.QingBiao
             else
             {
                 string path = this.GetType().Assembly.Location;
-                // This assumes Location contains a backslash. LastIndexOf returns -1 when there is
-                // none, and Substring then throws.
-                path = path.Substring(0, path.LastIndexOf("\\"));
-                dllPath = path + "\\QDPDFWriterDlg.dll";
+                // The folder is taken with the platform's own separator.
+                path = Path.GetDirectoryName(path);
+                dllPath = Path.Combine(path, "QDPDFWriterDlg.dll");
             }
             // An empty dllPath is how "no add-on" is signalled. GetOutDllType checks for it and
             // returns null, so every getter falls back to its built-in class.

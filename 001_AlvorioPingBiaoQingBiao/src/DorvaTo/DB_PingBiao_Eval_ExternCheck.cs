@@ -5,8 +5,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.Common;
-using Alvorio.PingBiao.Public;
-using Alvorio.PingBiao.PublicDB;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace Alvorio.PingBiao.QingBiao.DorvaTo

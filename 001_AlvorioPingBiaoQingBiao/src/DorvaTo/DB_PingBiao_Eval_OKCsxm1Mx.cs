@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using System.Data;
-using Alvorio.Model.AEPlatform;
 using Alvorio.PingBiao.QingBiao.Entity;
-using Alvorio.DBUtility;
-using Alvorio.DBUtility.MSSQLUtility;
-using Alvorio.Utility;
 
 
 namespace Alvorio.PingBiao.QingBiao.DorvaTo

@@ -3,7 +3,6 @@ using System.Text;
 using System.Data;
 using System.Data.OracleClient;
 using System.Data.SqlClient;
-using Alvorio.BusinessService.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace Alvorio.PingBiao.QingBiao.Eco

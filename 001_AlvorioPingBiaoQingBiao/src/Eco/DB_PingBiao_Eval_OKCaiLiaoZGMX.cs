@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Alvorio.PingBiao.QingBiao.Entity;
-using Eco.DB;
 using System.Data.OracleClient;
 
 namespace Alvorio.PingBiao.QingBiao.Eco

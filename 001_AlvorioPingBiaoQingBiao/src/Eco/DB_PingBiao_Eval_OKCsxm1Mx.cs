@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
-using Eco.DB;
 using Alvorio.PingBiao.QingBiao.Entity;
 using System.Data.OracleClient;
 

@@ -185,7 +185,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 mxModel.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
                 // The duplicate check uses a fresh model loaded for the same section, unit project
                 // and bidder, and GetRepeatQD is read from that model.
-                List<PingBiao_TB_JiRiGMX> ErrorItems = mxModel.GetRepeatQD();
+                System.Collections.ObjectModel.Collection<PingBiao_TB_JiRiGMX> ErrorItems = mxModel.GetRepeatQD();
                 if (ErrorItems != null && ErrorItems.Count > 0)
                 {
                     foreach (PingBiao_TB_JiRiGMX item in ErrorItems)

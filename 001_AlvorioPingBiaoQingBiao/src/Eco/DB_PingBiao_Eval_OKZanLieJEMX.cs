@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Alvorio.PingBiao.QingBiao.Entity;
-using Alvorio.BasicPlatform.Biz.App;
 namespace Alvorio.PingBiao.QingBiao.Eco
 {
 	/// <summary>

@@ -146,7 +146,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 jrgMxItem.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
                 // Lines repeated within this bidder's own list are reported once each and get no
                 // adjustment.
-                List<Alvorio.PingBiao.QingBiao.Entity.PingBiao_TB_JiRiGMX> lstTB_RepeatQD = jrgMxItem.GetRepeatQD();
+                System.Collections.ObjectModel.Collection<Alvorio.PingBiao.QingBiao.Entity.PingBiao_TB_JiRiGMX> lstTB_RepeatQD = jrgMxItem.GetRepeatQD();
                 foreach (Alvorio.PingBiao.QingBiao.Entity.PingBiao_TB_JiRiGMX jie in lstTB_RepeatQD)
                 {
                     InsertError_OtherItem(ref dtError, BiaoDuanGuid, jie.DanWeiGCNO, jie.DanWeiGCName,

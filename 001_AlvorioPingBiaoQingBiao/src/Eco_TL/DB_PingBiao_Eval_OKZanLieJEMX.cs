@@ -1,6 +1,5 @@
 namespace Alvorio.PingBiao.QingBiao.Eco_TL
 {
-    using Alvorio.DBUtility;
     using Alvorio.PingBiao.QingBiao;
     using Alvorio.PingBiao.QingBiao.Entity;
     using System;

@@ -1,4 +1,3 @@
-using Alvorio.PingBiao.QingBiao.DAL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using Alvorio;
 using System.Collections.ObjectModel;
 using System.Collections.Generic; 
 using Microsoft.Practices.EnterpriseLibrary.Data; 

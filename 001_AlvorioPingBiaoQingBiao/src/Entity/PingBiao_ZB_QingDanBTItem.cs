@@ -6,7 +6,6 @@ using Alvorio.PingBiao.QingBiao;
 using Alvorio.PingBiao.QingBiao.Entity;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Alvorio.PingBiao.QingBiao;
-using Alvorio.SysManage;
 
 
 namespace Alvorio.PingBiao.QingBiao.Entity

@@ -1,0 +1,9 @@
+namespace Alvorio.PingBiao.QingBiao.Eco_JT
+{
+    /// <summary>
+    /// 交通工程的符合性检查：按通用检查进行
+    /// </summary>
+    public class DB_PingBiao_Eval_QingDanAccordCheck : Eco.DB_PingBiao_Eval_QingDanAccordCheck
+    {
+    }
+}
