@@ -196,6 +196,12 @@ create table PingBiao_TBInfoMx (
 -- GuifeiId n names column GuiFein of PingBiao_Eval_GuiFeiProjectSet
 create table PingBiao_Eval_GuiFeiList (
   BiaoDuanGuid text, GuifeiId integer, GuifeiName text, GuifeiType text, GuifeiLb text);
+-- The fee list shared by all sections (BiaoDuanGuid null, as the QuFei checks read it): GuifeiType
+-- '1' fees are read from the bidder's PingBiao_TB_FeiYongWJ where FeiYongXType = GuifeiLb.
+insert into PingBiao_Eval_GuiFeiList (BiaoDuanGuid, GuifeiId, GuifeiName, GuifeiType, GuifeiLb) values
+  (null, 1, '工程排污费', '1', '工程排污费'),
+  (null, 2, '社会保险费', '1', '社会保险费'),
+  (null, 3, '住房公积金', '1', '住房公积金');
 
 create table PingBiao_Eval_GuiFeiProjectSet (
   BelongXiaQuCode text, OperateUserName text, OperateDate timestamp, Row_ID integer,
