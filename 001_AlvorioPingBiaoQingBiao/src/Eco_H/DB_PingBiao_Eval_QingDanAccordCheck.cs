@@ -98,6 +98,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
 
         public void BeginInsert()
         {
+            // The adapter's empty select gives the table the columns in the order InsertError adds
+            // its values; the insert command is built from it.
+            sd = new SqlDataAdapter("SELECT RowGuid,BiaoDuanGuid,DanWeiGCNo,DanWeiGCName,DanWeiGuid,DanWeiName,QingDanNO,QingDanName,ErrorContent,RightContent,ErrorNum,TiaoZhengTotal,ISTiaoZheng,TiaoZhengType,TiaoZhengRemark,ErrorType,RowID_QingDanItem FROM PingBiao_Eval_QingDanAccordCheck WHERE 1=0",
+                ConfigurationManager.ConnectionStrings["AlvorioMis_ConnectionString"].ConnectionString);
+            sd.InsertCommand = new SqlCommandBuilder(sd).GetInsertCommand();
+            dataset = new DataSet();
+            sd.Fill(dataset);
         }
 
         public void CommonData()
