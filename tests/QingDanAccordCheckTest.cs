@@ -32,7 +32,7 @@ namespace Alvorio.Tests
         public void EcoChecksItemsUnitProjectsAndHeadings(string projectType)
         {
             Assert.Equal(new[] { "01/1:100:清单标题名称错误:0:21", "01/3:901:清单标题多项目:0:22", "01/3:100:清单标题重复:0:23",
-                "01/A:100:7:50:11", "01/B:801:8:0:0", "01/C:100:18:0:12", "01/C:100:5:0:12", "01/D:901:9:-30:14",
+                "01/A:100:7:50:0", "01/B:801:8:0:0", "01/C:100:18:0:0", "01/C:100:5:0:0", "01/D:901:9:-30:0",
                 "01/:801:清单标题缺项目:0:0", "02/:801:缺单位工程:0:0" }, Check(projectType));
         }
 
@@ -41,14 +41,14 @@ namespace Alvorio.Tests
         [InlineData("6")]
         public void EcoSLAndEcoTLCheckItemsOnly(string projectType)
         {
-            Assert.Equal(new[] { "01/A:100:7:50:11", "01/B:801:8:0:0", "01/C:100:18:0:13", "01/C:100:5:0:12", "01/D:901:9:-30:14" }, Check(projectType));
+            Assert.Equal(new[] { "01/A:100:7:50:0", "01/B:801:8:0:0", "01/C:100:18:0:0", "01/C:100:5:0:0", "01/D:901:9:-30:0" }, Check(projectType));
         }
 
         [Fact]
         public void DorvaToChecksItemsUnitProjectsAndHeadingsWithNumberCodes()
         {
             Assert.Equal(new[] { "01/1:100:5:0:21", "01/3:100:18:0:23", "01/3:901:9:0:22",
-                "01/A:100:7:50:11", "01/B:801:8:0:0", "01/C:100:18:0:12", "01/C:100:5:0:12", "01/D:901:9:-30:14",
+                "01/A:100:7:50:0", "01/B:801:8:0:0", "01/C:100:18:0:0", "01/C:100:5:0:0", "01/D:901:9:-30:0",
                 "01/:801:8:0:0", "02/:801:缺单位工程:0:0" }, Check("5"));
         }
 
@@ -102,7 +102,7 @@ namespace Alvorio.Tests
 
         /// <summary>
         /// Runs the check of a project type on a tender with items A, B, C and headings 1, 2 in unit
-        /// project 01 and a unit project 02; the bidder (rows 11-14 and 21-23) quotes A at a wrong
+        /// project 01 and a unit project 02; the bidder (title rows 21-23; its items loaders leave Row_ID 0) quotes A at a wrong
         /// quantity, names C wrongly and repeats it, adds D, lacks B and 02, names heading 1 wrongly,
         /// lacks heading 2 and repeats an extra heading 3. Returns the rows written, in order.
         /// </summary>

@@ -302,11 +302,11 @@ namespace Alvorio.PingBiao.QingBiao.Entity
             {
                 // BiaoDuanGuid and DanWeiGuid are not selected. They are copied from the arguments
                 // further down, because the WHERE clause already fixes them.
-                strSQl = "SELECT Row_ID,QingDanNO,QingDanName,QingDanType,XiangMuTZ,Unit,Quantity,ZongHeUnitPrice,LaborUnitPrice,MaterialUnitPrice,MachineUnitPrice,OverheadUnitPrice,Profit,RiskUnitPrice,ZongHeTotalPrice,Remark,DanWeiGCNO,DanWeiGCName,DanWeiName,Gcnr,Jsgz,Zcf,Fcf,Zgr,Xh,Zgj FROM PingBiao_TB_QingDanItem WHERE  BiaoDuanGuid=@BiaoDuanGuid AND DanWeiGuid=@DanWeiGuid ";
+                strSQl = "SELECT QingDanNO,QingDanName,QingDanType,XiangMuTZ,Unit,Quantity,ZongHeUnitPrice,LaborUnitPrice,MaterialUnitPrice,MachineUnitPrice,OverheadUnitPrice,Profit,RiskUnitPrice,ZongHeTotalPrice,Remark,DanWeiGCNO,DanWeiGCName,DanWeiName,Gcnr,Jsgz,Zcf,Fcf,Zgr,Xh,Zgj FROM PingBiao_TB_QingDanItem WHERE  BiaoDuanGuid=@BiaoDuanGuid AND DanWeiGuid=@DanWeiGuid ";
             }
             else
             {
-                strSQl = "SELECT Row_ID,QingDanNO,QingDanName,QingDanType,XiangMuTZ,Unit,Quantity,ZongHeUnitPrice,LaborUnitPrice,MaterialUnitPrice,MachineUnitPrice,OverheadUnitPrice,Profit,RiskUnitPrice,ZongHeTotalPrice,Remark,DanWeiGCNO,DanWeiGCName,DanWeiName,Gcnr,Jsgz,Zcf,Fcf,Zgr,Xh,Zgj FROM PingBiao_TB_QingDanItem WHERE  BiaoDuanGuid=:BiaoDuanGuid AND DanWeiGuid=:DanWeiGuid ";
+                strSQl = "SELECT QingDanNO,QingDanName,QingDanType,XiangMuTZ,Unit,Quantity,ZongHeUnitPrice,LaborUnitPrice,MaterialUnitPrice,MachineUnitPrice,OverheadUnitPrice,Profit,RiskUnitPrice,ZongHeTotalPrice,Remark,DanWeiGCNO,DanWeiGCName,DanWeiName,Gcnr,Jsgz,Zcf,Fcf,Zgr,Xh,Zgj FROM PingBiao_TB_QingDanItem WHERE  BiaoDuanGuid=:BiaoDuanGuid AND DanWeiGuid=:DanWeiGuid ";
             }
             DbCommand dbCommand = db.GetSqlStringCommand(strSQl);
             // Zero means the command waits without a time limit, so a large section cannot time
@@ -341,10 +341,6 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     #region 程序添加代码
                     // A column that is NULL in the database is skipped, so the property keeps its
                     // default: null for strings, 0 for decimals and QingDanType.
-                    if (!Convert.IsDBNull(dr["Row_ID"]))
-                    {
-                        entity.Row_ID = Convert.ToInt32(dr["Row_ID"]);
-                    }
                     if (!Convert.IsDBNull(dr["QingDanNO"]))
                     {
                         entity.QingDanNO = Convert.ToString(dr["QingDanNO"]);
@@ -503,10 +499,6 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                 {
                     PingBiao_TB_QingDanItem entity = new PingBiao_TB_QingDanItem(qdbase);
                     #region 程序添加代码
-                    if (!Convert.IsDBNull(dr["Row_ID"]))
-                    {
-                        entity.Row_ID = Convert.ToInt32(dr["Row_ID"]);
-                    }
                     // Unlike the grouped overload, BiaoDuanGuid and DanWeiGuid are read from the
                     // row here, so a NULL in the database leaves them null even though they
                     // matched the filter.
