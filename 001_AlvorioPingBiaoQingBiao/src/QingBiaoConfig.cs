@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Configuration;
 using System.Reflection;
 
@@ -27,9 +28,10 @@ namespace Alvorio.PingBiao.QingBiao
 
         public void Init()
         {
+            NameValueCollection settings = ConfigurationManager.AppSettings;
             foreach (PropertyInfo property in GetType().GetProperties())
             {
-                string value = ConfigurationManager.AppSettings[property.Name];
+                string value = settings[property.Name];
                 if (property.CanWrite && property.GetSetMethod() != null && !string.IsNullOrEmpty(value))
                     property.SetValue(this, Convert.ChangeType(value, property.PropertyType, System.Globalization.CultureInfo.InvariantCulture), null);
             }
