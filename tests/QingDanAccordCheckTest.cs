@@ -22,7 +22,7 @@ namespace Alvorio.Tests
         [InlineData("6")]
         public void EcoSLAndEcoTLCheckItemsOnly(string projectType)
         {
-            Assert.Equal(new[] { "01/A:100:7:50:0", "01/B:801:8:0:0", "01/C:100:18:0:0", "01/C:100:5:0:0", "01/D:901:9:-30:0" }, Check(projectType));
+            Assert.Equal(new[] { "01/A:100:7:50:0", "01/B:801:8:0:0", "01/C:100:18:0:13", "01/C:100:5:0:0", "01/D:901:9:-30:0" }, Check(projectType));
         }
 
         [Fact]
@@ -83,8 +83,9 @@ namespace Alvorio.Tests
 
         /// <summary>
         /// Runs the check of a project type on a tender with items A, B, C and headings 1, 2 in unit
-        /// project 01 and a unit project 02; the bidder (title rows 21-23; its items loaders leave Row_ID 0) quotes A at a wrong
-        /// quantity, names C wrongly and repeats it, adds D, lacks B and 02, names heading 1 wrongly,
+        /// project 01 and a unit project 02; the bidder (title rows 21-23, item rows 11-14: the grouped
+        /// item loader leaves Row_ID 0, the per-unit one that finds repeats in types 3 and 6 reads it)
+        /// quotes A at a wrong quantity, names C wrongly and repeats it, adds D, lacks B and 02, names heading 1 wrongly,
         /// lacks heading 2 and repeats an extra heading 3. Returns the rows written, in order.
         /// </summary>
         private static string[] Check(string projectType)

@@ -200,7 +200,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             string objVal;
             if (ErrorType == "缺项目")
             {
-                objVal = this.ExecuteToString("select je_Ok from PingBiao_TB_ZhuanYeGCZGJMX where BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlText(DanWeiGCNo) + "' and XH='" + SqlText(XH) + "'");
+                objVal = this.ExecuteToString("select je from PingBiao_ZB_ZhuanYeGCZGJ where BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlText(DanWeiGCNo) + "' and XH='" + SqlText(XH) + "'");
 
                 if (objVal != "")
                 {

@@ -206,9 +206,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 			string temp = "";
 			if (ErrorType == "缺项目")
 			{
-				// Missing item reads je_Ok from the bidder table without filtering by DanWeiGuid,
-				// so the value may come from any bidder's row with this XH.
-				temp = ExecuteToString("select je_Ok from PingBiao_TB_ZhuanYeGCZGJMX where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and XH='" + SqlValue(XH) + "'");
+				temp = ExecuteToString("select je from PingBiao_ZB_ZhuanYeGCZGJ where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and XH='" + SqlValue(XH) + "'");
 				if (temp != "")
 				{
 					je = Convert.ToDecimal(temp);

@@ -311,6 +311,10 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     {
                         model.BiaoDuanGuid = Convert.ToString(dr["BiaoDuanGuid"]);
                     }
+                    if (!Convert.IsDBNull(dr["Row_ID"]))
+                    {
+                        model.Row_ID = Convert.ToInt32(dr["Row_ID"]);
+                    }
                     // Every column read here must be present in the SELECT * result, because the
                     // reader's indexer throws on a name it does not have.
                     if (!Convert.IsDBNull(dr["ISBiaoDi"]))

@@ -499,6 +499,10 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                 {
                     PingBiao_TB_QingDanItem entity = new PingBiao_TB_QingDanItem(qdbase);
                     #region 程序添加代码
+                    if (!Convert.IsDBNull(dr["Row_ID"]))
+                    {
+                        entity.Row_ID = Convert.ToInt32(dr["Row_ID"]);
+                    }
                     // Unlike the grouped overload, BiaoDuanGuid and DanWeiGuid are read from the
                     // row here, so a NULL in the database leaves them null even though they
                     // matched the filter.
