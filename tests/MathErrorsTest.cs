@@ -37,6 +37,40 @@ namespace Alvorio.Tests
             Assert.Equal(new[] { "T1:1:挖土方:45:40:-5", "T1:4::90:95:5" }, MathErrors(section, section.Factory("6")));
         }
 
+        [Theory]
+        [InlineData("1")]
+        [InlineData("2")]
+        [InlineData("3")]
+        [InlineData("5")]
+        [InlineData("6")]
+        public void TheBidTotalIsHeldToTheSumOfItsSingleProjects(string projectType)
+        {
+            // Single projects 1 and 2 (units 01 and 02) cost 1000 and 500 in both bids; T1 states
+            // them so and its whole bid at 1500, T2 states project 2 at 600 and its bid at 1600.
+            QingBiaoDb section = new QingBiaoDb("T1", "T2");
+            foreach (string danWeiGuid in new[] { QingBiaoDb.ZB, "T1", "T2" })
+            {
+                section.Insert("PingBiao_DanWeiGC", "DanWeiGuid", danWeiGuid, "DanWeiGCNo", "2", "DanWeiGCName", "单项工程二", "GCType", "1");
+                section.Insert("PingBiao_DanWeiGC", "DanWeiGuid", danWeiGuid, "DanWeiGCNo", "02", "DanWeiGCName", "安装", "Parent_No", "2", "GCType", "2");
+            }
+            foreach (string danWeiGuid in new[] { "T1", "T2" })
+            {
+                foreach (object[] unit in new[] { new object[] { "01", "1", 1000m }, new object[] { "02", "2", 500m } })
+                {
+                    section.Insert("PingBiao_TB_QingDanItem", "DanWeiGuid", danWeiGuid, "DanWeiGCNo", unit[0], "QingDanName", "项目", "Quantity_OK", 1m, "ZongHeUnitPrice_OK", unit[2],
+                        "ZongHeTotalPrice_OK", unit[2], "ZongHeTotalPrice", unit[2], "LaborUnitPrice_OK", unit[2], "MaterialUnitPrice_OK", 0m, "MachineUnitPrice_OK", 0m,
+                        "OverheadUnitPrice_OK", 0m, "Profit_OK", 0m);
+                    foreach (string fee in new[] { "分部分项工程费", "单位工程造价" })
+                        section.Insert("PingBiao_TB_FywjMx", "DanWeiGuid", danWeiGuid, "DanWeiGCNo", unit[0], "Parent_No", unit[1], "fyxlb", fee, "Je_OK", unit[2]);
+                }
+                decimal second = danWeiGuid == "T1" ? 500m : 600m;
+                foreach (object[] price in new[] { new object[] { "1", 1, 1000m }, new object[] { "2", 1, second }, new object[] { null, 0, 1000m + second } })
+                    section.Insert("PingBiao_TouBiao_DetailBaoJia", "DanWeiGuid", danWeiGuid, "DanWeiGCNo", price[0], "OrderNum", price[1], "TouBiaoTotal", price[2],
+                        "QingDanTotal", price[2], "zdjef", 0m);
+            }
+            Assert.Equal(new[] { "T2:10::1600:1500:-100" }, MathErrors(section, section.Factory(projectType)).Where(r => r.StartsWith("T1:10:") || r.StartsWith("T2:10:")));
+        }
+
         [Fact]
         public void ChaEAllowsAnAmountOtherwiseAFractionOfANonZeroExpectedTotal()
         {

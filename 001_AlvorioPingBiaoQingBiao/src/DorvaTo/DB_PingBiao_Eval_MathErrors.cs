@@ -468,7 +468,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
                //提取投标报价表中数据
                sb = new StringBuilder();
-               sb.Append(" select TouBiaoTotal as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "' and OrderNum <> 0");
+               sb.Append(" select sum(TouBiaoTotal) as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "' and OrderNum <> 0");
                TotalPrice = ToDecimal(ExecuteToString(sb.ToString()), 0);
 
                 if (IsPriceError(SumTotalPrice, TotalPrice))

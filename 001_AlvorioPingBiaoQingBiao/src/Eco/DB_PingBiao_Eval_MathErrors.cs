@@ -497,7 +497,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 TotalPrice = ToDecimal(ExecuteToString(@" select sum(Je_OK) as sumPrice from PingBiao_TB_FywjMx  where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "'" + JscwGCZZJConfig + ""), 0);
 
                 //第二步 计算合计金额 
-                TouBiaoTotal = ToDecimal(ExecuteToString(@" select TouBiaoTotal as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "' and OrderNum <> 0"), 0);
+                TouBiaoTotal = ToDecimal(ExecuteToString(@" select sum(TouBiaoTotal) as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "' and OrderNum <> 0"), 0);
                 if (IsPriceError(TotalPrice, TouBiaoTotal))
                 {
                     //此处加Error判断是为了防止_MathError表中重复记录

@@ -99,11 +99,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                     + " where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "'"), 0);
                 TotalPrice = ToDecimal(ExecuteToString(" select QingDanTotal as TotalPrice from " +
                     "PingBiao_TouBiao_DetailBaoJia " +
-                    " where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' "), 0);
+                    " where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and OrderNum = 0 "), 0);
 
                 ClaimTotalPrice = ToDecimal(ExecuteToString(" select zdjef from " +
                    "PingBiao_TouBiao_DetailBaoJia " +
-                   " where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' "), 0);
+                   " where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and OrderNum = 0 "), 0);
 
                 // The item-price sum is compared with the stated list total plus zdjef, but the
                 // recorded correct value and difference use TotalPrice alone.

@@ -372,7 +372,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 decimal totalPrice = 0;
                 DataView dv = new DataView();
                 sumPrice = ToDecimal(ExecuteToString(" select sum(Je_OK) as sumPrice from PingBiao_TB_FywjMx  where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "'" + JscwGCZZJConfig), 0);
-                totalPrice = ToDecimal(ExecuteToString(" select TouBiaoTotal as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and OrderNum <> 0"), 0);
+                totalPrice = ToDecimal(ExecuteToString(" select sum(TouBiaoTotal) as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and OrderNum <> 0"), 0);
 
                 if (IsPriceError(sumPrice, totalPrice))
                 {
