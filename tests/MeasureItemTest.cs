@@ -13,48 +13,48 @@ namespace Alvorio.Tests
     /// </summary>
     public class MeasureItemTest
     {
-        // Bidder T1 repeats item 1 (rows 100 and 101; Eco_TL reports the repeat, the others the first
-        // row), misnames item 2 (row 102; 措施项目二 also its unit and quantity) and leaves out item 3,
-        // which T2 prices at 30/650 and T3 at 45/800.
-        static string[] Csxm1Rows(int repeatRow) => new[] { "1:19:1:100:0::" + repeatRow, "2:5:1:100:0:错误措施项目名称：夜间施工增加~:102", "3:8:1:801:45::0" };
-        static string[] MeasureItemRows(int repeatRow) => new[] { "1:20:1:100:0::" + repeatRow, "2:1:3:100:0:错误名称：模板工程~错误单位：m3~错误数量：40:102", "3:8:1:801:800::0" };
+        // Bidder T1 repeats item 1 (both rows numbered 100: which of the two a variant reports
+        // depends on the order they are read in), misnames item 2 (row 102; 措施项目二 also its unit
+        // and quantity) and leaves out item 3, which T2 prices at 30/650 and T3 at 45/800.
+        static readonly string[] Csxm1Rows = { "1:19:1:100:0::100", "2:5:1:100:0:错误措施项目名称：夜间施工增加~:102", "3:8:1:801:45::0" };
+        static readonly string[] MeasureItemRows = { "1:20:1:100:0::100", "2:1:3:100:0:错误名称：模板工程~错误单位：m3~错误数量：40:102", "3:8:1:801:800::0" };
 
         [Fact]
         public void EcoCsxm1MxFindsRepeatedMisnamedAndMissingItems()
         {
             foreach (string projectType in new[] { "1", "9" })
-                Assert.Equal(Csxm1Rows(100), Run(projectType, f => f.DB_PingBiao_Eval_OKCsxm1Mx, "措施项目一"));
+                Assert.Equal(Csxm1Rows, Run(projectType, f => f.DB_PingBiao_Eval_OKCsxm1Mx, "措施项目一"));
         }
 
         [Fact]
         public void DorvaToCsxm1MxFindsRepeatedMisnamedAndMissingItems()
         {
-            Assert.Equal(Csxm1Rows(100), Run("5", f => f.DB_PingBiao_Eval_OKCsxm1Mx, "措施项目一"));
+            Assert.Equal(Csxm1Rows, Run("5", f => f.DB_PingBiao_Eval_OKCsxm1Mx, "措施项目一"));
         }
 
         [Fact]
         public void EcoTLCsxm1MxFindsRepeatedMisnamedAndMissingItems()
         {
-            Assert.Equal(Csxm1Rows(101), Run("6", f => f.DB_PingBiao_Eval_OKCsxm1Mx, "措施项目一"));
+            Assert.Equal(Csxm1Rows, Run("6", f => f.DB_PingBiao_Eval_OKCsxm1Mx, "措施项目一"));
         }
 
         [Fact]
         public void EcoMeasureItemFindsRepeatedWrongAndMissingItems()
         {
             foreach (string projectType in new[] { "1", "9" })
-                Assert.Equal(MeasureItemRows(100), Run(projectType, f => f.DB_PingBiao_Eval_OKMeasureItem, "措施项目二"));
+                Assert.Equal(MeasureItemRows, Run(projectType, f => f.DB_PingBiao_Eval_OKMeasureItem, "措施项目二"));
         }
 
         [Fact]
         public void DorvaToMeasureItemFindsRepeatedWrongAndMissingItems()
         {
-            Assert.Equal(MeasureItemRows(100), Run("5", f => f.DB_PingBiao_Eval_OKMeasureItem, "措施项目二"));
+            Assert.Equal(MeasureItemRows, Run("5", f => f.DB_PingBiao_Eval_OKMeasureItem, "措施项目二"));
         }
 
         [Fact]
         public void EcoTLMeasureItemFindsRepeatedWrongAndMissingItems()
         {
-            Assert.Equal(MeasureItemRows(101), Run("6", f => f.DB_PingBiao_Eval_OKMeasureItem, "措施项目二"));
+            Assert.Equal(MeasureItemRows, Run("6", f => f.DB_PingBiao_Eval_OKMeasureItem, "措施项目二"));
         }
 
         [Fact]
@@ -93,7 +93,7 @@ namespace Alvorio.Tests
                         "ZongHeTotalPrice", bidder == "T2" ? 650m : 800m);
                 }
             }
-            foreach (object[] item in new[] { new object[] { "1", "安全文明施工费", "脚手架", "m2", 50m, 100 }, new object[] { "1", "安全文明施工费", "脚手架", "m2", 50m, 101 },
+            foreach (object[] item in new[] { new object[] { "1", "安全文明施工费", "脚手架", "m2", 50m, 100 }, new object[] { "1", "安全文明施工费", "脚手架", "m2", 50m, 100 },
                 new object[] { "2", "夜间施工增加", "模板工程", "m3", 40m, 102 } })
             {
                 section.Insert("PingBiao_TB_Csxm1Mx", "Row_ID", item[5], "DanWeiGuid", "T1", "DanWeiName", "甲", "DanWeiGCNo", "01", "Xh", item[0], "Mc", item[1], "Je", 10m);
