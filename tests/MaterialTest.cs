@@ -105,26 +105,27 @@ namespace Alvorio.Tests
         }
 
         /// <summary>
-        /// Estimated material prices of bidder T1: C01 at a wrong price, C02 given twice, C03 left out, C09 added.
+        /// Estimated material prices of bidder T1: C01 at a wrong price, C02 given twice (at 120.50 for the
+        /// tender's 120.5, the same price), C03 left out, C09 added.
         /// </summary>
         private static string[] CaiLiaoZGMX(string projectType)
         {
             QingBiaoDb section = new QingBiaoDb("T1");
             section.Insert("PingBiao_ZB_CaiLiaoPrice", "DanWeiGCNo", "01", "Clbh", "C01", "Mc", "钢筋", "Dw", "t", "Dj", 3950m);
-            Add(section, "PingBiao_ZB_CaiLiaoZGMX", null, "01", "C01|钢筋|HRB400|t|4000", "C02|水泥|P.O42.5|t|500", "C03|砂|中砂|m3|100");
-            Add(section, "PingBiao_TB_CaiLiaoZGMX", "T1", "01", "C01|钢筋|HRB400|t|4100", "C02|水泥|P.O42.5|t|500", "C02|水泥|P.O42.5|t|500", "C09|石子|碎石|m3|80");
+            Add(section, "PingBiao_ZB_CaiLiaoZGMX", null, "01", "C01|钢筋|HRB400|t|4000", "C02|水泥|P.O42.5|t|120.5", "C03|砂|中砂|m3|100");
+            Add(section, "PingBiao_TB_CaiLiaoZGMX", "T1", "01", "C01|钢筋|HRB400|t|4100", "C02|水泥|P.O42.5|t|120.50", "C02|水泥|P.O42.5|t|120.50", "C09|石子|碎石|m3|80");
             return Run(section, section.Factory(projectType).DB_PingBiao_Eval_OKCaiLiaoZGMX);
         }
 
         /// <summary>
-        /// Employer-supplied materials of bidder T1: J01 with a wrong specification and given twice, J02 with an empty unit,
-        /// J03 left out, J05 added.
+        /// Employer-supplied materials of bidder T1: J01 with a wrong specification and given twice, J02 with an empty unit
+        /// (at 8.50 for the tender's 8.5, the same price), J03 left out, J05 added.
         /// </summary>
         private static string[] FbrgyclMx(string projectType)
         {
             QingBiaoDb section = new QingBiaoDb("T1");
-            Add(section, "PingBiao_ZB_JiaGongCL", null, "01", "J01|钢板|10mm|t|5000", "J02|电缆|YJV|m|50", "J03|螺栓|M20|套|2");
-            Add(section, "PingBiao_TB_FbrgyclMx", "T1", "01", "J01|钢板|12mm|t|5000", "J01|钢板|12mm|t|5000", "J02|电缆|YJV||50", "J05|管材|DN100|m|30");
+            Add(section, "PingBiao_ZB_JiaGongCL", null, "01", "J01|钢板|10mm|t|5000", "J02|电缆|YJV|m|8.5", "J03|螺栓|M20|套|2");
+            Add(section, "PingBiao_TB_FbrgyclMx", "T1", "01", "J01|钢板|12mm|t|5000", "J01|钢板|12mm|t|5000", "J02|电缆|YJV||8.50", "J05|管材|DN100|m|30");
             return Run(section, section.Factory(projectType).DB_PingBiao_Eval_OKFbrgyclMx);
         }
 

@@ -78,7 +78,7 @@ namespace Alvorio.Tests
             h.Insert("PingBiao_TB_QingDanItem", "QingDanNO", "C", "Quantity", 10m, "Quantity_OK", 8m, "IS_Accord_TZ", 1, "DuoQueX", 0);
             ((Alvorio.PingBiao.QingBiao.Eco_H.DB_PingBiao_Eval_QingDanAccordCheck)h.Factory("4").DB_PingBiao_Eval_QingDanAccordCheck).PingBiao_QingDanItemAccordCheck_Reset(h.BiaoDuanGuid);
             Assert.Empty(h.Rows("PingBiao_Eval_QingDanAccordCheck", "QingDanNO"));
-            Assert.Equal(new[] { "B:8:", "C:10:0" }, h.Rows("PingBiao_TB_QingDanItem", "QingDanNO").Select(r => r["QingDanNO"] + ":" + r["Quantity_OK"] + ":" + r["DuoQueX"]));
+            Assert.Equal(new[] { "B:8.0000:", "C:10.0000:0" }, h.Rows("PingBiao_TB_QingDanItem", "QingDanNO").Select(r => r["QingDanNO"] + ":" + r["Quantity_OK"] + ":" + r["DuoQueX"]));
         }
 
         /// <summary>
