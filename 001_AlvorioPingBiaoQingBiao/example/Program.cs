@@ -30,6 +30,7 @@ namespace Alvorio.PingBiao.QingBiao.Example
                 {
                     QingBiaoBase check = (QingBiaoBase)typeof(QingBiaoFactory).GetProperty(args[i]).GetValue(factory, null);
                     check.QingBiao_Reset();
+                    (check as Eco.DB_PingBiao_Eval_ExternCheck)?.Reset();
                     check.CheckItem(biaoDuanGuid);
                 }
             }
