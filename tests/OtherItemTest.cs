@@ -113,6 +113,33 @@ namespace Alvorio.Tests
         }
 
         [Fact]
+        public void WithItsExtraItemReportOffACheckPassesOverAnExtraItemAndReportsTheRest()
+        {
+            foreach (string projectType in new[] { "1", "5", "6" })
+            {
+                // In each list the bidder gives item 1 (C01) at another amount and adds item 9 (C09).
+                QingBiaoDb section = new QingBiaoDb("T1");
+                ZanLieJEMX(section, new[] { new object[] { "1", "预留金", "项", 1000m } }, new[] { new object[] { "1", "预留金", "项", 800m }, new object[] { "9", "其他", "项", 70m } });
+                ZhuanYeGCZGJ(section, new[] { new object[] { "1", "幕墙", "玻璃幕墙", 5000m } }, new[] { new object[] { "1", "幕墙", "玻璃幕墙", 4000m }, new object[] { "9", "钢结构", "钢构", 60m } });
+                foreach (string[] list in new[] { new[] { "PingBiao_ZB_CaiLiaoZGMX", "PingBiao_TB_CaiLiaoZGMX" }, new[] { "PingBiao_ZB_JiaGongCL", "PingBiao_TB_FbrgyclMx" } })
+                {
+                    section.Insert(list[0], "DanWeiGCNo", "01", "DanWeiGCName", "土建", "Clbh", "C01", "Mc", "钢筋", "Ggxh", "HRB400", "Dw", "t", "Dj", 4000m);
+                    foreach (object[] item in new[] { new object[] { "C01", 4100m }, new object[] { "C09", 80m } })
+                        section.Insert(list[1], "DanWeiGuid", "T1", "DanWeiName", "甲", "DanWeiGCNo", "01", "DanWeiGCName", "土建", "Clbh", item[0], "Mc", "钢筋", "Ggxh", "HRB400", "Dw", "t", "Dj", item[1]);
+                }
+                QingBiaoFactory factory = section.Factory(projectType);
+                foreach (var (setting, check, found) in new[] { ("ZljeDXError", factory.DB_PingBiao_Eval_OKZanLieJEMX, "1"), ("ZygczgjDuoXiang", factory.DB_PingBiao_Eval_OKZhuanYeGCZGJMX, "1"),
+                    ("ZgclDuoXiang", factory.DB_PingBiao_Eval_OKCaiLiaoZGMX, "C01"), ("JgclDuoXiang", factory.DB_PingBiao_Eval_OKFbrgyclMx, "C01") })
+                {
+                    foreach (QingBiaoConfig config in new QingBiaoConfig[] { factory.QingBiaoCfg, factory.QingBiaoCfgTD, factory.QingBiaoCfgTL })
+                        typeof(QingBiaoConfig).GetProperty(setting).SetValue(config, false);
+                    factory.DB_PingBiao_Eval_OKOtherItem.QingBiao_Reset();
+                    Assert.Equal(new[] { found }, Run(section, check).Select(row => row.Split(':')[0]));
+                }
+            }
+        }
+
+        [Fact]
         public void ChecksIgnoreWhitespaceAndDifferencesBelowTwoDecimals()
         {
             QingBiaoDb section = new QingBiaoDb("T1");

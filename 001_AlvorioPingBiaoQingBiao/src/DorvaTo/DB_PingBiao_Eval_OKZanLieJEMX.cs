@@ -98,8 +98,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 }
 
                 // An extra item is recorded on its own and skipped by continue. The lookups
-                // lstQD[item.Key] below then only run for keys the tender list has, when this
-                // check is on.
+                // lstQD[item.Key] below only run for keys the tender list has.
                 if (QingBiaoCfgTD.ZljeDXError)
                 {
                     //投标单位子项错误：投标项目编码不在暂列项目中
@@ -111,6 +110,8 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         continue;
                     }
                 }
+                if (!lstQD.ContainsKey(item.Key))
+                    continue;
                 if (QingBiaoCfgTD.ZljeMcError)
                 {
                     //暂列金额清单名称错误

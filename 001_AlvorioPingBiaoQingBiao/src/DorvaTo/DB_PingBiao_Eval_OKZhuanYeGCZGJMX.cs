@@ -93,7 +93,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 }
 
                 // Extra items are recorded and skipped. The lookups lstQD[item.Key] that follow
-                // rely on this when the check is on.
+                // only run for keys the tender list has.
                 if (QingBiaoCfgTD.ZygczgjDuoXiang)
                 {
                     //投标单位子项错误：投标项目编码不在专业工程暂估项目中
@@ -105,6 +105,8 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         continue;
                     }
                 }
+                if (!lstQD.ContainsKey(item.Key))
+                    continue;
                 if (QingBiaoCfgTD.ZygczgjMCError)
                 {
                     //专业工程暂估价名称错误

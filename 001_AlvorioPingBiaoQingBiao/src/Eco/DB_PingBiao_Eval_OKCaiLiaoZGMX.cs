@@ -135,6 +135,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         continue;
                     }
                 }
+                if (!lstZBS.ContainsKey(kv.Key))
+                    continue;
 
                 if (QingBiaoCfg.ZgclMcError)
                 {

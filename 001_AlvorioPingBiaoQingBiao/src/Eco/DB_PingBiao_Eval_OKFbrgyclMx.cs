@@ -94,6 +94,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         continue;
                     }
                 }
+                if (!lstZBS.ContainsKey(kv.Key))
+                    continue;
 
                 if (QingBiaoCfg.JgclMcError)
                 {

@@ -109,11 +109,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 						continue;//continue到下一行对比
 					}
 				}
+				if (!lstZB.ContainsKey(tbKV.Key))
+					continue;
 				///名称
 				if (QingBiaoCfg.ZljeMcError)
 				{
-					// Field checks index lstZB directly; with ZljeDXError off, an extra item
-					// reaches here and throws KeyNotFoundException.
 					if (ComFunction.FormatSpecialStr(Mc) != ComFunction.FormatSpecialStr(lstZB[tbKV.Key].Mc))
 					{
 						tempError = tempError + "名称错误,<br/>";

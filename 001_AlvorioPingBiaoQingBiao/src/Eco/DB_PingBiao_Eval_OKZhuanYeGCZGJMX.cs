@@ -98,12 +98,12 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 						continue;//continue到下一行对比
 					}
 				}
+				if (!lstZB.ContainsKey(tbKV.Key))
+					continue;
 
 				///名称
 				if (QingBiaoCfg.ZygczgjMCError)
 				{
-					// Indexes lstZB directly, so with ZygczgjDuoXiang off an extra item throws
-					// KeyNotFoundException here.
 					if (ComFunction.FormatSpecialStr(ItemName) != ComFunction.FormatSpecialStr(lstZB[tbKV.Key].Mc))
 					{
 						tempError = tempError + "名称错误,<br/>";

@@ -141,6 +141,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                         continue;
                     }
                 }
+                if (!dczb.ContainsKey(kvp.Key))
+                    continue;
 
                 if (QingBiaoCfgTL.ZgclMcError)
                 {

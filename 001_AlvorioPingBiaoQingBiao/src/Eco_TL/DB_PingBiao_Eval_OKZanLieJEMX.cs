@@ -130,6 +130,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                         continue;
                     }
                 }
+                if (!dictionary2.ContainsKey(pair.Key))
+                    continue;
 
                 //名称
                 if (QingBiaoCfgTL.ZljeMcError)

@@ -120,6 +120,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                         continue;
                     }
                 }
+                if (!dictionary2.ContainsKey(pair.Key))
+                    continue;
 
                 //名称
                 if (QingBiaoCfgTL.ZygczgjMCError)
