@@ -2,6 +2,8 @@ using System;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
+using System.Reflection;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Npgsql;
 
@@ -15,7 +17,7 @@ namespace Alvorio.PingBiao.QingBiao.Example
     {
         static int Main(string[] args)
         {
-            if (args.Length < 4)
+            if (args.Length < 4 || !args.Skip(3).All(IsCheck))
             {
                 Console.Error.WriteLine("usage: mono QingBiaoExample.exe BiaoDuanGuid DQInfo ProjectType DB_PingBiao_Eval_QingDanAccordCheck [...]");
                 return 2;
@@ -53,6 +55,15 @@ namespace Alvorio.PingBiao.QingBiao.Example
                 }
             }
             return 0;
+        }
+
+        /// <summary>
+        /// Whether name is one of the checks QingBiaoFactory hands out.
+        /// </summary>
+        static bool IsCheck(string name)
+        {
+            PropertyInfo property = typeof(QingBiaoFactory).GetProperty(name);
+            return property != null && typeof(QingBiaoBase).IsAssignableFrom(property.PropertyType);
         }
     }
 }
