@@ -132,7 +132,7 @@ namespace Alvorio.Tests
         /// <summary>
         /// Inserts materials "Clbh|Mc|Ggxh|Dw|Dj" of unit project gcNo: the tender's when bidder is null, else the bidder's.
         /// </summary>
-        private static void Add(QingBiaoDb section, string table, string bidder, string gcNo, params string[] items)
+        internal static void Add(QingBiaoDb section, string table, string bidder, string gcNo, params string[] items)
         {
             foreach (string[] f in items.Select(i => i.Split('|')))
             {

@@ -123,9 +123,8 @@ namespace Alvorio.Tests
                 ZhuanYeGCZGJ(section, new[] { new object[] { "1", "幕墙", "玻璃幕墙", 5000m } }, new[] { new object[] { "1", "幕墙", "玻璃幕墙", 4000m }, new object[] { "9", "钢结构", "钢构", 60m } });
                 foreach (string[] list in new[] { new[] { "PingBiao_ZB_CaiLiaoZGMX", "PingBiao_TB_CaiLiaoZGMX" }, new[] { "PingBiao_ZB_JiaGongCL", "PingBiao_TB_FbrgyclMx" } })
                 {
-                    section.Insert(list[0], "DanWeiGCNo", "01", "DanWeiGCName", "土建", "Clbh", "C01", "Mc", "钢筋", "Ggxh", "HRB400", "Dw", "t", "Dj", 4000m);
-                    foreach (object[] item in new[] { new object[] { "C01", 4100m }, new object[] { "C09", 80m } })
-                        section.Insert(list[1], "DanWeiGuid", "T1", "DanWeiName", "甲", "DanWeiGCNo", "01", "DanWeiGCName", "土建", "Clbh", item[0], "Mc", "钢筋", "Ggxh", "HRB400", "Dw", "t", "Dj", item[1]);
+                    MaterialTest.Add(section, list[0], null, "01", "C01|钢筋|HRB400|t|4000");
+                    MaterialTest.Add(section, list[1], "T1", "01", "C01|钢筋|HRB400|t|4100", "C09|钢筋|HRB400|t|80");
                 }
                 QingBiaoFactory factory = section.Factory(projectType);
                 foreach (var (setting, check, found) in new[] { ("ZljeDXError", factory.DB_PingBiao_Eval_OKZanLieJEMX, "1"), ("ZygczgjDuoXiang", factory.DB_PingBiao_Eval_OKZhuanYeGCZGJMX, "1"),
