@@ -72,6 +72,27 @@ namespace Alvorio.Tests
         }
 
         [Fact]
+        public void EcoRecordsAWrongBidTotalBesideAWrongSingleProject()
+        {
+            // Single project 1 is stated at 146 for fees of 140, the whole bid at 150.
+            QingBiaoDb section = new QingBiaoDb("T1");
+            foreach (string fee in new[] { "分部分项工程费", "单位工程造价" })
+                section.Insert("PingBiao_TB_FywjMx", "DanWeiGuid", "T1", "DanWeiGCNo", "01", "Parent_No", "1", "fyxlb", fee, "Je_OK", 140m);
+            foreach (object[] price in new[] { new object[] { "1", 1, 146m }, new object[] { null, 0, 150m } })
+                section.Insert("PingBiao_TouBiao_DetailBaoJia", "DanWeiGuid", "T1", "DanWeiGCNo", price[0], "OrderNum", price[1], "TouBiaoTotal", price[2]);
+            Assert.Equal(new[] { "T1:27::146:140:-6", "T1:28::150:146:-4" }, MathErrors(section, section.Factory("1")).Where(r => r.StartsWith("T1:2")));
+        }
+
+        [Fact]
+        public void Eco_SLRecordsTheBillTotalWithZdjefItWasHeldTo()
+        {
+            QingBiaoDb section = new QingBiaoDb("T1");
+            Line(section, "挖土方", 1m, 90m, 90m);
+            section.Insert("PingBiao_TouBiao_DetailBaoJia", "DanWeiGuid", "T1", "OrderNum", 0, "QingDanTotal", 90m, "zdjef", 5m);
+            Assert.Equal(new[] { "T1:10::95:90:-5" }, MathErrors(section, section.Factory("3")).Where(r => r.StartsWith("T1:10:")));
+        }
+
+        [Fact]
         public void ChaEAllowsAnAmountOtherwiseAFractionOfANonZeroExpectedTotal()
         {
             QingBiaoDb section = new QingBiaoDb("T1");
@@ -104,7 +125,8 @@ namespace Alvorio.Tests
         /// <summary>
         /// T1's bid: 挖土方 is priced 4 × 10 but totals 45, the fee file states the bill at 90 though
         /// its lines sum to 95, and the whole bid (150) is not its single project (146); measures,
-        /// other items, day work and the fee file's own sums add up.
+        /// other items, day work (whose raw totals, unlike the checked ones, are off) and the fee
+        /// file's own sums add up.
         /// </summary>
         private static QingBiaoDb Bid()
         {
@@ -119,7 +141,7 @@ namespace Alvorio.Tests
             section.Insert("PingBiao_TB_ZongChengBFWFMX", "DanWeiGuid", "T1", "DanWeiGCNo", "01", "Je_OK", 10m);
             foreach (object[] work in new[] { new object[] { "人工", 2m, 10m, 20m }, new object[] { "材料", 3m, 2m, 6m } })
             {
-                section.Insert("PingBiao_TB_JiRiGMX", "DanWeiGuid", "T1", "DanWeiGCNo", "01", "Mc", work[0], "Lb", work[0], "ZdSl_OK", work[1], "Zhdj_OK", work[2], "Zhhj", work[3], "Zhhj_OK", work[3]);
+                section.Insert("PingBiao_TB_JiRiGMX", "DanWeiGuid", "T1", "DanWeiGCNo", "01", "Mc", work[0], "Lb", work[0], "ZdSl_OK", work[1], "Zhdj_OK", work[2], "Zhhj", 0m, "Zhhj_OK", work[3]);
                 section.Insert("PingBiao_TB_JiRiGBT", "DanWeiGuid", "T1", "DanWeiGCNo", "01", "Lb", work[0], "Je_OK", work[3]);
             }
             // single project "1" and the whole bid (OrderNum 0); Eco_SL holds the bill to QingDanTotal + zdjef

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Alvorio.PingBiao.QingBiao;
@@ -71,6 +72,32 @@ namespace Alvorio.Tests
                     Assert.Equal(new[] { highest, own }, new[] { "801", "901" }.Select(type => (decimal)je.Invoke(check, new object[] { "3", "01", "T2", type, "" })));
                 }
             }
+        }
+
+        [Fact]
+        public void ABidItemWithoutANumberIsSetAsideAndTheCheckGoesOn()
+        {
+            List<string> all = new List<string>();
+            foreach (string projectType in new[] { "1", "5", "6" })
+            {
+                QingBiaoDb section = new QingBiaoDb("T1");
+                section.Insert("PingBiao_ZB_MeasureItem_Main", "DanWeiGCNo", "01", "DanWeiGCName", "土建", "Xh", "1", "Mc", "夜间施工");
+                section.Insert("PingBiao_ZB_MeasureItem", "DanWeiGCNo", "01", "DanWeiGCName", "土建", "OrderNum", "1", "MeasureItemName", "模板", "Unit", "m2", "Quantity", 50m);
+                foreach (string xh in new[] { "1", null })
+                {
+                    section.Insert("PingBiao_TB_Csxm1Mx", "DanWeiGuid", "T1", "DanWeiGCNo", "01", "Xh", xh, "Mc", "夜间施工", "Je", 10m);
+                    section.Insert("PingBiao_TB_MeasureItem", "DanWeiGuid", "T1", "DanWeiGCNo", "01", "OrderNum", xh, "MeasureItemName", "模板", "Unit", "m2", "Quantity", 50m);
+                }
+                QingBiaoFactory factory = section.Factory(projectType);
+                foreach (QingBiaoBase check in new[] { factory.DB_PingBiao_Eval_OKCsxm1Mx, factory.DB_PingBiao_Eval_OKMeasureItem })
+                {
+                    check.QingBiao_Reset();
+                    check.CheckItem(section.BiaoDuanGuid);
+                }
+                all.AddRange(section.Rows("PingBiao_Eval_MeasureAccordCheck", "ErrorDescription, XH").Select(r => projectType + "/" + r["XH"] + ":" + r["ErrorDescription"] + ":" + r["ErrorType"]));
+            }
+            // Set aside with the repeats: Eco_TL, which reports the repeat lists, shows it.
+            Assert.Equal(new[] { "6/:措施项目一:19", "6/:措施项目二:20" }, all);
         }
 
         /// <summary>

@@ -53,10 +53,10 @@ namespace Alvorio.Tests
         }
 
         [Theory]
-        [InlineData("1", "1:计日工数量错误,:1:100:100", "2:计日工名称错误,\r\n单位错误,:2:100:0", "2:计日工重复:1:100:0",
+        [InlineData("1", "1:计日工数量错误:1:100:100", "2:计日工名称错误,\r\n单位错误:2:100:0", "2:计日工重复:1:100:0",
             "3:计日工缺项目:1:100:0", "4:计日工多项目:1:901:0")]
-        [InlineData("5", "1:数量,:1:100:100", "2:24:1:100:0", "2:名称,:1:100:0", "3:缺项目:1:100:0", "4:多项目:1:901:0")]
-        [InlineData("6", "1:数量,:1:100:100", "2:24:1:100:0", "2:名称,:1:100:0", "3:缺项目:1:100:0", "4:多项目:1:901:0")]
+        [InlineData("5", "1:数量:1:100:100", "2:24:1:100:0", "2:名称:1:100:0", "3:缺项目:1:100:0", "4:多项目:1:901:0")]
+        [InlineData("6", "1:数量:1:100:100", "2:24:1:100:0", "2:名称:1:100:0", "3:缺项目:1:100:0", "4:多项目:1:901:0")]
         public void JiRiGMXFindsWrongMissingExtraAndRepeatedItems(string projectType, params string[] expected)
         {
             QingBiaoDb section = new QingBiaoDb("T1");
@@ -96,11 +96,11 @@ namespace Alvorio.Tests
         }
 
         [Fact]
-        public void ATenderRepeatingASequenceNumberStopsTheUnitProjectCheck()
+        public void ATenderRepeatingASequenceNumberPassesOverOnlyThatItem()
         {
             foreach (string projectType in new[] { "1", "5", "6" })
             {
-                // Xh 1 is in the tender twice; Xh 2, which the bidder lacks, is not reported either.
+                // Xh 1 is in the tender twice and passed over; Xh 2, which the bidder lacks, is reported in both lists.
                 QingBiaoDb section = new QingBiaoDb("T1");
                 ZanLieJEMX(section, new[] { new object[] { "1", "预留金", "项", 1000m }, new object[] { "1", "预留金", "项", 1000m }, new object[] { "2", "设计变更", "项", 500m } },
                     new[] { new object[] { "1", "预留金", "项", 800m } });
@@ -108,7 +108,9 @@ namespace Alvorio.Tests
                     new[] { new object[] { "1", "幕墙", "玻璃幕墙", 4000m } });
                 QingBiaoFactory factory = section.Factory(projectType);
                 Run(section, factory.DB_PingBiao_Eval_OKZanLieJEMX);
-                Assert.Empty(Run(section, factory.DB_PingBiao_Eval_OKZhuanYeGCZGJMX));
+                string[] rows = Run(section, factory.DB_PingBiao_Eval_OKZhuanYeGCZGJMX);
+                Assert.Equal(2, rows.Length);
+                Assert.All(rows, row => Assert.Matches("^2:[^:]*缺项目:", row));
             }
         }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Xunit;
@@ -13,7 +14,7 @@ namespace Alvorio.Tests
         public void EcoChecksItemsUnitProjectsAndHeadings(string projectType)
         {
             Assert.Equal(new[] { "01/1:100:清单标题名称错误:0:21", "01/3:901:清单标题多项目:0:22", "01/3:100:清单标题重复:0:22",
-                "01/A:100:7:50:0", "01/B:801:8:0:0", "01/C:100:18:0:0", "01/C:100:5:0:0", "01/D:901:9:-30:0",
+                "01/A:100:7:50:0", "01/B:801:8:0:0", "01/C:100:18:0:0", "01/C:100:5:0:0", "01/D:901:9:-60:0",
                 "01/:801:清单标题缺项目:0:0", "02/:801:缺单位工程:0:0" }, Check(projectType));
         }
 
@@ -22,14 +23,14 @@ namespace Alvorio.Tests
         [InlineData("6")]
         public void EcoSLAndEcoTLCheckItemsOnly(string projectType)
         {
-            Assert.Equal(new[] { "01/A:100:7:50:0", "01/B:801:8:0:0", "01/C:100:18:0:12", "01/C:100:5:0:0", "01/D:901:9:-30:0" }, Check(projectType));
+            Assert.Equal(new[] { "01/A:100:7:50:0", "01/B:801:8:0:0", "01/C:100:18:0:12", "01/C:100:5:0:0", "01/D:901:9:-60:0" }, Check(projectType));
         }
 
         [Fact]
         public void DorvaToChecksItemsUnitProjectsAndHeadingsWithNumberCodes()
         {
             Assert.Equal(new[] { "01/1:100:5:0:21", "01/3:100:18:0:22", "01/3:901:9:0:22",
-                "01/A:100:7:50:0", "01/B:801:8:0:0", "01/C:100:18:0:0", "01/C:100:5:0:0", "01/D:901:9:-30:0",
+                "01/A:100:7:50:0", "01/B:801:8:0:0", "01/C:100:18:0:0", "01/C:100:5:0:0", "01/D:901:9:-60:0",
                 "01/:801:8:0:0", "02/:801:缺单位工程:0:0" }, Check("5"));
         }
 
@@ -53,6 +54,29 @@ namespace Alvorio.Tests
 
             Assert.Equal(new[] { "E1:4:2:20", "E2:12:3:-20", "E3:10:4:10", "E4:15:2:0" }, section.Rows("PingBiao_Eval_QingDanAccordCheck", "QingDanNO")
                 .Select(r => r["QingDanNO"] + ":" + r["ErrorType"] + ":" + r["ErrorNum"] + ":" + ((decimal)r["TiaoZhengTotal"]).ToString("0.##")));
+        }
+
+        [Fact]
+        public void ABidItemOrHeadingWithoutANumberIsSetAsideAndTheCheckGoesOn()
+        {
+            List<string> all = new List<string>();
+            foreach (string projectType in new[] { "1", "3", "5", "6" })
+            {
+                QingBiaoDb section = new QingBiaoDb("T1");
+                section.Insert("PingBiao_ZB_QingDanItem", "DanWeiGCNo", "01", "QingDanNO", "A", "QingDanName", "平整场地", "Unit", "m3", "Quantity", 10m);
+                section.Insert("PingBiao_ZB_QingDanItem_BiaoTi", "DanWeiGCNo", "01", "Xh", "1", "Mc", "标题一");
+                foreach (string no in new[] { "A", null })
+                {
+                    section.Insert("PingBiao_TB_QingDanItem", "DanWeiGuid", "T1", "DanWeiGCNo", "01", "QingDanNO", no, "QingDanName", "平整场地", "Unit", "m3", "Quantity", 10m);
+                    section.Insert("PingBiao_TB_QdFb", "DanWeiGuid", "T1", "DanWeiGCNo", "01", "Xh", no == null ? null : "1", "Mc", "标题一");
+                }
+                var check = section.Factory(projectType).DB_PingBiao_Eval_QingDanAccordCheck;
+                check.QingBiao_Reset();
+                check.CheckItem(section.BiaoDuanGuid);
+                all.AddRange(section.Rows("PingBiao_Eval_QingDanAccordCheck", "QingDanNO,ErrorType").Select(r => projectType + "/" + r["QingDanNO"] + r["QingDanName"] + ":" + r["TiaoZhengType"] + ":" + r["ErrorType"]));
+            }
+            // Set aside with the repeats: the variants that report the repeat list (headings in 1 and 5, items in 3 and 6) show it.
+            Assert.Equal(new[] { "1/标题一:100:清单标题重复", "3/平整场地:100:18", "5/标题一:100:18", "6/平整场地:100:18" }, all);
         }
 
         [Fact]
@@ -84,7 +108,7 @@ namespace Alvorio.Tests
         /// <summary>
         /// Runs the check of a project type on a tender with items A, B, C and headings 1, 2 in unit
         /// project 01 and a unit project 02; the bidder quotes A at a wrong quantity, names C wrongly
-        /// and repeats it, adds D, lacks B and 02, names heading 1 wrongly, lacks heading 2 and repeats
+        /// and repeats it, adds D (2 at 30), lacks B and 02, names heading 1 wrongly, lacks heading 2 and repeats
         /// an extra heading 3. Item rows are 11, 12, 14 and title rows 21, 22, a repeat numbered as its
         /// first, since either may be read first; the grouped item loader leaves Row_ID 0, the per-unit
         /// one that finds repeats in types 3 and 6 reads it. Returns the rows written, in order.
@@ -96,7 +120,7 @@ namespace Alvorio.Tests
             foreach (object[] item in new[] { new object[] { "A", "平整场地", 100m }, new object[] { "B", "挖土方", 50m }, new object[] { "C", "回填", 10m } })
                 section.Insert("PingBiao_ZB_QingDanItem", "DanWeiGCNo", "01", "DanWeiGCName", "土建", "QingDanNO", item[0], "QingDanName", item[1], "Unit", "m3", "Quantity", item[2]);
             foreach (object[] item in new[] { new object[] { 11, "A", "平整场地", 90m, 5m }, new object[] { 12, "C", "回填土", 10m, 2m },
-                new object[] { 12, "C", "回填土", 10m, 2m }, new object[] { 14, "D", "多余项", 1m, 30m } })
+                new object[] { 12, "C", "回填土", 10m, 2m }, new object[] { 14, "D", "多余项", 2m, 30m } })
                 section.Insert("PingBiao_TB_QingDanItem", "Row_ID", item[0], "DanWeiGuid", "T1", "DanWeiName", "甲", "DanWeiGCNo", "01", "DanWeiGCName", "土建",
                     "QingDanNO", item[1], "QingDanName", item[2], "Unit", "m3", "Quantity", item[3], "ZongHeUnitPrice", item[4]);
             foreach (string[] title in new[] { new[] { "1", "标题一" }, new[] { "2", "标题二" } })

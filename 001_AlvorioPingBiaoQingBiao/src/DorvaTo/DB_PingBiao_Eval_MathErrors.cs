@@ -123,7 +123,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwQTXMHJErrorConfig2, "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的其他项目费用总价", "其他项目清单计价表", TotalPrice, SumTotalPrice, "1", "5", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的其他项目费用总价", "其他项目清单计价表", TotalPrice, SumTotalPrice, "1", "6", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -234,7 +234,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwCSXMQDJJHJErrorConfig2, "zjg"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施暂估价合计", "措施暂估价合计", TotalPrice, SumTotalPrice, "1", "16", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施暂估价合计", "措施暂估价合计", TotalPrice, SumTotalPrice, "1", "17", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -337,7 +337,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             if (QingBiaoCfgTD.JscwJRGXMHJ)
             {
                 sb = new StringBuilder();
-                sb.Append(@"select DanWeiGCName, DanWeiGCNo,zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX 
+                sb.Append(@"select DanWeiGCName, DanWeiGCNo,zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj_OK as zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX 
                          where BiaoDuanGuid='" + BiaoDuanGuid + "'and DanWeiGuid='" + DanWeiGuid + "' ");
                 dv = ExecuteDataView(sb.ToString());
                 for (int i = 0; i < dv.Count; i++)
@@ -375,7 +375,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             if (QingBiaoCfgTD.JscwJGCLHJ)
             {
                 sb = new StringBuilder();
-                sb.Append(@"select DanWeiGCName, DanWeiGCNo,xh, dj_OK as dj,sl as sl,(dj_OK*sl_OK) as UnitPriceMultQuantity,hj_OK as  hj,mc,dw from PingBiao_TB_FbrgyclMx 
+                sb.Append(@"select DanWeiGCName, DanWeiGCNo,xh, dj_OK as dj,sl_OK as sl,(dj_OK*sl_OK) as UnitPriceMultQuantity,hj_OK as  hj,mc,dw from PingBiao_TB_FbrgyclMx 
                      where BiaoDuanGuid='" + BiaoDuanGuid + "'and DanWeiGuid='" + DanWeiGuid + "' ");
                 dv = ExecuteDataView(sb.ToString());
                 for (int i = 0; i < dv.Count; i++)

@@ -121,10 +121,10 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         ywChinese += "错误数量：" + ComFunction.FormatXiaoShuCount(sl, 2) + "~";
                     }
                 }
-                // Trims only the last line break, so a single error reads "名称," and not "名称,\r\n".
+                // Trims the last comma and line break, so a single error reads "名称" and not "名称,\r\n".
                 if (zqZhengque.EndsWith("\r\n"))
                 {
-                    zqZhengque = zqZhengque.Substring(0, zqZhengque.Length - 2);
+                    zqZhengque = zqZhengque.Substring(0, zqZhengque.Length - 3);
                 }
                 if (zqZhengque != "")
                 {
@@ -138,7 +138,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     }
 
                     // The error count is the number of non-empty comma-separated parts, so one error
-                    // such as "名称," gives 1.
+                    // such as "名称" gives 1.
                     InsertError_OtherItem(ref dtError, BiaoDuanGuid, item.Value.DanWeiGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, xh, mc, ywChinese, zqCuowu, zqZhengque.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length, sum, "100", "计日工", zqZhengque, item.Value.Row_ID);
                 }
             }

@@ -89,12 +89,12 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 pcRight = "";
                 pcError = "";
 
-                // Counts how many tender rows share this XH; more than one ends the whole
-                // unit-project check at this point.
+                // Counts how many tender rows share this XH; more than one passes over this item
+                // and the check goes on with the next.
                 DataRow[] rowslstQD = qdView.Table.Select("XH='" + SqlText(xh) + "'");
                 if (rowslstQD.Length > 1)
                 {
-                    return;
+                    continue;
                 }
 
                 // An extra item is recorded on its own and skipped by continue. The lookups

@@ -84,12 +84,12 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 pcRight = "";
                 pcError = "";
 
-                // More than one tender row with this XH ends the check for this unit project, and
-                // the save at the end is never reached.
+                // More than one tender row with this XH passes over this item; the rest of the
+                // unit project is still checked and saved.
                 DataRow[] rowslstQD = qdView.Table.Select("XH='" + SqlText(xh) + "'");
                 if (rowslstQD.Length > 1)
                 {
-                    return;
+                    continue;
                 }
 
                 // Extra items are recorded and skipped. The lookups lstQD[item.Key] that follow

@@ -283,11 +283,10 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 string Xh = model.Value.Xh;
                 string Mc = model.Value.Mc;
                 string Unit = model.Value.Unit;
-                // Quantities are compared as strings after trimming trailing zeros and the dot.
-                // For example, "12.500" becomes "12.5" and "10.000" becomes "10". Because the trim
-                // is textual, "100" would become "1", so any two whole numbers that differ only in
-                // trailing zeros compare equal.
-                string Quantity = model.Value.Quantity.ToString().TrimEnd('0').TrimEnd('.');
+                // Quantities are compared as strings through GetQuantity, which trims trailing zeros
+                // and the dot only after a decimal point: "12.500" becomes "12.5", "10.000" becomes
+                // "10" and "100" stays "100".
+                string Quantity = ComFunction.GetQuantity(model.Value.Quantity.ToString());
 
                 string ErrorTypeStr = "";
                 string ErrorContent = "";
@@ -323,10 +322,10 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     }
                     if (QingBiaoCfgTD.QingDanBTSlError)
                     {
-                        if (Quantity != lstZB[model.Key].Quantity.ToString().ToString().TrimEnd('0').TrimEnd('.'))
+                        if (Quantity != ComFunction.GetQuantity(lstZB[model.Key].Quantity.ToString()))
                         {
                             ErrorTypeStr += "4,";
-                            RightContent = RightContent + "正确清单数量：" + lstZB[model.Key].Quantity.ToString().ToString().TrimEnd('0').TrimEnd('.') + "~";
+                            RightContent = RightContent + "正确清单数量：" + ComFunction.GetQuantity(lstZB[model.Key].Quantity.ToString()) + "~";
                             ErrorContent = ErrorContent + "错误清单数量：" + Quantity + "~";
                         }
                     }
@@ -419,7 +418,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             else if (TiaoZhengType == "803")
                 return 0;
             else if (TiaoZhengType == "901")
-                return -DanJia;
+                return -DanJia * TbSl;
             else if (TiaoZhengType == "902")
                 return 0;
             else if (TiaoZhengType == "100")

@@ -365,7 +365,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (QingBiaoCfg.JscwJRGXMHJ)
             {
                 StringBuilder sb = new StringBuilder();
-                sb.Append(@"select DanWeiGCName, DanWeiGCNo,zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX 
+                sb.Append(@"select DanWeiGCName, DanWeiGCNo,zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj_OK as zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX 
                          where BiaoDuanGuid='" + BiaoDuanGuid + "'and DanWeiGuid='" + DanWeiGuid + "' ");
 
                 DataView dv = ExecuteDataView(sb.ToString());
@@ -412,7 +412,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (QingBiaoCfg.JscwJGCLHJ)
             {
                 StringBuilder sb = new StringBuilder();
-                sb.Append(@"select DanWeiGCName, DanWeiGCNo,xh, dj_OK as dj,sl as sl,(dj_OK*sl_OK) as UnitPriceMultQuantity,hj_OK as  hj,mc,dw from PingBiao_TB_FbrgyclMx 
+                sb.Append(@"select DanWeiGCName, DanWeiGCNo,xh, dj_OK as dj,sl_OK as sl,(dj_OK*sl_OK) as UnitPriceMultQuantity,hj_OK as  hj,mc,dw from PingBiao_TB_FbrgyclMx 
                      where BiaoDuanGuid='" + BiaoDuanGuid + "'and DanWeiGuid='" + DanWeiGuid + "' ");
 
                 DataView dv = ExecuteDataView(sb.ToString());
@@ -553,7 +553,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 if (IsPriceError(price, TouBiaoprice))
                 {
                     //此处加Error判断是为了防止_MathError表中重复记录
-                    if (MethErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=27").Length == 0)
+                    if (MethErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=28").Length == 0)
                     {
                         InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "单项工程总价之和=工程总造价", "单项工程总价", "单项工程费汇总表", TouBiaoprice, price,
                                                 "1", "28", price - TouBiaoprice, "", "", 0, 0, 0, 0, 0, 0, 0);

@@ -145,11 +145,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         }
                     }
 
-                    // Only the final "\r\n" is trimmed, so the last label keeps its trailing
-                    // comma, while the earlier labels stay separated by comma and line break.
+                    // The final ",\r\n" is trimmed, while the earlier labels stay separated by
+                    // comma and line break.
                     if (errType.EndsWith("\r\n"))
                     {
-                        errType = errType.Substring(0, errType.Length - 2);
+                        errType = errType.Substring(0, errType.Length - 3);
                     }
                     if (!string.IsNullOrEmpty(errType))
                     {

@@ -91,11 +91,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				// Xh is placed into the filter unescaped, so a quote in a bidder's XH changes the
 				// filter expression.
 				drs = dvInfo.Table.Select("XH='" + Xh + "'");
-				// A second tender row with this XH aborts the whole unit check before anything is
-				// saved, so earlier missing-item rows in dtError are discarded too.
+				// A second tender row with this XH passes over this item; the rest of the unit is
+				// still checked and saved.
 				if (drs.Length > 1)//修改记录重复的BUG
 				{
-					return;
+					continue;
 				}
 				//添加项
 				if (QingBiaoCfg.ZljeDXError)

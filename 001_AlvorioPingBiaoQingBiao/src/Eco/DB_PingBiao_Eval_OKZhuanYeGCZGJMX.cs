@@ -81,11 +81,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				RightContent = "";
 				// Xh goes into the filter unescaped; a quote in it changes the expression.
 				drs = dvInfo.Table.Select("XH='" + Xh + "'");
-				// A second tender row with this XH ends the check for the whole unit before the
-				// bulk save, dropping the missing-item findings already collected.
+				// A second tender row with this XH passes over this item; the rest of the unit is
+				// still checked and saved.
 				if (drs.Length > 1)//修改记录重复的BUG
 				{
-					return;
+					continue;
 				}
 				//添加项
 				if (QingBiaoCfg.ZygczgjDuoXiang)

@@ -597,7 +597,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             else if (TiaoZhengType == "901")
             {
                 //901：多清单项目
-                return -price;
+                return -price * TBSl;
             }
             else if (TiaoZhengType == "902")
             {

@@ -66,8 +66,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
                 string canShuType = "";
                 string str3 = "";
                 string str4 = "";
-                // Indexes the tender dictionary directly, so every parameter key the bidder has is
-                // expected to exist in the tender data for that unit project.
+                // A parameter the tender lacks for that unit project is passed over.
+                if (!dictionary.ContainsKey(pair2.Key))
+                    continue;
                 if (str != dictionary[pair2.Key].CanShuData.ToString())
                 {
                     // Error codes are collected as a comma-separated list and resolved by
@@ -159,7 +160,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
             if (TiaoZhengType == "803")
                 return 0M;
             if (TiaoZhengType == "901")
-                return -num;
+                return (-num * num3);
             if (TiaoZhengType == "902")
                 return 0M;
             if (TiaoZhengType == "100")

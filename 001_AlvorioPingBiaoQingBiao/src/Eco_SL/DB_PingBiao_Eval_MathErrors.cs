@@ -105,16 +105,16 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                    "PingBiao_TouBiao_DetailBaoJia " +
                    " where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and OrderNum = 0 "), 0);
 
-                // The item-price sum is compared with the stated list total plus zdjef, but the
-                // recorded correct value and difference use TotalPrice alone.
+                // The item-price sum is compared with the stated list total plus zdjef, which is
+                // also the recorded value the difference is taken from.
                 if (IsPriceError(SumTotalPrice, TotalPrice + ClaimTotalPrice))
                 {
                     // Adds at most one overall-total error of type 10 per bidder.
                     if (MethErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=10").Length == 0)
                     {
                         InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName,
-                            "单项工程", "", "分组工程总价之和=工程总造价", "工程项目总价", "工程项目总价表", TotalPrice, SumTotalPrice, "1", "10",
-                            SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                            "单项工程", "", "分组工程总价之和=工程总造价", "工程项目总价", "工程项目总价表", TotalPrice + ClaimTotalPrice, SumTotalPrice, "1", "10",
+                            SumTotalPrice - (TotalPrice + ClaimTotalPrice), "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 }
             }

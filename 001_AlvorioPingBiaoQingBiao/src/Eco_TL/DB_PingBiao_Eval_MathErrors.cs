@@ -112,7 +112,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的其他项目费用总价", "其他项目清单计价表", totalPrice, sumPrice, "1", "5", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的其他项目费用总价", "其他项目清单计价表", totalPrice, sumPrice, "1", "6", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
 
@@ -180,7 +180,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 totalPrice = ToDecimal(GetDataViewValue(dv, JscwCSXMQDJJHJErrorConfig2, "zjg"), 0);
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施暂估价合计", "措施暂估价合计", totalPrice, sumPrice, "1", "16", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施暂估价合计", "措施暂估价合计", totalPrice, sumPrice, "1", "17", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
         }
@@ -264,9 +264,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             if (QingBiaoCfgTL.JscwJRGXMHJ)
             {
                 System.Text.StringBuilder sql = new System.Text.StringBuilder();
-                // zhhj is read raw and not as its _OK column, unlike the other fields in this
-                // query.
-                sql.Append("select zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX \r\n                         where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "'and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "'");
+                sql.Append("select zhdj_OK as zhdj,zdsl_OK as zdsl,(zhdj_OK*zdsl_OK) as UnitPriceMultQuantity,zhhj_OK as zhhj,mc,xh,dw from PingBiao_TB_JiRiGMX \r\n                         where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "'and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "'");
                 dv = ExecuteDataView(sql.ToString());
                 for (int i = 0; i < dv.Count; i++)
                 {
@@ -298,7 +296,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 System.Text.StringBuilder sql = new System.Text.StringBuilder();
                 // The displayed quantity comes from sl, while the product uses sl_OK, so a
                 // reported quantity may differ from the one used in the check.
-                sql.Append("select xh, dj_OK as dj,sl as sl,(dj_OK*sl_OK) as UnitPriceMultQuantity,hj_OK as  hj,mc,dw from PingBiao_TB_FbrgyclMx \r\n                     where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "'and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "'");
+                sql.Append("select xh, dj_OK as dj,sl_OK as sl,(dj_OK*sl_OK) as UnitPriceMultQuantity,hj_OK as  hj,mc,dw from PingBiao_TB_FbrgyclMx \r\n                     where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "'and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "'");
                 dv = ExecuteDataView(sql.ToString());
                 for (int i = 0; i < dv.Count; i++)
                 {

@@ -112,7 +112,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (rowXH.Length > 1)
                 {
-                    return;
+                    continue;
                 }
 
                 //多项

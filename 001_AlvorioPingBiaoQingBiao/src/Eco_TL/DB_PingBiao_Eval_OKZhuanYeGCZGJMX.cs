@@ -103,7 +103,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (rowxh.Length > 1)
                 {
-                    return;
+                    continue;
                 }
 
                 //多项目

@@ -191,7 +191,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
         /// <summary>
         /// Works out the price adjustment for a finding from the bidder's unit price and the two
         /// quantities. Missing items (801) add bid price times tender quantity, e.g. 12.5 × 40 =
-        /// 500; extra items (901) subtract the bid unit price only; mismatches (100) of the listed
+        /// 500; extra items (901) subtract bid price times bid quantity; mismatches (100) of the listed
         /// error types give price × (tender qty − bid qty), e.g. 12.5 × (40 − 36) = 50. Any other
         /// combination gives 0.
         /// </summary>
@@ -217,7 +217,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             else if (TiaoZhengType == "803")
                 return 0;
             else if (TiaoZhengType == "901")
-                return -TBDJ;
+                return -TBDJ * TBSL;
             else if (TiaoZhengType == "902")
                 return 0;
             else if (TiaoZhengType == "100")

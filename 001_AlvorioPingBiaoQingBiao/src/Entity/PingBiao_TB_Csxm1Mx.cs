@@ -404,7 +404,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         // Both rows are flagged, but only the first stays reachable by key. For
                         // example, rows with Xh "1", "2", "1" give two entries with "1" flagged,
                         // and the third row goes into the collection.
-                        items[model.Xh].Isduplicate = true;
+                        if (model.Xh != null) items[model.Xh].Isduplicate = true;
                         model.Isduplicate = true;
                         col.Add(model);
                     }
@@ -535,7 +535,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         // loader. Entries from different sub-projects are mixed, and only each
                         // entry's DANWEIGCNO tells them apart.
                         col.Add(model);
-                        items[model.Xh].Isduplicate = true;
+                        if (model.Xh != null) items[model.Xh].Isduplicate = true;
                         model.Isduplicate = true;
                     }
                 }

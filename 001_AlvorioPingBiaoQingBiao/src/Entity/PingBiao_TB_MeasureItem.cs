@@ -524,7 +524,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         // three rows with OrderNum "1.1" leave one in dic and two in col, all
                         // three flagged.
                         col.Add(Item);
-                        dic[Item.OrderNum].Isduplicate = true;
+                        if (Item.OrderNum != null) dic[Item.OrderNum].Isduplicate = true;
                         Item.Isduplicate = true;  
                     }
                 }
@@ -732,7 +732,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         // kept in dic2 are flagged. The repeat list does not record which group
                         // the clash came from beyond each item's own DANWEIGCNO.
                         col.Add(Item);
-                        dic2[Item.OrderNum].Isduplicate = true;
+                        if (Item.OrderNum != null) dic2[Item.OrderNum].Isduplicate = true;
                         Item.Isduplicate = true;  
                     }
 

@@ -458,7 +458,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     {
                         // Marks the copy that is already stored, so the first occurrence is
                         // flagged too, not only the later ones.
-                        dic[entity.QingDanNO].Isduplicate = true;
+                        if (entity.QingDanNO != null) dic[entity.QingDanNO].Isduplicate = true;
                         entity.Isduplicate = true;
                         col.Add(entity);
                     }
@@ -623,7 +623,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     }
                     catch
                     {
-                        results[entity.QingDanNO].Isduplicate = true;
+                        if (entity.QingDanNO != null) results[entity.QingDanNO].Isduplicate = true;
                         entity.Isduplicate = true;
                         col.Add(entity);
                     }

@@ -398,6 +398,11 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                 {
                     entity.DanWeiGCName = Convert.ToString(row["DanWeiGCName"]);
                 }
+                // The Oracle select above has no Zgj column.
+                if (dt.Columns.Contains("Zgj") && !Convert.IsDBNull(row["Zgj"]))
+                {
+                    entity.Zgj = Convert.ToString(row["Zgj"]);
+                }
                 try
                 {
                     // The first row read for a given bill code is kept and later duplicates are

@@ -588,7 +588,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     {
                         // The kept first row is flagged here as well, so readers of the dictionary
                         // can see the clash without consulting the collection.
-                        SubDictionary[item.Xh].Isduplicate = true;
+                        if (item.Xh != null) SubDictionary[item.Xh].Isduplicate = true;
                         item.Isduplicate = true;
                         col.Add(item);
                     }
@@ -676,7 +676,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     }
                     catch
                     {
-                        tmpDictionary[item.Xh].Isduplicate = true;
+                        if (item.Xh != null) tmpDictionary[item.Xh].Isduplicate = true;
                         item.Isduplicate = true;
                         col.Add(item);
                     }
