@@ -137,9 +137,9 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         sum = zhdj * (System.Convert.ToDecimal(lstZBs[item.Key].ZdSl) - sl);
                     }
 
-                    // The error count is the number of non-empty comma-separated parts, so one error
-                    // such as "名称" gives 1.
-                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, item.Value.DanWeiGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, xh, mc, ywChinese, zqCuowu, zqZhengque.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length, sum, "100", "计日工", zqZhengque, item.Value.Row_ID);
+                    // The error count is the number of comma-separated parts, so one error such as
+                    // "名称" gives 1.
+                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, item.Value.DanWeiGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, xh, mc, ywChinese, zqCuowu, zqZhengque.Split(',').Length, sum, "100", "计日工", zqZhengque, item.Value.Row_ID);
                 }
             }
             //重复项检查

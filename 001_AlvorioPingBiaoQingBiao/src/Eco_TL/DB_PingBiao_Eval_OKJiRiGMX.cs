@@ -131,10 +131,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                             // e.g. 50 × (10 − 8) = 100.
                             tzje = hjje * (Convert.ToDecimal(lstZB[kvp.Key].ZdSl) - WrongContent_SL);
                         }
-                        // ErrorNum is the number of non-empty comma-separated parts: "名称,\r\n数量"
-                        // gives 2, and "数量" alone gives 1.
+                        // ErrorNum is the number of comma-separated parts: "名称,\r\n数量" gives 2,
+                        // and "数量" alone gives 1.
                         InsertError_OtherItem(ref dtError, BiaoDuanGuid, kvp.Value.DanWeiGCNO, kvp.Value.DanWeiGCName,
-                            DanWeiGuid, DanWeiName, xh, sm, ErrorContent, RightContent, tzcontent.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length, tzje, "100",
+                            DanWeiGuid, DanWeiName, xh, sm, ErrorContent, RightContent, tzcontent.Split(',').Length, tzje, "100",
                            "计日工", tzcontent,kvp.Value.Row_ID);
                     }
                 }
