@@ -48,17 +48,17 @@ namespace Alvorio.WPF.ZaoJia.JiangSuCalculate
 
         #region 私有方法
 
-        private int gW(string a, string c)
+        private int CompareString(string a, string b)
         {
 
-            // An empty or null a always sorts first and returns -1, even when c is also empty, so
+            // An empty or null a always sorts first and returns -1, even when b is also empty, so
             // two empty values never compare equal; otherwise CompareTo uses the current culture's
             // ordering.
             if (string.IsNullOrEmpty(a)) return -1;
-            else if (string.IsNullOrEmpty(c)) return 1;
-            else return a.CompareTo(c);
+            else if (string.IsNullOrEmpty(b)) return 1;
+            else return a.CompareTo(b);
         }
-        private int cL(string a)
+        private int GetLength(string a)
         {
             // Null and empty both count as length 0, so callers need no null check.
             return string.IsNullOrEmpty(a) ? 0 : a.Length;
