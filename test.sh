@@ -3,7 +3,7 @@
 set -eo pipefail
 cd "$(dirname "$0")"
 dotnet build Alvorio.slnx -nologo -v q
-001_AlvorioPingBiaoQingBiao/db/start.sh
+Alvorio.PingBiao.QingBiao/db/start.sh
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 set +e
 mono "$runner" tests/bin/Debug/net48/Alvorio.Tests.dll | tee /tmp/alvorio-tests.log

@@ -17,5 +17,5 @@ if ! runuser -u postgres -- "$bin/pg_ctl" -D "$dir/data" status >/dev/null 2>&1;
 fi
 psql="env PGOPTIONS=--client-min-messages=warning psql -h 127.0.0.1 -p $port -U postgres -v ON_ERROR_STOP=1 -q"
 $psql -d postgres -c "drop database if exists qingbiao" -c "create database qingbiao"
-$psql -d qingbiao -f "$root/001_AlvorioPingBiaoQingBiao/db/schema.sql" >/dev/null
+$psql -d qingbiao -f "$root/Alvorio.PingBiao.QingBiao/db/schema.sql" >/dev/null
 echo "PostgreSQL on 127.0.0.1:$port, database qingbiao"
