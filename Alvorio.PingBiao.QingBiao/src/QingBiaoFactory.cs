@@ -159,8 +159,8 @@ namespace Alvorio.PingBiao.QingBiao
             {
                 // The path is read afresh on each call, but only on a module's first creation,
                 // because the getters cache what they build.
-                Assembly _Assembly = Assembly.LoadFile(dllPath);
-                return _Assembly.GetType(TypeName);
+                Assembly assembly = Assembly.LoadFile(dllPath);
+                return assembly.GetType(TypeName);
             }
             return null;
         }
