@@ -413,22 +413,22 @@ namespace Alvorio.PingBiao.QingBiao.Entity
 					string guid=dr["DanWeiGuid"].ToString();
 					string gcno=dr["DanWeiGCNO"].ToString();		
 					
-					Dictionary<string, Dictionary<string, PingBiao_TB_FbrgyclMx>> dict1 = null;
+					Dictionary<string, Dictionary<string, PingBiao_TB_FbrgyclMx>> gcnoDict = null;
 					if(dict.ContainsKey(guid))
-						dict1=dict[guid];
+						gcnoDict=dict[guid];
 					else
 					{
-						dict1 = new Dictionary<string, Dictionary<string, PingBiao_TB_FbrgyclMx>>();
-						dict.Add(guid, dict1);
+						gcnoDict = new Dictionary<string, Dictionary<string, PingBiao_TB_FbrgyclMx>>();
+						dict.Add(guid, gcnoDict);
 					}
 					
-					Dictionary<string, PingBiao_TB_FbrgyclMx> dict2 = null;
-					if(dict1.ContainsKey(gcno))
-						dict2=dict1[gcno];
+					Dictionary<string, PingBiao_TB_FbrgyclMx> clbhDict = null;
+					if(gcnoDict.ContainsKey(gcno))
+						clbhDict=gcnoDict[gcno];
 					else
 					{
-						dict2 = new Dictionary<string, PingBiao_TB_FbrgyclMx>();
-						dict1.Add(gcno, dict2);
+						clbhDict = new Dictionary<string, PingBiao_TB_FbrgyclMx>();
+						gcnoDict.Add(gcno, clbhDict);
 					}
 					
 					
@@ -591,7 +591,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
 					// comparer, so Clbh values that differ only in case count as distinct.
 					try
 					{
-						dict2.Add(item.Clbh, item);
+						clbhDict.Add(item.Clbh, item);
 					}
 					catch
 					{
@@ -607,7 +607,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
 		/// </summary>
 		public Dictionary<string, PingBiao_TB_FbrgyclMx> GetItems(string BiaoDuanGuid,string DanWeiGCNO,string DanWeiGuid)
 		{
-			Dictionary<string, PingBiao_TB_FbrgyclMx> dict1 = new Dictionary<string, PingBiao_TB_FbrgyclMx>();
+			Dictionary<string, PingBiao_TB_FbrgyclMx> clbhDict = new Dictionary<string, PingBiao_TB_FbrgyclMx>();
 			Database db = qbBase.Db;
 			// The parameter names in both SQL strings must match the names passed to
 			// AddInParameter below.
@@ -772,7 +772,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
 					
 					try
 					{
-						dict1.Add(item.Clbh, item);
+						clbhDict.Add(item.Clbh, item);
 					}
 					catch
 					{
@@ -780,7 +780,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
 					}					
 				}
 			}
-            return dict1;
+            return clbhDict;
 		}
 		/// <summary>
 		/// Returns a map of DanWeiGCNO, then Clbh, for one bidder in one BiaoDuanGuid.
@@ -803,15 +803,14 @@ namespace Alvorio.PingBiao.QingBiao.Entity
 			{
 				while (dr.Read())
 				{	
-					// Despite the variable name, the outer key here is DanWeiGCNO and not a GUID.
-					string guid=dr["DanWeiGCNO"].ToString();		
-					Dictionary<string, PingBiao_TB_FbrgyclMx> dict1 = null;
-					if(dict.ContainsKey(guid))
-						dict1=dict[guid];
+					string gcno=dr["DanWeiGCNO"].ToString();		
+					Dictionary<string, PingBiao_TB_FbrgyclMx> clbhDict = null;
+					if(dict.ContainsKey(gcno))
+						clbhDict=dict[gcno];
 					else
 					{
-						dict1 = new Dictionary<string, PingBiao_TB_FbrgyclMx>();
-						dict.Add(guid, dict1);
+						clbhDict = new Dictionary<string, PingBiao_TB_FbrgyclMx>();
+						dict.Add(gcno, clbhDict);
 					}
 					PingBiao_TB_FbrgyclMx item=new PingBiao_TB_FbrgyclMx(qbBase);
 					
@@ -963,7 +962,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
 					// values therefore counts as two entries, not as a duplicate.
 					try
 					{
-						dict1.Add(item.Clbh, item);
+						clbhDict.Add(item.Clbh, item);
 					}
 					catch
 					{
