@@ -370,18 +370,18 @@ namespace Alvorio.PingBiao.QingBiao.Entity
             string sql = db.DbProviderFactory.ToString() != "System.Data.OracleClient.OracleClientFactory" ?
               "SELECT * FROM PingBiao_TB_ZhuanYeGCZGJMX WHERE  BiaoDuanGuid=@BiaoDuanGuid AND DanWeiGCNO=@DanWeiGCNO AND DanWeiGuid=@DanWeiGuid " :
                 "SELECT * FROM PingBiao_TB_ZhuanYeGCZGJMX WHERE  BiaoDuanGuid=:BiaoDuanGuid AND DanWeiGCNO=:DanWeiGCNO AND DanWeiGuid=:DanWeiGuid ";
-            DbCommand dbComment =  db.GetSqlStringCommand(sql);
+            DbCommand dbCommand =  db.GetSqlStringCommand(sql);
             // 0 removes the ADO.NET command time limit, so a slow query blocks the caller instead
             // of failing.
-            dbComment.CommandTimeout = 0;
+            dbCommand.CommandTimeout = 0;
             // Parameter names are given without a prefix, so the same names match both the '@' and
             // ':' SQL forms.
-            db.AddInParameter(dbComment, "BiaoDuanGuid",DbType.String,BiaoDuanGuid);
-            db.AddInParameter(dbComment, "DanWeiGCNO",DbType.String,DanWeiGCNO);
-            db.AddInParameter(dbComment, "DanWeiGuid",DbType.String,DanWeiGuid);
+            db.AddInParameter(dbCommand, "BiaoDuanGuid",DbType.String,BiaoDuanGuid);
+            db.AddInParameter(dbCommand, "DanWeiGCNO",DbType.String,DanWeiGCNO);
+            db.AddInParameter(dbCommand, "DanWeiGuid",DbType.String,DanWeiGuid);
             // The using block disposes the reader even if a conversion throws partway through.
             // Rows already added to col stay there.
-            using (IDataReader reader = db.ExecuteReader(dbComment))
+            using (IDataReader reader = db.ExecuteReader(dbCommand))
             {
                 while (reader.Read())
                 {
@@ -507,11 +507,11 @@ namespace Alvorio.PingBiao.QingBiao.Entity
             string sql = db.DbProviderFactory.ToString() != "System.Data.OracleClient.OracleClientFactory" ?
               "SELECT Mc,Je,Bz,DanWeiGuid,DanWeiName,DanWeiGCName,DanWeiGCNO,DanWeiGCName,Xh,Gcnr,GCType,Mc_OK,Gcnr_OK,Je_OK,ISBiaoDi,ISValidCheckTZ,DuoQueX FROM PingBiao_TB_ZhuanYeGCZGJMX WHERE  BiaoDuanGuid=@BiaoDuanGuid AND DanWeiGuid=@DanWeiGuid " :
                 "SELECT Mc,Je,Bz,DanWeiGuid,DanWeiName,DanWeiGCName,DanWeiGCNO,DanWeiGCName,Xh,Gcnr,GCType,Mc_OK,Gcnr_OK,Je_OK,ISBiaoDi,ISValidCheckTZ,DuoQueX FROM PingBiao_TB_ZhuanYeGCZGJMX WHERE  BiaoDuanGuid=:BiaoDuanGuid AND DanWeiGuid=:DanWeiGuid ";
-            DbCommand dbComment = db.GetSqlStringCommand(sql);
-            dbComment.CommandTimeout = 0;
-            db.AddInParameter(dbComment, "BiaoDuanGuid", DbType.String, BiaoDuanGuid);
-            db.AddInParameter(dbComment, "DanWeiGuid", DbType.String, DanWeiGuid);
-            using (IDataReader reader = db.ExecuteReader(dbComment))
+            DbCommand dbCommand = db.GetSqlStringCommand(sql);
+            dbCommand.CommandTimeout = 0;
+            db.AddInParameter(dbCommand, "BiaoDuanGuid", DbType.String, BiaoDuanGuid);
+            db.AddInParameter(dbCommand, "DanWeiGuid", DbType.String, DanWeiGuid);
+            using (IDataReader reader = db.ExecuteReader(dbCommand))
             {
                 while (reader.Read())
                 {
