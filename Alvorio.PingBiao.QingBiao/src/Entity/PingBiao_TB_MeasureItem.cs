@@ -559,14 +559,14 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // ToString is used here without a DBNull check. Rows whose DanWeiGCNO is NULL
                     // therefore still get a group, and they all share the same key.
                     string DanWeiGCNO = objIDataReader["DanWeiGCNO"].ToString();
-                    Dictionary<string, PingBiao_TB_MeasureItem> dic2 = null;
+                    Dictionary<string, PingBiao_TB_MeasureItem> dicSub = null;
                     // The inner dictionary is created the first time a DanWeiGCNO is seen, so
                     // every outer entry holds at least one item.
-                    if (dic.ContainsKey(DanWeiGCNO)) dic2 = dic[DanWeiGCNO];
+                    if (dic.ContainsKey(DanWeiGCNO)) dicSub = dic[DanWeiGCNO];
                     else
                     {
-                        dic2 = new Dictionary<string, PingBiao_TB_MeasureItem>();
-                        dic.Add(DanWeiGCNO, dic2);
+                        dicSub = new Dictionary<string, PingBiao_TB_MeasureItem>();
+                        dic.Add(DanWeiGCNO, dicSub);
                     }
                     // Each column is copied only when it is not DBNull. A NULL column leaves the
                     // default: null for strings and 0 for decimals and Row_ID.
@@ -724,15 +724,15 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // under two different DanWeiGCNO values is not a repeat.
                     try
                     {
-                        dic2.Add(Item.OrderNum, Item);
+                        dicSub.Add(Item.OrderNum, Item);
                     }
                     catch
                     {
                         // The later row goes to the shared repeat list, and both it and the row
-                        // kept in dic2 are flagged. The repeat list does not record which group
+                        // kept in dicSub are flagged. The repeat list does not record which group
                         // the clash came from beyond each item's own DANWEIGCNO.
                         col.Add(Item);
-                        if (Item.OrderNum != null) dic2[Item.OrderNum].Isduplicate = true;
+                        if (Item.OrderNum != null) dicSub[Item.OrderNum].Isduplicate = true;
                         Item.Isduplicate = true;  
                     }
 
