@@ -17,13 +17,13 @@ namespace Alvorio.PingBiao.QingBiao.Entity
     public class PingBiao_TB_QingDanItem
     {
         /// <summary>
-        /// qdbase supplies the Database used by GetItems and is handed on to every entity built
+        /// qbBase supplies the Database used by GetItems and is handed on to every entity built
         /// from a row, so loaded items can run further queries against the same connection
         /// settings.
         /// </summary>
-        public PingBiao_TB_QingDanItem(QingBiaoBase qdbase)
+        public PingBiao_TB_QingDanItem(QingBiaoBase qbBase)
         {
-            this.qdbase = qdbase;
+            this.qbBase = qbBase;
         }
 
          private string _BelongXiaQuCode;
@@ -257,7 +257,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         set{ _Zgj=value;}
     }
 
-        private QingBiaoBase qdbase = null;
+        private QingBiaoBase qbBase = null;
 
         /// <summary>
         /// Set on both the first row with an item number and every later row with the same number,
@@ -293,7 +293,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         public Dictionary<string, Dictionary<string, PingBiao_TB_QingDanItem>> GetItems(string BiaoDuanGuid, string DanWeiGuid)
         {
             Dictionary<string, Dictionary<string, PingBiao_TB_QingDanItem>> results = new Dictionary<string, Dictionary<string, PingBiao_TB_QingDanItem>>();
-            Database db = qdbase.Db;
+            Database db = qbBase.Db;
             string strSQl = "";
             // The provider is found by comparing the factory's type name. Oracle needs ':'
             // parameter markers and the other branch uses '@'. The parameter names added below
@@ -334,9 +334,9 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         dic = new Dictionary<string, PingBiao_TB_QingDanItem>();
                         results.Add(DanWeiGCNO, dic);
                     }
-                    // Each row gets its own entity. It shares qdbase with this reader but not the
+                    // Each row gets its own entity. It shares qbBase with this reader but not the
                     // duplicate list.
-                    PingBiao_TB_QingDanItem entity = new PingBiao_TB_QingDanItem(qdbase);
+                    PingBiao_TB_QingDanItem entity = new PingBiao_TB_QingDanItem(qbBase);
                     entity.BiaoDuanGuid = BiaoDuanGuid;
                     #region 程序添加代码
                     // A column that is NULL in the database is skipped, so the property keeps its
@@ -475,7 +475,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         public Dictionary<string, PingBiao_TB_QingDanItem> GetItems(string BiaoDuanGuid, string DanWeiGCNO, string DanWeiGuid)
         {
             Dictionary<string, PingBiao_TB_QingDanItem> results = new Dictionary<string, PingBiao_TB_QingDanItem>();
-            Database db = qdbase.Db;
+            Database db = qbBase.Db;
             string strSQl = "";
             if (db.DbProviderFactory.ToString() != "System.Data.OracleClient.OracleClientFactory")
             {
@@ -497,7 +497,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
             {
                 while (dr.Read())
                 {
-                    PingBiao_TB_QingDanItem entity = new PingBiao_TB_QingDanItem(qdbase);
+                    PingBiao_TB_QingDanItem entity = new PingBiao_TB_QingDanItem(qbBase);
                     #region 程序添加代码
                     if (!Convert.IsDBNull(dr["Row_ID"]))
                     {
