@@ -319,7 +319,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
             Dictionary<string, Dictionary<string, PingBiao_TB_JiRiGMX>> dic = new Dictionary<string, Dictionary<string, PingBiao_TB_JiRiGMX>>();
             #region SQL
             Database db = qbBase.Db;
-            // Lists its columns and omits BiaoDuanGuid, which is why line 313 copies it from the
+            // Lists its columns and omits BiaoDuanGuid, which is why the loop copies it from the
             // argument.
             string strSql = db.DbProviderFactory.ToString() != "System.Data.OracleClient.OracleClientFactory" ? "SELECT Mc,Dw,ZdSl,Zhdj,Zhhj,DanWeiGuid,DanWeiName,Xh,DanWeiGCNO,DanWeiGCName,Lb,ISValidCheckTZ,DuoQueX,ISMathErrCheckTZ,Mc_OK,ZdSl_OK,Zhdj_OK,Zhhj_OK,ISBiaoDi,GCType FROM PingBiao_TB_JiRiGMX WHERE  BiaoDuanGuid=@BiaoDuanGuid AND DanWeiGuid=@DanWeiGuid " : "SELECT Mc,Dw,ZdSl,Zhdj,Zhhj,DanWeiGuid,DanWeiName,Xh,DanWeiGCNO,DanWeiGCName,Lb,ISValidCheckTZ,DuoQueX,ISMathErrCheckTZ,Mc_OK,ZdSl_OK,Zhdj_OK,Zhhj_OK,ISBiaoDi,GCType FROM PingBiao_TB_JiRiGMX WHERE  BiaoDuanGuid=:BiaoDuanGuid AND DanWeiGuid=:DanWeiGuid ";
             DbCommand dbCommand = db.GetSqlStringCommand(strSql);
