@@ -62,7 +62,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             DataView dvDwList = GetAllCanYuChuBuPSDanWei(BiaoDuanGuid);
 
             //招标人单位工程列表
-            DataView dvDwgcZB = this.SelectDWGC(BiaoDuanGuid, "ZB001");
+            DataView dvDwgcZB = this.SelectDWGC(BiaoDuanGuid, ZhaoBiaoDanWeiGuid);
 
             // Loaded once here so the per-project check below can skip its own load.
             ResourcePriceInfo = Load_ResourceCaiLiaoPrice(BiaoDuanGuid);  //取得投标人指定的地区的价格
@@ -184,7 +184,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     if (ComFunction.FormatXiaoShuCount(Dj, 2) != ComFunction.FormatXiaoShuCount(dczb[kvp.Key].Dj, 2))
                     {
                         ErrorType += "单价,<br/>";
-                        RightMsg = RightMsg + "正确单价：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(dczb[kvp.Key].Dj), 2) + "~";
+                        RightMsg = RightMsg + "正确单价：" + ComFunction.FormatXiaoShuCount(dczb[kvp.Key].Dj, 2) + "~";
                         ErrorMsg = ErrorMsg + "错误单价：" + ComFunction.FormatXiaoShuCount(Dj, 2) + "~";
                     }
                 }
@@ -211,10 +211,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 PingBiao_TB_CaiLiaoZGMX zgclMx = new PingBiao_TB_CaiLiaoZGMX(this);
                 zgclMx.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
 
-                foreach (PingBiao_TB_CaiLiaoZGMX kvpz in zgclMx.GetRepeatQD())
+                foreach (PingBiao_TB_CaiLiaoZGMX repeatItem in zgclMx.GetRepeatQD())
                 {
-                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, kvpz.DanWeiGCNO, kvpz.DanWeiGCName, kvpz.DanWeiGuid,
-                        kvpz.DanWeiName, kvpz.Clbh, kvpz.Mc, "", "", 1, 0, "100", "暂估材料", "22", kvpz.Row_ID);
+                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, repeatItem.DanWeiGCNO, repeatItem.DanWeiGCName, repeatItem.DanWeiGuid,
+                        repeatItem.DanWeiName, repeatItem.Clbh, repeatItem.Mc, "", "", 1, 0, "100", "暂估材料", "22", repeatItem.Row_ID);
                 }
             }
 
