@@ -83,9 +83,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 Mc = kvp.Value.Mc;
                 Ggxh = kvp.Value.Ggxh;
                 Dw = kvp.Value.Dw;
-                // Dj is converted to decimal so both sides format the same way for the price
-                // comparison.
-                Dj = Convert.ToDecimal(kvp.Value.Dj);
+                Dj = kvp.Value.Dj;
                 ErrorMsg = "";
                 RightMsg = "";
                 ErrorType = "";
@@ -140,7 +138,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     if (ComFunction.FormatXiaoShuCount(Dj, 2) != ComFunction.FormatXiaoShuCount(dczb[kvp.Key].Dj, 2))
                     {
                         ErrorType += "单价,\r\n";
-                        RightMsg = RightMsg + "正确单价：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(dczb[kvp.Key].Dj), 2) + "~";
+                        RightMsg = RightMsg + "正确单价：" + ComFunction.FormatXiaoShuCount(dczb[kvp.Key].Dj, 2) + "~";
                         ErrorMsg = ErrorMsg + "错误单价：" + ComFunction.FormatXiaoShuCount(Dj, 2) + "~";
                     }
                 }
@@ -167,10 +165,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 // Duplicates use error type "25".
                 jgcl.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
 
-                foreach (PingBiao_TB_FbrgyclMx kvpz in jgcl.GetRepeatQD())
+                foreach (PingBiao_TB_FbrgyclMx repeatItem in jgcl.GetRepeatQD())
                 {
-                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, kvpz.DanWeiGCNO, kvpz.DanWeiGCName, kvpz.DanWeiGuid,
-                        kvpz.DanWeiName, kvpz.Clbh, kvpz.Mc, "", "", 1, 0, "100", "甲供材料", "25", kvpz.Row_ID);
+                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, repeatItem.DanWeiGCNO, repeatItem.DanWeiGCName, repeatItem.DanWeiGuid,
+                        repeatItem.DanWeiName, repeatItem.Clbh, repeatItem.Mc, "", "", 1, 0, "100", "甲供材料", "25", repeatItem.Row_ID);
 
                 }
             }
