@@ -69,17 +69,15 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             string tzcontent = "";
             string ErrorContent = "";
             string RightContent = "";
-            decimal WrongContent_SL = 0;
-            decimal hjje = 0;
+            decimal zdsl = 0;
+            decimal zhdj = 0;
             DataRow[] drrowsZB;
             foreach (KeyValuePair<string, Entity.PingBiao_TB_JiRiGMX> kvp in lstTB)
             {
                 xh = kvp.Value.Xh;
                 sm = kvp.Value.Mc;
-                // Convert.ToDecimal throws on a non-numeric quantity or price string, which aborts
-                // the whole unit project before anything is saved.
-                WrongContent_SL = Convert.ToDecimal(kvp.Value.ZdSl);
-                hjje = Convert.ToDecimal(kvp.Value.Zhdj);
+                zdsl = kvp.Value.ZdSl;
+                zhdj = kvp.Value.Zhdj;
                 // These accumulators must be cleared for each bid line, or messages from the
                 // previous line would carry over.
                 tzcontent = "";
@@ -110,11 +108,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     {
                         // Both quantities are rounded to 2 decimals first, so 1.004 and 1.001
                         // count as equal.
-                        if (ComFunction.FormatXiaoShuCount(WrongContent_SL, 2) != ComFunction.FormatXiaoShuCount(lstZB[kvp.Key].ZdSl, 2))
+                        if (ComFunction.FormatXiaoShuCount(zdsl, 2) != ComFunction.FormatXiaoShuCount(lstZB[kvp.Key].ZdSl, 2))
                         {
                             tzcontent += "数量,\r\n";
-                            RightContent += "正确数量：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstZB[kvp.Key].ZdSl), 2) + "~";
-                            ErrorContent += "错误数量：" + ComFunction.FormatXiaoShuCount(WrongContent_SL, 2) + "~";
+                            RightContent += "正确数量：" + ComFunction.FormatXiaoShuCount(lstZB[kvp.Key].ZdSl, 2) + "~";
+                            ErrorContent += "错误数量：" + ComFunction.FormatXiaoShuCount(zdsl, 2) + "~";
                         }
                     }
                     // Drops the trailing comma and line break so that splitting on commas later
@@ -129,7 +127,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                         {
                             // Adjustment is unit price times (tender quantity minus bid quantity),
                             // e.g. 50 × (10 − 8) = 100.
-                            tzje = hjje * (Convert.ToDecimal(lstZB[kvp.Key].ZdSl) - WrongContent_SL);
+                            tzje = zhdj * (lstZB[kvp.Key].ZdSl - zdsl);
                         }
                         // ErrorNum is the number of comma-separated parts: "名称,\r\n数量" gives 2,
                         // and "数量" alone gives 1.
@@ -146,11 +144,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 jrgMxItem.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
                 // Lines repeated within this bidder's own list are reported once each and get no
                 // adjustment.
-                System.Collections.ObjectModel.Collection<Alvorio.PingBiao.QingBiao.Entity.PingBiao_TB_JiRiGMX> lstTB_RepeatQD = jrgMxItem.GetRepeatQD();
-                foreach (Alvorio.PingBiao.QingBiao.Entity.PingBiao_TB_JiRiGMX jie in lstTB_RepeatQD)
+                foreach (Alvorio.PingBiao.QingBiao.Entity.PingBiao_TB_JiRiGMX repeatItem in jrgMxItem.GetRepeatQD())
                 {
-                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, jie.DanWeiGCNO, jie.DanWeiGCName,
-                            jie.DanWeiGuid, jie.DanWeiName, jie.Xh, jie.Mc, "", "", 1, 0, "100",
+                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, repeatItem.DanWeiGCNO, repeatItem.DanWeiGCName,
+                            repeatItem.DanWeiGuid, repeatItem.DanWeiName, repeatItem.Xh, repeatItem.Mc, "", "", 1, 0, "100",
                             "计日工", "24", 0);
                 }
             }
