@@ -65,7 +65,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     if (!lstZB.ContainsKey(kvp.Key)) { continue; }
                     string OrderNum = kvp.Value.OrderNum;
                     string MeasureItemName = kvp.Value.MeasureItemName;
-                    string errorMass = "";
+                    string errorType = "";
                     string errorContent = "";
                     string rightContent = "";
 
@@ -73,13 +73,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     {
                         // Each mismatch adds a numeric code (1 = name, 3 = unit, 4 = quantity);
                         // GetErrorType turns the codes into an "error type~count" pair.
-                        errorMass += "1,";
+                        errorType += "1,";
                         rightContent += "正确名称：" + lstZB[kvp.Key].MeasureItemName + "~";
                         errorContent += "错误名称：" + MeasureItemName + "~";
                     }
                     if (ComFunction.FormatSpecialStr(kvp.Value.Unit) != ComFunction.FormatSpecialStr(lstZB[kvp.Key].Unit))
                     {
-                        errorMass += "3,";
+                        errorType += "3,";
                         rightContent += "正确单位：" + lstZB[kvp.Key].Unit + "~";
                         errorContent += "错误单位：" + kvp.Value.Unit + "~";
                     }
@@ -87,20 +87,20 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     // check.
                     if (kvp.Value.Quantity != lstZB[kvp.Key].Quantity)
                     {
-                        errorMass += "4,";
+                        errorType += "4,";
                         rightContent += "正确数量：" + ComFunction.GetQuantity(lstZB[kvp.Key].Quantity.ToString()) + "~";
                         // Unlike the other messages, this one has no trailing "~" separator.
                         errorContent += "错误数量：" + ComFunction.GetQuantity(kvp.Value.Quantity.ToString());
                     }
 
-                    if (errorMass != "")
+                    if (errorType != "")
                     {
                         // GetErrorType is called twice on the same codes; index 1 of its result is
                         // the count and index 0 is the error type.
                         InsertError_Csxm2Item(ref dtError, BiaoDuanGuid,  kvp.Value.DANWEIGCNO, kvp.Value.DanWeiGCName,
                             DanWeiGuid, DanWeiName, OrderNum, MeasureItemName, errorContent, rightContent,
-                            Convert.ToInt32(ComFunction.GetErrorType(errorMass).Split('~')[1]), 0, "100",
-                           "措施项目二", ComFunction.GetErrorType(errorMass).Split('~')[0],kvp.Value.Row_ID);
+                            Convert.ToInt32(ComFunction.GetErrorType(errorType).Split('~')[1]), 0, "100",
+                           "措施项目二", ComFunction.GetErrorType(errorType).Split('~')[0],kvp.Value.Row_ID);
                     }
                 }
             }
