@@ -24,59 +24,59 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
             // PBOtherItemZLConfig and PBOtherItemZYConfig are spliced into the SQL as filter
             // fragments that select the two item kinds.
-            DataView dvZB_QDMxTb = ExecuteDataView(@"select * from PingBiao_TB_OtherItem where BiaoDuanGuid='" + EscapeSqlValue(BiaoDuanGuid) + @"' and DanWeiGuid='" + EscapeSqlValue(DanWeiGuid) + @"'" + PBOtherItemZLConfig + " and DanWeiGCNo='" + EscapeSqlValue(DanWeiGCNo) + @"'");
-            DataView dvZB_QDMxZy = ExecuteDataView(@"select * from PingBiao_TB_OtherItem where BiaoDuanGuid='" + EscapeSqlValue(BiaoDuanGuid) + @"' and DanWeiGuid='" + EscapeSqlValue(DanWeiGuid) + @"'" + PBOtherItemZYConfig + " and DanWeiGCNo='" + EscapeSqlValue(DanWeiGCNo) + @"'");
+            DataView dvTB_QDMx = ExecuteDataView(@"select * from PingBiao_TB_OtherItem where BiaoDuanGuid='" + EscapeSqlValue(BiaoDuanGuid) + @"' and DanWeiGuid='" + EscapeSqlValue(DanWeiGuid) + @"'" + PBOtherItemZLConfig + " and DanWeiGCNo='" + EscapeSqlValue(DanWeiGCNo) + @"'");
+            DataView dvTB_QDMxZy = ExecuteDataView(@"select * from PingBiao_TB_OtherItem where BiaoDuanGuid='" + EscapeSqlValue(BiaoDuanGuid) + @"' and DanWeiGuid='" + EscapeSqlValue(DanWeiGuid) + @"'" + PBOtherItemZYConfig + " and DanWeiGCNo='" + EscapeSqlValue(DanWeiGCNo) + @"'");
             DataView dvZB_QDMx = ExecuteDataView(@"select * from PingBiao_ZB_OtherItem where BiaoDuanGuid='" + EscapeSqlValue(BiaoDuanGuid) + @"'" + PBOtherItemZLConfig + " and DanWeiGCNo='" + EscapeSqlValue(DanWeiGCNo) + @"'");
-            DataView dvZB_QDMxG = ExecuteDataView(@"select * from PingBiao_ZB_OtherItem where BiaoDuanGuid='" + EscapeSqlValue(BiaoDuanGuid) + @"'" + PBOtherItemZYConfig + " and DanWeiGCNo='" + EscapeSqlValue(DanWeiGCNo) + @"'");
+            DataView dvZB_QDMxZy = ExecuteDataView(@"select * from PingBiao_ZB_OtherItem where BiaoDuanGuid='" + EscapeSqlValue(BiaoDuanGuid) + @"'" + PBOtherItemZYConfig + " and DanWeiGCNo='" + EscapeSqlValue(DanWeiGCNo) + @"'");
             if (QingBiaoCfgTL.QtxmZLJEError)
             {
                 // Only the first row of each view is compared, and nothing is reported when either
                 // side has no row.
-                if (dvZB_QDMxTb.Count > 0 && dvZB_QDMx.Count > 0)
+                if (dvTB_QDMx.Count > 0 && dvZB_QDMx.Count > 0)
                 {
                     // An empty or DBNull total is treated as 0, so a blank bid against a filled
                     // tender value is still reported.
-                    decimal Dec_tbje = string.IsNullOrEmpty(Convert.ToString(dvZB_QDMxTb[0]["TotalPrice"])) == true ? 0 : Convert.ToDecimal(dvZB_QDMxTb[0]["TotalPrice"]);
+                    decimal Dec_tbje = string.IsNullOrEmpty(Convert.ToString(dvTB_QDMx[0]["TotalPrice"])) == true ? 0 : Convert.ToDecimal(dvTB_QDMx[0]["TotalPrice"]);
                     decimal Dec_zbje = string.IsNullOrEmpty(Convert.ToString(dvZB_QDMx[0]["TotalPrice"])) == true ? 0 : Convert.ToDecimal(dvZB_QDMx[0]["TotalPrice"]);
                     if (Dec_tbje != Dec_zbje)
                     {
                         InsertError_OtherItem(ref dtError, BiaoDuanGuid,
-                            dvZB_QDMxTb[0]["DanWeiGCNo"].ToString(),
-                            dvZB_QDMxTb[0]["DanWeiGCName"].ToString(),
+                            dvTB_QDMx[0]["DanWeiGCNo"].ToString(),
+                            dvTB_QDMx[0]["DanWeiGCName"].ToString(),
                             DanWeiGuid,
                             DanWeiName,
-                            dvZB_QDMxTb[0]["OrderNum"].ToString(),
-                            dvZB_QDMxTb[0]["OtherItemName"].ToString(),
+                            dvTB_QDMx[0]["OrderNum"].ToString(),
+                            dvTB_QDMx[0]["OtherItemName"].ToString(),
                             "错误暂列金额：" + ComFunction.FormatXiaoShuCount(Dec_tbje, 2),
                             "正确暂列金额：" + ComFunction.FormatXiaoShuCount(Dec_zbje, 2),
                             1, Dec_zbje - Dec_tbje, "100",
                             "其他项目", "暂列金额",
-                            Convert.ToInt32(dvZB_QDMxTb[0]["Row_ID"]));
+                            Convert.ToInt32(dvTB_QDMx[0]["Row_ID"]));
                     }
                 }
             }
             if (QingBiaoCfgTL.QtxmZYGCZGJError)
             {
-                if (dvZB_QDMxZy.Count > 0 && dvZB_QDMxG.Count > 0)
+                if (dvTB_QDMxZy.Count > 0 && dvZB_QDMxZy.Count > 0)
                 {
                     // Totals are kept as strings and converted afterwards, and "0" stands in for a
                     // blank value.
-                    string Dec_tbje = string.IsNullOrEmpty(dvZB_QDMxZy[0]["TotalPrice"].ToString()) == true ? "0" : dvZB_QDMxZy[0]["TotalPrice"].ToString();
-                    string Dec_zbje = string.IsNullOrEmpty(dvZB_QDMxG[0]["TotalPrice"].ToString()) == true ? "0" : dvZB_QDMxG[0]["TotalPrice"].ToString();
-                    if (Convert.ToDecimal(Dec_tbje) != Convert.ToDecimal(Dec_zbje))
+                    string tbje = string.IsNullOrEmpty(dvTB_QDMxZy[0]["TotalPrice"].ToString()) == true ? "0" : dvTB_QDMxZy[0]["TotalPrice"].ToString();
+                    string zbje = string.IsNullOrEmpty(dvZB_QDMxZy[0]["TotalPrice"].ToString()) == true ? "0" : dvZB_QDMxZy[0]["TotalPrice"].ToString();
+                    if (Convert.ToDecimal(tbje) != Convert.ToDecimal(zbje))
                     {
                         InsertError_OtherItem(ref dtError, BiaoDuanGuid,
-                            dvZB_QDMxZy[0]["DanWeiGCNo"].ToString(),
-                            dvZB_QDMxZy[0]["DanWeiGCName"].ToString(),
+                            dvTB_QDMxZy[0]["DanWeiGCNo"].ToString(),
+                            dvTB_QDMxZy[0]["DanWeiGCName"].ToString(),
                             DanWeiGuid,
                             DanWeiName,
-                            dvZB_QDMxZy[0]["OrderNum"].ToString(),
-                            dvZB_QDMxZy[0]["OtherItemName"].ToString(),
-                            "错误专业工程暂估价：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(Dec_tbje), 2),
-                            "正确专业工程暂估价：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(Dec_zbje), 2),
-                            1, Convert.ToDecimal(Dec_zbje) - Convert.ToDecimal(Dec_tbje), "100",
+                            dvTB_QDMxZy[0]["OrderNum"].ToString(),
+                            dvTB_QDMxZy[0]["OtherItemName"].ToString(),
+                            "错误专业工程暂估价：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(tbje), 2),
+                            "正确专业工程暂估价：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(zbje), 2),
+                            1, Convert.ToDecimal(zbje) - Convert.ToDecimal(tbje), "100",
                             "其他项目", "专业工程暂估价",
-                            Convert.ToInt32(dvZB_QDMxZy[0]["Row_ID"]));
+                            Convert.ToInt32(dvTB_QDMxZy[0]["Row_ID"]));
                     }
                 }
             }
