@@ -62,8 +62,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
         protected override void CheckItem(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName, string DanWeiGCNo, string DanWeiGCName)
         {
             DataTable table = base.BeginInsert(this.tableName, this.fieldList);
-            Dictionary<string, PingBiao_TB_ZanLieJEMX> dictionary = new PingBiao_TB_ZanLieJEMX(this).GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
-            Dictionary<string, PingBiao_ZB_ZanLieJEMX> dictionary2 = new PingBiao_ZB_ZanLieJEMX(this).GetItems(BiaoDuanGuid, DanWeiGCNo);
+            Dictionary<string, PingBiao_TB_ZanLieJEMX> dctb = new PingBiao_TB_ZanLieJEMX(this).GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
+            Dictionary<string, PingBiao_ZB_ZanLieJEMX> dczb = new PingBiao_ZB_ZanLieJEMX(this).GetItems(BiaoDuanGuid, DanWeiGCNo);
             // Tender rows for this unit project, used only to count how many tender rows share a
             // bidder item's XH.
             DataView view = base.ExecuteDataView("select * from PingBiao_ZB_ZanLieJEMX where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "' order by Xh");
@@ -72,9 +72,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             {
                 // A tender item whose key the bidder lacks is a missing item. The adjustment is
                 // the tender amount, a positive value, because the bidder's price omits it.
-                foreach (KeyValuePair<string, PingBiao_ZB_ZanLieJEMX> pair in dictionary2)
+                foreach (KeyValuePair<string, PingBiao_ZB_ZanLieJEMX> pair in dczb)
                 {
-                    if (dictionary.ContainsKey(pair.Key))
+                    if (dctb.ContainsKey(pair.Key))
                     {
                         continue;
                     }
@@ -96,12 +96,12 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             string sErrorContent = "";
             string sErrorType = "";
             DataRow[] rowXH;
-            foreach (KeyValuePair<string, PingBiao_TB_ZanLieJEMX> pair in dictionary)
+            foreach (KeyValuePair<string, PingBiao_TB_ZanLieJEMX> pair in dctb)
             {
                 xh = pair.Value.Xh;
                 mc = pair.Value.Mc;
                 dw = pair.Value.Dw;
-                zdje = System.Convert.ToDecimal(pair.Value.ZdJe);
+                zdje = pair.Value.ZdJe;
                 sErrorType = "";
                 sErrorContent = "";
                 sRightContent = "";
@@ -119,9 +119,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 if (QingBiaoCfgTL.ZljeDXError)
                 {
                     // An extra item is recorded with its own code and a negative adjustment, then
-                    // skipped. The field comparisons below index dictionary2 by this key and would
+                    // skipped. The field comparisons below index dczb by this key and would
                     // throw if it were missing.
-                    if (!dictionary2.ContainsKey(pair.Key))
+                    if (!dczb.ContainsKey(pair.Key))
                     {
                         this.InsertError_OtherItem(ref table, BiaoDuanGuid, pair.Value.DanWeiGCNO, pair.Value.DanWeiGCName, DanWeiGuid, DanWeiName, pair.Value.Xh,
                            pair.Value.Mc, pair.Value.Mc, "", 1,
@@ -130,7 +130,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                         continue;
                     }
                 }
-                if (!dictionary2.ContainsKey(pair.Key))
+                if (!dczb.ContainsKey(pair.Key))
                     continue;
 
                 //名称
@@ -138,10 +138,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 {
                     // Names are compared after FormatSpecialStr on both sides, so only differences
                     // that survive that normalisation count. The same applies to units below.
-                    if (ComFunction.FormatSpecialStr(mc) != ComFunction.FormatSpecialStr(dictionary2[pair.Key].Mc))
+                    if (ComFunction.FormatSpecialStr(mc) != ComFunction.FormatSpecialStr(dczb[pair.Key].Mc))
                     {
                         sErrorType += "名称,<br/>";
-                        sRightContent += "正确名称：" + dictionary2[pair.Key].Mc + "~";
+                        sRightContent += "正确名称：" + dczb[pair.Key].Mc + "~";
                         sErrorContent += "错误名称：" + mc + "~";
 
                     }
@@ -150,10 +150,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 //单位
                 if (QingBiaoCfgTL.ZljeDWError)
                 {
-                    if (ComFunction.FormatSpecialStr(dw) != ComFunction.FormatSpecialStr(dictionary2[pair.Key].Dw))
+                    if (ComFunction.FormatSpecialStr(dw) != ComFunction.FormatSpecialStr(dczb[pair.Key].Dw))
                     {
                         sErrorType += "单位,<br/>";
-                        sRightContent += "正确单位：" + dictionary2[pair.Key].Dw + "~";
+                        sRightContent += "正确单位：" + dczb[pair.Key].Dw + "~";
                         sErrorContent += "错误单位：" + dw + "~";
 
                     }
@@ -164,10 +164,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 {
                     // Amounts are compared after rounding to two decimals, so differences below a
                     // cent are not flagged.
-                    if (ComFunction.FormatXiaoShuCount((Decimal)zdje, 2) != ComFunction.FormatXiaoShuCount(dictionary2[pair.Key].ZdJe, 2))
+                    if (ComFunction.FormatXiaoShuCount(zdje, 2) != ComFunction.FormatXiaoShuCount(dczb[pair.Key].ZdJe, 2))
                     {
                         sErrorType += "金额,<br/>";
-                        sRightContent += "正确金额：" + ComFunction.FormatXiaoShuCount((decimal)System.Convert.ToDecimal(dictionary2[pair.Key].ZdJe), 2) + "~";
+                        sRightContent += "正确金额：" + ComFunction.FormatXiaoShuCount(dczb[pair.Key].ZdJe, 2) + "~";
                         sErrorContent += "错误金额：" + ComFunction.FormatXiaoShuCount(zdje, 2) + "~";
                     }
                 }
@@ -238,8 +238,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
         /// </summary>
         public decimal GetTiaoZhengJE(string XH, string DanWeiGCNo, string DanWeiGuid, string ErrorType)
         {
-            decimal value = 0M;
-            decimal num2 = 0M;
+            decimal zbje = 0M;
+            decimal tbje = 0M;
             string str = "";
 
             if (ErrorType == "缺项目")
@@ -251,9 +251,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (str != "")
                 {
-                    value = Convert.ToDecimal(str);
+                    zbje = Convert.ToDecimal(str);
                 }
-                return value;
+                return zbje;
             }
             else if (ErrorType == "多项目")
             { //投标单位暂列金额明细表
@@ -265,9 +265,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (str != "")
                 {
-                    num2 = Convert.ToDecimal(str);
+                    tbje = Convert.ToDecimal(str);
                 }
-                return -num2;
+                return -tbje;
             }
             else if (ErrorType.IndexOf("金额") != -1)
             {
@@ -278,7 +278,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     "' and XH='" + EscapeSql(XH) + "'");
                 if (str != "")
                 {
-                    value = Convert.ToDecimal(str);
+                    zbje = Convert.ToDecimal(str);
                 }
                 // 投标单位暂列金额明细表
                 str = this.ExecuteToString(
@@ -289,10 +289,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (str != "")
                 {
-                    num2 = Convert.ToDecimal(str);
+                    tbje = Convert.ToDecimal(str);
                 }
 
-                return value - num2;
+                return zbje - tbje;
             }
             return 0M;
         }
