@@ -60,8 +60,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
         protected override void CheckItem(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName, string DanWeiGCNo, string DanWeiGCName)
         {
             DataTable table = base.BeginInsert(this.tableName, this.fieldList);
-            Dictionary<string, PingBiao_TB_ZhuanYeGCZGJMX> dictionary = new PingBiao_TB_ZhuanYeGCZGJMX(this).GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
-            Dictionary<string, PingBiao_ZB_ZhuanYeGCZGJ> dictionary2 = new PingBiao_ZB_ZhuanYeGCZGJ(this).GetItems(BiaoDuanGuid, DanWeiGCNo);
+            Dictionary<string, PingBiao_TB_ZhuanYeGCZGJMX> dctb = new PingBiao_TB_ZhuanYeGCZGJMX(this).GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
+            Dictionary<string, PingBiao_ZB_ZhuanYeGCZGJ> dczb = new PingBiao_ZB_ZhuanYeGCZGJ(this).GetItems(BiaoDuanGuid, DanWeiGCNo);
             // Tender rows for this unit project, used only to count the tender rows sharing a
             // bidder item's XH.
             DataView view = base.ExecuteDataView("select * from PingBiao_ZB_ZhuanYeGCZGJ where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "' order by xh");
@@ -69,9 +69,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             // A tender item the bidder lacks is a missing item. Its adjustment is the tender je,
             // as a positive value.
             if (QingBiaoCfgTL.ZygczgjQueXiang)
-                foreach (KeyValuePair<string, PingBiao_ZB_ZhuanYeGCZGJ> pair in dictionary2)
+                foreach (KeyValuePair<string, PingBiao_ZB_ZhuanYeGCZGJ> pair in dczb)
                 {
-                    if (!dictionary.ContainsKey(pair.Key))
+                    if (!dctb.ContainsKey(pair.Key))
                     {
                         this.InsertError_OtherItem(ref table, BiaoDuanGuid, pair.Value.DanWeiGCNO, pair.Value.DanWeiGCName, DanWeiGuid, DanWeiName, pair.Value.Xh,
                             pair.Value.Mc, "", pair.Value.Mc, 1,
@@ -88,12 +88,12 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             string sRightContent = "";
             decimal je = 0M;
             DataRow[] rowxh;
-            foreach (KeyValuePair<string, PingBiao_TB_ZhuanYeGCZGJMX> pair in dictionary)
+            foreach (KeyValuePair<string, PingBiao_TB_ZhuanYeGCZGJMX> pair in dctb)
             {
                 xh = pair.Value.Xh;
                 mc = pair.Value.Mc;
                 gcnr = pair.Value.Gcnr;
-                je = Convert.ToDecimal(pair.Value.Je);
+                je = pair.Value.Je;
                 sErrorType = "";
                 sErrorContent = "";
                 sRightContent = "";
@@ -110,8 +110,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 if (QingBiaoCfgTL.ZygczgjDuoXiang)
                 {
                     // An extra item is recorded with code "901" and a negative adjustment, then
-                    // skipped. The comparisons below index dictionary2 by this key.
-                    if (!dictionary2.ContainsKey(pair.Key))
+                    // skipped. The comparisons below index dczb by this key.
+                    if (!dczb.ContainsKey(pair.Key))
                     {
                         this.InsertError_OtherItem(ref table, BiaoDuanGuid, pair.Value.DanWeiGCNO, pair.Value.DanWeiGCName, DanWeiGuid, DanWeiName, xh,
                             mc, pair.Value.Mc, "", 1,
@@ -120,16 +120,16 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                         continue;
                     }
                 }
-                if (!dictionary2.ContainsKey(pair.Key))
+                if (!dczb.ContainsKey(pair.Key))
                     continue;
 
                 //名称
                 if (QingBiaoCfgTL.ZygczgjMCError)
                 {
-                    if (ComFunction.FormatSpecialStr(mc) != ComFunction.FormatSpecialStr(dictionary2[pair.Key].Mc))
+                    if (ComFunction.FormatSpecialStr(mc) != ComFunction.FormatSpecialStr(dczb[pair.Key].Mc))
                     {
                         sErrorType += "名称,<br/>";
-                        sRightContent += "正确名称：" + dictionary2[pair.Key].Mc + "~";
+                        sRightContent += "正确名称：" + dczb[pair.Key].Mc + "~";
                         sErrorContent += "错误名称：" + mc + "~";
                     }
                 }
@@ -139,10 +139,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 {
                     // Work content is compared after FormatSpecialStr normalisation on both sides,
                     // the same as the name.
-                    if (ComFunction.FormatSpecialStr(gcnr) != ComFunction.FormatSpecialStr(dictionary2[pair.Key].Gcnr))
+                    if (ComFunction.FormatSpecialStr(gcnr) != ComFunction.FormatSpecialStr(dczb[pair.Key].Gcnr))
                     {
                         sErrorType += "工程内容,<br/>";
-                        sRightContent += "正确工程内容：" + dictionary2[pair.Key].Gcnr + "~";
+                        sRightContent += "正确工程内容：" + dczb[pair.Key].Gcnr + "~";
                         sErrorContent += "错误工程内容：" + gcnr + "~";
                     }
                 }
@@ -152,10 +152,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 {
                     // Compares amounts rounded to two decimals, so differences below a cent are
                     // ignored.
-                    if (ComFunction.FormatXiaoShuCount((Decimal)je, 2) != ComFunction.FormatXiaoShuCount(dictionary2[pair.Key].Je, 2))
+                    if (ComFunction.FormatXiaoShuCount(je, 2) != ComFunction.FormatXiaoShuCount(dczb[pair.Key].Je, 2))
                     {
                         sErrorType += "金额,<br/>";
-                        sRightContent += "正确金额：" + ComFunction.FormatXiaoShuCount((decimal)Convert.ToDecimal(dictionary2[pair.Key].Je), 2) + "~";
+                        sRightContent += "正确金额：" + ComFunction.FormatXiaoShuCount(dczb[pair.Key].Je, 2) + "~";
                         sErrorContent += "错误金额：" + ComFunction.FormatXiaoShuCount(je, 2) + "~";
                     }
                 }
@@ -220,8 +220,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
         /// </summary>
         public decimal GetTiaoZhengJE(string XH, string DanWeiGCNo, string DanWeiGuid, string ErrorType)
         {
-            decimal value = 0M;
-            decimal num2 = 0M;
+            decimal zbje = 0M;
+            decimal tbje = 0M;
             string str = "";
             if (ErrorType == "缺项目")
             {
@@ -231,9 +231,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (str != "")
                 {
-                    value = Convert.ToDecimal(str);
+                    zbje = Convert.ToDecimal(str);
                 }
-                return value;
+                return zbje;
             }
             else if (ErrorType == "多项目")
             {
@@ -244,9 +244,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (str != "")
                 {
-                    num2 = Convert.ToDecimal(str);
+                    tbje = Convert.ToDecimal(str);
                 }
-                return -num2;
+                return -tbje;
             }
             else if (ErrorType.IndexOf("金额") != -1)
             {
@@ -257,7 +257,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (str != "")
                 {
-                    num2 = Convert.ToDecimal(str);
+                    tbje = Convert.ToDecimal(str);
                 }
 
                 str = this.ExecuteToString("select je from PingBiao_ZB_ZhuanYeGCZGJ where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) +
@@ -266,9 +266,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (str != "")
                 {
-                    value = Convert.ToDecimal(str);
+                    zbje = Convert.ToDecimal(str);
                 }
-                return value - num2;
+                return zbje - tbje;
             }
             return 0M;
         }
