@@ -175,7 +175,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     {
                         
                         strtmpError += "单价错误,<br/>";
-                        strtmpRightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstZBS[kv.Key].Dj), 2) + "~";
+                        strtmpRightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(lstZBS[kv.Key].Dj, 2) + "~";
                         strtmpErrorCotent += "错误单价：" + ComFunction.FormatXiaoShuCount(DJ, 2) + "~";
                     }
                 }

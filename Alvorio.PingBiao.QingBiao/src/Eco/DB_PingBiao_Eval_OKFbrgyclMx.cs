@@ -73,9 +73,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 string MC = kv.Value.Mc;
                 string GGXH = kv.Value.Ggxh;
                 string DW = kv.Value.Dw;
-                // Converted to decimal so the two-decimal comparison below works on the same type
-                // for both sides.
-                decimal DJ = Convert.ToDecimal(kv.Value.Dj);
+                decimal DJ = kv.Value.Dj;
                 
 
                 string strtmpError = "";
@@ -133,7 +131,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     if (ComFunction.FormatXiaoShuCount(DJ,2) != ComFunction.FormatXiaoShuCount(lstZBS[kv.Key].Dj, 2))
                     {
                         strtmpError += "单价错误,\r\n";
-                        strtmpRightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstZBS[kv.Key].Dj), 2) + "~";
+                        strtmpRightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(lstZBS[kv.Key].Dj, 2) + "~";
                         strtmpErrorCotent += "错误单价：" + ComFunction.FormatXiaoShuCount(DJ,2) + "~";
                     }
                 }

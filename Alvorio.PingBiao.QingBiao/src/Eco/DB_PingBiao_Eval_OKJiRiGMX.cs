@@ -90,8 +90,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             {
                 xh = kvp.Value.Xh;
                 mc = kvp.Value.Mc;
-                zdsl = Convert.ToDecimal(kvp.Value.ZdSl);
-                zhdj = Convert.ToDecimal(kvp.Value.Zhdj);
+                zdsl = kvp.Value.ZdSl;
+                zhdj = kvp.Value.Zhdj;
                 tbdw = kvp.Value.Dw;
                 // These are reset for each bid item because errType, TZContent and zqContent
                 // accumulate with += inside the loop.
@@ -140,7 +140,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         if (ComFunction.FormatXiaoShuCount(zdsl, 2) != ComFunction.FormatXiaoShuCount(lstZBs[kvp.Key].ZdSl, 2))
                         {
                             errType += "数量错误,\r\n";
-                            TZContent += "正确数量：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstZBs[kvp.Key].ZdSl), 2) + "~";
+                            TZContent += "正确数量：" + ComFunction.FormatXiaoShuCount(lstZBs[kvp.Key].ZdSl, 2) + "~";
                             zqContent += "错误数量：" + ComFunction.FormatXiaoShuCount(zdsl, 2) + "~";
                         }
                     }
@@ -167,7 +167,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                             // under-quoted; for example, a unit price of 50 with a tender quantity
                             // of 10 and a bid quantity of 8 gives 100. It applies only when a
                             // quantity error was found, and name or unit errors alone leave it 0.
-                            tzMoney = (zhdj * (Convert.ToDecimal(lstZBs[kvp.Key].ZdSl) - zdsl));
+                            tzMoney = (zhdj * (lstZBs[kvp.Key].ZdSl - zdsl));
                         }
                         // ErrorNum counts the comma-separated error labels; for example,
                         // "计日工名称错误,\r\n单位错误" splits into two entries, so ErrorNum is 2.

@@ -84,7 +84,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				Xh = tbKV.Value.Xh;
 				Mc = tbKV.Value.Mc;
 				Dw = tbKV.Value.Dw;
-				je = Convert.ToDecimal(tbKV.Value.ZdJe);
+				je = tbKV.Value.ZdJe;
 				tempError = "";
 				ErrorContent = "";
 				RightContent = "";
@@ -139,7 +139,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 					if (ComFunction.FormatXiaoShuCount(je, 2) != ComFunction.FormatXiaoShuCount(lstZB[tbKV.Key].ZdJe, 2))
 					{
 						tempError = tempError + "金额错误,<br/>";
-						RightContent = RightContent + "正确金额：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstZB[tbKV.Key].ZdJe), 2) + "~";
+						RightContent = RightContent + "正确金额：" + ComFunction.FormatXiaoShuCount(lstZB[tbKV.Key].ZdJe, 2) + "~";
 						ErrorContent = ErrorContent + "错误金额：" + ComFunction.FormatXiaoShuCount(je, 2) + "~";
 					}
 				}
@@ -177,7 +177,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				}
 			}
 			//插入数据库
-			ExecDBSaveTable_SqlBulkCopy(dtError, tableName.ToString(), 500, fieldList);
+			ExecDBSaveTable_SqlBulkCopy(dtError, tableName, 500, fieldList);
 		}
 
 

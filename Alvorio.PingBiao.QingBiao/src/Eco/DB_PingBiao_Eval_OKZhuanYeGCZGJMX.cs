@@ -75,7 +75,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				Xh = tbKV.Value.Xh;
 				ItemName = tbKV.Value.Mc;
 				Gcnr = tbKV.Value.Gcnr;
-				Je = Convert.ToDecimal(tbKV.Value.Je);
+				Je = tbKV.Value.Je;
 				tempError = "";
 				ErrorContent = "";
 				RightContent = "";
@@ -126,7 +126,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 					if (ComFunction.FormatXiaoShuCount(Je, 2) != ComFunction.FormatXiaoShuCount(lstZB[tbKV.Key].Je, 2))
 					{
 						tempError = tempError + "金额错误,<br/>";
-						RightContent = RightContent + "正确金额：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstZB[tbKV.Key].Je), 2) + "~";
+						RightContent = RightContent + "正确金额：" + ComFunction.FormatXiaoShuCount(lstZB[tbKV.Key].Je, 2) + "~";
 						ErrorContent = ErrorContent + "错误金额：" + ComFunction.FormatXiaoShuCount(Je, 2) + "~";
 					}
 				}
@@ -163,7 +163,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				}
 			}
 			//插入数据库
-			ExecDBSaveTable_SqlBulkCopy(dtError, tableName.ToString(), 500, fieldList);
+			ExecDBSaveTable_SqlBulkCopy(dtError, tableName, 500, fieldList);
 		}
 
 
