@@ -59,7 +59,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             // Only ResourcePriceInfo, tblsts and zblsts are kept; the two views are loaded and
             // then dropped.
             DataView dv = GetAllCanYuChuBuPSDanWei(BiaoDuanGuid);
-            DataView dv2 = SelectDWGC(BiaoDuanGuid, "ZB001");
+            DataView dvDWGC = SelectDWGC(BiaoDuanGuid, "ZB001");
             ResourcePriceInfo = Load_ResourceCaiLiaoPrice(BiaoDuanGuid);
             tblsts = new PingBiao_TB_CaiLiaoZGMX(this).GetItems(BiaoDuanGuid);
             zblsts = new PingBiao_ZB_CaiLiaoZGMX(this).GetItems(BiaoDuanGuid);
@@ -120,7 +120,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 
 
                 string strtmpError = "";
-                string strtmpErrorCotent = "";
+                string strtmpErrorContent = "";
                 string strtmpRightContent = "";
                 if (QingBiaoCfg.ZgclDuoXiang)
                 {
@@ -146,7 +146,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     {
                         strtmpError += "名称错误,<br/>";
                         strtmpRightContent += "正确措施项目名称：" + lstZBS[kv.Key].Mc + "~";
-                        strtmpErrorCotent += "错误措施项目名称：" + MC + "~";
+                        strtmpErrorContent += "错误措施项目名称：" + MC + "~";
                     }
                 }
                 if (QingBiaoCfg.ZgclGEXHError)
@@ -155,7 +155,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     {
                         strtmpError += "规格型号错误,<br/>";
                         strtmpRightContent += "正确规格型号：" + lstZBS[kv.Key].Ggxh + "~";
-                        strtmpErrorCotent += "错误规格型号：" + GGXH + "~";
+                        strtmpErrorContent += "错误规格型号：" + GGXH + "~";
                     }
                 }
                 if (QingBiaoCfg.ZgclDWError)
@@ -164,7 +164,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     {
                         strtmpError += "单位错误,<br/>";
                         strtmpRightContent += "正确单位：" + lstZBS[kv.Key].Dw + "~";
-                        strtmpErrorCotent += "错误单位：" + DW + "~";
+                        strtmpErrorContent += "错误单位：" + DW + "~";
                     }
                 }
                 if (QingBiaoCfg.ZgclDJError)
@@ -176,7 +176,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         
                         strtmpError += "单价错误,<br/>";
                         strtmpRightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(lstZBS[kv.Key].Dj, 2) + "~";
-                        strtmpErrorCotent += "错误单价：" + ComFunction.FormatXiaoShuCount(DJ, 2) + "~";
+                        strtmpErrorContent += "错误单价：" + ComFunction.FormatXiaoShuCount(DJ, 2) + "~";
                     }
                 }
                 // Removes the trailing ",<br/>" (6 characters) left by the last appended message.
@@ -195,7 +195,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 {
                     InsertError_OtherItem(ref dtError, BiaoDuanGuid, kv.Value.DanWeiGCNO,
                                           kv.Value.DanWeiGCName, DanWeiGuid,
-                                         DanWeiName, kv.Value.Clbh, kv.Value.Mc, strtmpErrorCotent, strtmpRightContent, strtmpError.Split(',').Length,
+                                         DanWeiName, kv.Value.Clbh, kv.Value.Mc, strtmpErrorContent, strtmpRightContent, strtmpError.Split(',').Length,
                                          0, "000", "暂估材料", strtmpError, kv.Value.Row_ID);
                 }
                 

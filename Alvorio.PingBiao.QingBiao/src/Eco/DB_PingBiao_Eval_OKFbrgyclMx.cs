@@ -77,7 +77,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 
 
                 string strtmpError = "";
-                string strtmpErrorCotent = "";
+                string strtmpErrorContent = "";
                 string strtmpRightContent = "";
                 if (QingBiaoCfg.JgclDuoXiang)
                 {
@@ -103,7 +103,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         // used for provisional materials.
                         strtmpError += "名称错误,\r\n";
                         strtmpRightContent += "正确名称：" + lstZBS[kv.Key].Mc + "~";
-                        strtmpErrorCotent += "错误名称：" + MC + "~";
+                        strtmpErrorContent += "错误名称：" + MC + "~";
                     }
                 }
                 if (QingBiaoCfg.JgclGGXHError)
@@ -112,7 +112,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     {
                         strtmpError += "规格型号错误,\r\n";
                         strtmpRightContent += "正确规格型号：" + lstZBS[kv.Key].Ggxh + "~";
-                        strtmpErrorCotent += "错误规格型号：" + GGXH + "~";
+                        strtmpErrorContent += "错误规格型号：" + GGXH + "~";
                     }
                 }
                 if (QingBiaoCfg.JgclDWError)
@@ -121,7 +121,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     {
                         strtmpError += "单位错误,\r\n";
                         strtmpRightContent += "正确单位：" + lstZBS[kv.Key].Dw + "~";
-                        strtmpErrorCotent += "错误单位：" + DW + "~";
+                        strtmpErrorContent += "错误单位：" + DW + "~";
                     }
                 }
                 if (QingBiaoCfg.JgclDJError)
@@ -132,7 +132,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     {
                         strtmpError += "单价错误,\r\n";
                         strtmpRightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(lstZBS[kv.Key].Dj, 2) + "~";
-                        strtmpErrorCotent += "错误单价：" + ComFunction.FormatXiaoShuCount(DJ,2) + "~";
+                        strtmpErrorContent += "错误单价：" + ComFunction.FormatXiaoShuCount(DJ,2) + "~";
                     }
                 }
                 if (strtmpError.EndsWith(",\r\n"))
@@ -150,7 +150,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     // one for each failed check.
                     InsertError_OtherItem(ref dtError, BiaoDuanGuid, kv.Value.DanWeiGCNO,
                                           kv.Value.DanWeiGCName, DanWeiGuid,
-                                         DanWeiName, Clbh, MC, strtmpErrorCotent, strtmpRightContent, strtmpError.Split(',').Length,
+                                         DanWeiName, Clbh, MC, strtmpErrorContent, strtmpRightContent, strtmpError.Split(',').Length,
                                          0, "000", "甲供材料", strtmpError, kv.Value.Row_ID);
                 }
             }
@@ -159,15 +159,15 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             {
                 // A separate loader is used because GetRepeatQD reads the items this instance
                 // loaded.
-                PingBiao_TB_FbrgyclMx tmpclzg = new PingBiao_TB_FbrgyclMx(this);
-                tmpclzg.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
+                PingBiao_TB_FbrgyclMx tmpjgcl = new PingBiao_TB_FbrgyclMx(this);
+                tmpjgcl.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
                 //重复
-                foreach (PingBiao_TB_FbrgyclMx clzg in tmpclzg.GetRepeatQD())
+                foreach (PingBiao_TB_FbrgyclMx jgcl in tmpjgcl.GetRepeatQD())
                 {
-                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, clzg.DanWeiGCNO,
-                                          clzg.DanWeiGCName, clzg.DanWeiGuid,
-                                          clzg.DanWeiName, clzg.Clbh, clzg.Mc, "", "",
-                                          1, 0, "100", "甲供材料", "甲供材料重复", clzg.Row_ID);
+                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, jgcl.DanWeiGCNO,
+                                          jgcl.DanWeiGCName, jgcl.DanWeiGuid,
+                                          jgcl.DanWeiName, jgcl.Clbh, jgcl.Mc, "", "",
+                                          1, 0, "100", "甲供材料", "甲供材料重复", jgcl.Row_ID);
                 }
 
             }

@@ -79,13 +79,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             #region 错项
             string xh = "";
             string mc = "";
-            string zqContent = "";
+            string errContent = "";
             string TZContent = "";
             string errType = "";
             decimal zdsl = 0;
             decimal zhdj = 0;
             string tbdw = "";
-            DataRow[] drsTB;
+            DataRow[] drsZB;
             foreach (KeyValuePair<string, PingBiao_TB_JiRiGMX> kvp in lstTBs)
             {
                 xh = kvp.Value.Xh;
@@ -93,12 +93,12 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 zdsl = kvp.Value.ZdSl;
                 zhdj = kvp.Value.Zhdj;
                 tbdw = kvp.Value.Dw;
-                // These are reset for each bid item because errType, TZContent and zqContent
+                // These are reset for each bid item because errType, TZContent and errContent
                 // accumulate with += inside the loop.
                 errType = "";
                 TZContent = "";
-                zqContent = "";
-                drsTB = dvZB.Table.Select("XH='" + EscapeLiteral(xh) + "'");
+                errContent = "";
+                drsZB = dvZB.Table.Select("XH='" + EscapeLiteral(xh) + "'");
                 //------处理多项
                 if (!lstZBs.ContainsKey(kvp.Key))
                 {
@@ -119,7 +119,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         {
                             errType += "名称错误,\r\n";
                             TZContent += "正确名称：" + lstZBs[kvp.Key].Mc + "~";
-                            zqContent += "错误名称：" + mc + "~";
+                            errContent += "错误名称：" + mc + "~";
                         }
                     }
                     //------错项单位
@@ -129,7 +129,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         {
                             errType += "单位错误,\r\n";
                             TZContent += "正确单位：" + lstZBs[kvp.Key].Dw + "~";
-                            zqContent += "错误单位：" + tbdw + "~";
+                            errContent += "错误单位：" + tbdw + "~";
                         }
                     }
                     //------错项投标数量
@@ -141,7 +141,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         {
                             errType += "数量错误,\r\n";
                             TZContent += "正确数量：" + ComFunction.FormatXiaoShuCount(lstZBs[kvp.Key].ZdSl, 2) + "~";
-                            zqContent += "错误数量：" + ComFunction.FormatXiaoShuCount(zdsl, 2) + "~";
+                            errContent += "错误数量：" + ComFunction.FormatXiaoShuCount(zdsl, 2) + "~";
                         }
                     }
 
@@ -172,7 +172,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         // ErrorNum counts the comma-separated error labels; for example,
                         // "计日工名称错误,\r\n单位错误" splits into two entries, so ErrorNum is 2.
                         InsertError_OtherItem(ref dtError, BiaoDuanGuid, kvp.Value.DanWeiGCNO, kvp.Value.DanWeiGCName, DanWeiGuid,
-                            DanWeiName, xh, mc, zqContent, TZContent, errType.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length, tzMoney, "100", "计日工", errType, kvp.Value.Row_ID);
+                            DanWeiName, xh, mc, errContent, TZContent, errType.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length, tzMoney, "100", "计日工", errType, kvp.Value.Row_ID);
                     }
                 }
             }

@@ -98,7 +98,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     string xh = kvp.Value.OrderNum;
                     string name = kvp.Value.MeasureItemName;
                     string errType = "";
-                    string zqContent = "";
+                    string errContent = "";
                     string TZContent = "";
                     if (ComFunction.FormatSpecialStr(name) != ComFunction.FormatSpecialStr(lstZBItems[kvp.Key].MeasureItemName))
                     {
@@ -106,14 +106,14 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         // together by GetErrorType.
                         errType = errType + "1,";
                         TZContent = TZContent + "正确名称：" + lstZBItems[kvp.Key].MeasureItemName + "~";
-                        zqContent = zqContent + "错误名称：" + name + "~";
+                        errContent = errContent + "错误名称：" + name + "~";
                     }
 
                     if (ComFunction.FormatSpecialStr(kvp.Value.Unit) != ComFunction.FormatSpecialStr(lstZBItems[kvp.Key].Unit))
                     {
                         errType = errType + "3,";
                         TZContent = TZContent + "正确单位：" + lstZBItems[kvp.Key].Unit + "~";
-                        zqContent = zqContent + "错误单位：" + kvp.Value.Unit + "~";
+                        errContent = errContent + "错误单位：" + kvp.Value.Unit + "~";
                     }
 
                     // Quantities are compared exactly here, with no rounding.
@@ -121,12 +121,12 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     {
                         errType = errType + "4,";
                         TZContent = TZContent + "正确数量：" + ComFunction.GetQuantity(lstZBItems[kvp.Key].Quantity.ToString()) + "~";
-                        zqContent = zqContent + "错误数量：" + ComFunction.GetQuantity(kvp.Value.Quantity.ToString());
+                        errContent = errContent + "错误数量：" + ComFunction.GetQuantity(kvp.Value.Quantity.ToString());
                     }
                     if (errType != "")
                     {
                         InsertError_Csxm2Item(ref dtError, BiaoDuanGuid, kvp.Value.DANWEIGCNO, kvp.Value.DanWeiGCName, DanWeiGuid,
-                            DanWeiName, xh, name, zqContent, TZContent, Convert.ToInt32(ComFunction.GetErrorType(errType).Split('~')[1]), 0, "100",
+                            DanWeiName, xh, name, errContent, TZContent, Convert.ToInt32(ComFunction.GetErrorType(errType).Split('~')[1]), 0, "100",
                             "措施项目二", ComFunction.GetErrorType(errType).Split('~')[0],kvp.Value.Row_ID);
                     }
                 }

@@ -44,13 +44,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 {
                     // A null or empty TotalPrice counts as 0, so a missing amount on one side and
                     // 0 on the other are treated as equal.
-                    decimal tbZLMoeny = string.IsNullOrEmpty(Convert.ToString(tbZL[0]["TotalPrice"])) ? 0 : Convert.ToDecimal(tbZL[0]["TotalPrice"]);
+                    decimal tbZLMoney = string.IsNullOrEmpty(Convert.ToString(tbZL[0]["TotalPrice"])) ? 0 : Convert.ToDecimal(tbZL[0]["TotalPrice"]);
                     decimal zbZLMoney = string.IsNullOrEmpty(Convert.ToString(zbZL[0]["TotalPrice"])) ? 0 : Convert.ToDecimal(zbZL[0]["TotalPrice"]);
-                    if (tbZLMoeny != zbZLMoney)
+                    if (tbZLMoney != zbZLMoney)
                     {
                         InsertError_OtherItem(ref dtError, BiaoDuanGuid, tbZL[0]["DanWeiGCNo"].ToString(), tbZL[0]["DanWeiGCName"].ToString(),
-                            DanWeiGuid, DanWeiName, tbZL[0]["OrderNum"].ToString(), tbZL[0]["OtherItemName"].ToString(), "错误暂列金额：" + ComFunction.FormatXiaoShuCount(tbZLMoeny, 2),
-                            "正确暂列金额：" + ComFunction.FormatXiaoShuCount(zbZLMoney, 2), 1, zbZLMoney - tbZLMoeny, "100", "其他项目", "暂列金额不同", Convert.ToInt32(tbZL[0]["Row_ID"]));
+                            DanWeiGuid, DanWeiName, tbZL[0]["OrderNum"].ToString(), tbZL[0]["OtherItemName"].ToString(), "错误暂列金额：" + ComFunction.FormatXiaoShuCount(tbZLMoney, 2),
+                            "正确暂列金额：" + ComFunction.FormatXiaoShuCount(zbZLMoney, 2), 1, zbZLMoney - tbZLMoney, "100", "其他项目", "暂列金额不同", Convert.ToInt32(tbZL[0]["Row_ID"]));
                     }
                 }
             }

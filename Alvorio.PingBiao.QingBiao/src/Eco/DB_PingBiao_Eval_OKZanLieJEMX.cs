@@ -171,9 +171,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				info.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);//重新修正后取值，修改后不在赋继续使用lstTB_QingDanItem
 				// Repeated items are read from a fresh load rather than lstTB, whose keys cannot
 				// hold duplicates; they carry zero adjustment.
-				foreach (var item1 in info.GetRepeatQD())
+				foreach (var item in info.GetRepeatQD())
 				{
-					InsertError_OtherItem(ref dtError, BiaoDuanGuid, item1.DanWeiGCNO, item1.DanWeiGCName, item1.DanWeiGuid, item1.DanWeiName, item1.Xh, item1.Mc, "", "", 1, 0, "100", "暂列金额", "暂列金额重复", 0);
+					InsertError_OtherItem(ref dtError, BiaoDuanGuid, item.DanWeiGCNO, item.DanWeiGCName, item.DanWeiGuid, item.DanWeiName, item.Xh, item.Mc, "", "", 1, 0, "100", "暂列金额", "暂列金额重复", 0);
 				}
 			}
 			//插入数据库
@@ -217,7 +217,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 		public decimal GetTiaoZhengJE(string XH, string DanWeiGCNo, string DanWeiGuid, string ErrorType)
 		{
 			decimal je = 0;
-			decimal je0 = 0;
+			decimal tbJe = 0;
 			string temp = "";
 			// Missing item: adjustment is the tender amount, e.g. zdje 5000 gives +5000; an empty
 			// result gives 0.
@@ -235,9 +235,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				temp = ExecuteToString("select zdje from PingBiao_TB_ZanLieJEMX where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and DanWeiGuid='" + SqlValue(DanWeiGuid) + "' and XH='" + SqlValue(XH) + "'");
 				if (temp != "")
 				{
-					je0 = Convert.ToDecimal(temp);
+					tbJe = Convert.ToDecimal(temp);
 				}
-				return 0 - je0;//这里需要取值工程量
+				return 0 - tbJe;//这里需要取值工程量
 			}
 			else if (ErrorType.IndexOf("金额") != -1)
 			{
@@ -249,10 +249,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				temp = ExecuteToString("select zdje from PingBiao_TB_ZanLieJEMX where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and DanWeiGuid='" + SqlValue(DanWeiGuid) + "' and XH='" + SqlValue(XH) + "'");
 				if (temp != "")
 				{
-					je0 = Convert.ToDecimal(temp);
+					tbJe = Convert.ToDecimal(temp);
 				}
 				// Amount error: tender minus bidder, e.g. 5000 − 4800 = 200.
-				return je - je0;
+				return je - tbJe;
 			}
 			return 0;
 		}

@@ -202,7 +202,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 		public decimal GetTiaoZhengJE(string XH, string DanWeiGCNo, string DanWeiGuid, string ErrorType)
 		{
 			decimal je = 0;
-			decimal je0=0;
+			decimal tbJe=0;
 			string temp = "";
 			if (ErrorType == "缺项目")
 			{
@@ -218,17 +218,17 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				temp = ExecuteToString("select je_Ok from PingBiao_TB_ZhuanYeGCZGJMX where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and DanWeiGuid='" + SqlValue(DanWeiGuid) + "' and XH='" + SqlValue(XH) + "'");
 				if (temp != "")
 				{
-					je0= Convert.ToDecimal(temp);
+					tbJe= Convert.ToDecimal(temp);
 				}
 				// Extra item subtracts the bidder's je_Ok, e.g. 3000 gives −3000.
-				return 0 - je0;//这里需要取值工程量
+				return 0 - tbJe;//这里需要取值工程量
 			}
 			else if (ErrorType.IndexOf("金额") != -1)
 			{
 				temp = ExecuteToString("select je_Ok from PingBiao_TB_ZhuanYeGCZGJMX where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and XH='" + SqlValue(XH) + "' and DanWeiGuid='" + SqlValue(DanWeiGuid) + "'");
 				if (temp != "")
 				{
-					je0 = Convert.ToDecimal(temp);
+					tbJe = Convert.ToDecimal(temp);
 				}
 				temp= ExecuteToString("select je from PingBiao_ZB_ZhuanYeGCZGJ where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and XH='" + SqlValue(XH) + "'");
 				if (temp != "")
@@ -237,7 +237,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				}
 				// Amount error: tender je minus bidder je_Ok, e.g. 10000 − 9500 = 500; an empty
 				// result counts as 0.
-				return je - je0;
+				return je - tbJe;
 			}
 			// Any other error type carries no amount adjustment.
 			return 0;
