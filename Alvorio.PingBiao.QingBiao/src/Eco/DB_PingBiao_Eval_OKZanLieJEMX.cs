@@ -88,12 +88,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				tempError = "";
 				ErrorContent = "";
 				RightContent = "";
-				// Xh is placed into the filter unescaped, so a quote in a bidder's XH changes the
-				// filter expression.
 				drs = dvInfo.Table.Select("XH='" + Xh + "'");
 				// A second tender row with this XH passes over this item; the rest of the unit is
 				// still checked and saved.
-				if (drs.Length > 1)//修改记录重复的BUG
+				if (drs.Length > 1)
 				{
 					continue;
 				}
@@ -143,7 +141,6 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 						ErrorContent = ErrorContent + "错误金额：" + ComFunction.FormatXiaoShuCount(je, 2) + "~";
 					}
 				}
-				///整理提高速度
 				if (tempError.EndsWith(",<br/>"))
 				{
 					// Drops the trailing ",<br/>" (6 characters) so the split below does not count
@@ -164,11 +161,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				}
 			}
 
-			//重复//修改前边执行一遍数量单价
+			//重复
 			if (QingBiaoCfg.ZljeCFError)
 			{
 				PingBiao_TB_ZanLieJEMX info = new PingBiao_TB_ZanLieJEMX(this);
-				info.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);//重新修正后取值，修改后不在赋继续使用lstTB_QingDanItem
+				info.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
 				// Repeated items are read from a fresh load rather than lstTB, whose keys cannot
 				// hold duplicates; they carry zero adjustment.
 				foreach (var item in info.GetRepeatQD())
@@ -228,7 +225,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				{
 					je = Convert.ToDecimal(temp);
 				}
-				return je;//这里需要取值工程量--已经在前边进行重新了
+				return je;
 			}
 			else if (ErrorType == "多项目")
 			{
@@ -237,7 +234,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				{
 					tbJe = Convert.ToDecimal(temp);
 				}
-				return 0 - tbJe;//这里需要取值工程量
+				return 0 - tbJe;
 			}
 			else if (ErrorType.IndexOf("金额") != -1)
 			{

@@ -69,7 +69,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 			string tempError = "";//错误信息待整理
 			string ErrorContent = "";//错误内容
 			string RightContent = "";//正确内容
-			DataRow[] drs;//10-3--由dtInfo改为dvInfo提高速度
+			DataRow[] drs;
 			foreach (var tbKV in lstTB)
 			{
 				Xh = tbKV.Value.Xh;
@@ -79,11 +79,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				tempError = "";
 				ErrorContent = "";
 				RightContent = "";
-				// Xh goes into the filter unescaped; a quote in it changes the expression.
 				drs = dvInfo.Table.Select("XH='" + Xh + "'");
 				// A second tender row with this XH passes over this item; the rest of the unit is
 				// still checked and saved.
-				if (drs.Length > 1)//修改记录重复的BUG
+				if (drs.Length > 1)
 				{
 					continue;
 				}
@@ -130,7 +129,6 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 						ErrorContent = ErrorContent + "错误金额：" + ComFunction.FormatXiaoShuCount(Je, 2) + "~";
 					}
 				}
-				///整理提高速度
 				if (tempError.EndsWith(",<br/>"))
 				{
 					// Removes the trailing ",<br/>" so ErrorNum counts only real errors, e.g. two
@@ -154,7 +152,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 			if (QingBiaoCfg.ZygczgjCFError)
 			{
 				PingBiao_TB_ZhuanYeGCZGJMX info = new PingBiao_TB_ZhuanYeGCZGJMX(this);
-				info.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);//重新修正后取值，修改后不在赋继续使用lstTB_QingDanItem
+				info.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
 				// Duplicates come from a fresh load, since lstTB is keyed and cannot show them;
 				// each is recorded with zero adjustment.
 				foreach (var item in info.GetRepeatQD())
@@ -211,7 +209,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				{
 					je = Convert.ToDecimal(temp);
 				}
-				return je;//这里需要取值工程量
+				return je;
 			}
 			else if (ErrorType == "多项目")
 			{
@@ -221,7 +219,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 					tbJe= Convert.ToDecimal(temp);
 				}
 				// Extra item subtracts the bidder's je_Ok, e.g. 3000 gives −3000.
-				return 0 - tbJe;//这里需要取值工程量
+				return 0 - tbJe;
 			}
 			else if (ErrorType.IndexOf("金额") != -1)
 			{
