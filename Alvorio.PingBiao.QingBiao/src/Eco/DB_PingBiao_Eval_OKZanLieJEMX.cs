@@ -84,16 +84,14 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				Xh = tbKV.Value.Xh;
 				Mc = tbKV.Value.Mc;
 				Dw = tbKV.Value.Dw;
-				je = Convert.ToDecimal(tbKV.Value.ZdJe);
+				je = tbKV.Value.ZdJe;
 				tempError = "";
 				ErrorContent = "";
 				RightContent = "";
-				// Xh is placed into the filter unescaped, so a quote in a bidder's XH changes the
-				// filter expression.
 				drs = dvInfo.Table.Select("XH='" + Xh + "'");
 				// A second tender row with this XH passes over this item; the rest of the unit is
 				// still checked and saved.
-				if (drs.Length > 1)//修改记录重复的BUG
+				if (drs.Length > 1)
 				{
 					continue;
 				}
@@ -139,11 +137,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 					if (ComFunction.FormatXiaoShuCount(je, 2) != ComFunction.FormatXiaoShuCount(lstZB[tbKV.Key].ZdJe, 2))
 					{
 						tempError = tempError + "金额错误,<br/>";
-						RightContent = RightContent + "正确金额：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstZB[tbKV.Key].ZdJe), 2) + "~";
+						RightContent = RightContent + "正确金额：" + ComFunction.FormatXiaoShuCount(lstZB[tbKV.Key].ZdJe, 2) + "~";
 						ErrorContent = ErrorContent + "错误金额：" + ComFunction.FormatXiaoShuCount(je, 2) + "~";
 					}
 				}
-				///整理提高速度
 				if (tempError.EndsWith(",<br/>"))
 				{
 					// Drops the trailing ",<br/>" (6 characters) so the split below does not count
@@ -164,20 +161,20 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				}
 			}
 
-			//重复//修改前边执行一遍数量单价
+			//重复
 			if (QingBiaoCfg.ZljeCFError)
 			{
 				PingBiao_TB_ZanLieJEMX info = new PingBiao_TB_ZanLieJEMX(this);
-				info.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);//重新修正后取值，修改后不在赋继续使用lstTB_QingDanItem
+				info.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
 				// Repeated items are read from a fresh load rather than lstTB, whose keys cannot
 				// hold duplicates; they carry zero adjustment.
-				foreach (var item1 in info.GetRepeatQD())
+				foreach (var item in info.GetRepeatQD())
 				{
-					InsertError_OtherItem(ref dtError, BiaoDuanGuid, item1.DanWeiGCNO, item1.DanWeiGCName, item1.DanWeiGuid, item1.DanWeiName, item1.Xh, item1.Mc, "", "", 1, 0, "100", "暂列金额", "暂列金额重复", 0);
+					InsertError_OtherItem(ref dtError, BiaoDuanGuid, item.DanWeiGCNO, item.DanWeiGCName, item.DanWeiGuid, item.DanWeiName, item.Xh, item.Mc, "", "", 1, 0, "100", "暂列金额", "暂列金额重复", 0);
 				}
 			}
 			//插入数据库
-			ExecDBSaveTable_SqlBulkCopy(dtError, tableName.ToString(), 500, fieldList);
+			ExecDBSaveTable_SqlBulkCopy(dtError, tableName, 500, fieldList);
 		}
 
 
@@ -217,7 +214,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 		public decimal GetTiaoZhengJE(string XH, string DanWeiGCNo, string DanWeiGuid, string ErrorType)
 		{
 			decimal je = 0;
-			decimal je0 = 0;
+			decimal tbJe = 0;
 			string temp = "";
 			// Missing item: adjustment is the tender amount, e.g. zdje 5000 gives +5000; an empty
 			// result gives 0.
@@ -228,16 +225,16 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				{
 					je = Convert.ToDecimal(temp);
 				}
-				return je;//这里需要取值工程量--已经在前边进行重新了
+				return je;
 			}
 			else if (ErrorType == "多项目")
 			{
 				temp = ExecuteToString("select zdje from PingBiao_TB_ZanLieJEMX where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and DanWeiGuid='" + SqlValue(DanWeiGuid) + "' and XH='" + SqlValue(XH) + "'");
 				if (temp != "")
 				{
-					je0 = Convert.ToDecimal(temp);
+					tbJe = Convert.ToDecimal(temp);
 				}
-				return 0 - je0;//这里需要取值工程量
+				return 0 - tbJe;
 			}
 			else if (ErrorType.IndexOf("金额") != -1)
 			{
@@ -249,10 +246,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				temp = ExecuteToString("select zdje from PingBiao_TB_ZanLieJEMX where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and DanWeiGuid='" + SqlValue(DanWeiGuid) + "' and XH='" + SqlValue(XH) + "'");
 				if (temp != "")
 				{
-					je0 = Convert.ToDecimal(temp);
+					tbJe = Convert.ToDecimal(temp);
 				}
 				// Amount error: tender minus bidder, e.g. 5000 − 4800 = 200.
-				return je - je0;
+				return je - tbJe;
 			}
 			return 0;
 		}

@@ -69,21 +69,20 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 			string tempError = "";//错误信息待整理
 			string ErrorContent = "";//错误内容
 			string RightContent = "";//正确内容
-			DataRow[] drs;//10-3--由dtInfo改为dvInfo提高速度
+			DataRow[] drs;
 			foreach (var tbKV in lstTB)
 			{
 				Xh = tbKV.Value.Xh;
 				ItemName = tbKV.Value.Mc;
 				Gcnr = tbKV.Value.Gcnr;
-				Je = Convert.ToDecimal(tbKV.Value.Je);
+				Je = tbKV.Value.Je;
 				tempError = "";
 				ErrorContent = "";
 				RightContent = "";
-				// Xh goes into the filter unescaped; a quote in it changes the expression.
 				drs = dvInfo.Table.Select("XH='" + Xh + "'");
 				// A second tender row with this XH passes over this item; the rest of the unit is
 				// still checked and saved.
-				if (drs.Length > 1)//修改记录重复的BUG
+				if (drs.Length > 1)
 				{
 					continue;
 				}
@@ -126,11 +125,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 					if (ComFunction.FormatXiaoShuCount(Je, 2) != ComFunction.FormatXiaoShuCount(lstZB[tbKV.Key].Je, 2))
 					{
 						tempError = tempError + "金额错误,<br/>";
-						RightContent = RightContent + "正确金额：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstZB[tbKV.Key].Je), 2) + "~";
+						RightContent = RightContent + "正确金额：" + ComFunction.FormatXiaoShuCount(lstZB[tbKV.Key].Je, 2) + "~";
 						ErrorContent = ErrorContent + "错误金额：" + ComFunction.FormatXiaoShuCount(Je, 2) + "~";
 					}
 				}
-				///整理提高速度
 				if (tempError.EndsWith(",<br/>"))
 				{
 					// Removes the trailing ",<br/>" so ErrorNum counts only real errors, e.g. two
@@ -154,7 +152,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 			if (QingBiaoCfg.ZygczgjCFError)
 			{
 				PingBiao_TB_ZhuanYeGCZGJMX info = new PingBiao_TB_ZhuanYeGCZGJMX(this);
-				info.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);//重新修正后取值，修改后不在赋继续使用lstTB_QingDanItem
+				info.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
 				// Duplicates come from a fresh load, since lstTB is keyed and cannot show them;
 				// each is recorded with zero adjustment.
 				foreach (var item in info.GetRepeatQD())
@@ -163,7 +161,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				}
 			}
 			//插入数据库
-			ExecDBSaveTable_SqlBulkCopy(dtError, tableName.ToString(), 500, fieldList);
+			ExecDBSaveTable_SqlBulkCopy(dtError, tableName, 500, fieldList);
 		}
 
 
@@ -202,7 +200,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 		public decimal GetTiaoZhengJE(string XH, string DanWeiGCNo, string DanWeiGuid, string ErrorType)
 		{
 			decimal je = 0;
-			decimal je0=0;
+			decimal tbJe=0;
 			string temp = "";
 			if (ErrorType == "缺项目")
 			{
@@ -211,24 +209,24 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				{
 					je = Convert.ToDecimal(temp);
 				}
-				return je;//这里需要取值工程量
+				return je;
 			}
 			else if (ErrorType == "多项目")
 			{
 				temp = ExecuteToString("select je_Ok from PingBiao_TB_ZhuanYeGCZGJMX where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and DanWeiGuid='" + SqlValue(DanWeiGuid) + "' and XH='" + SqlValue(XH) + "'");
 				if (temp != "")
 				{
-					je0= Convert.ToDecimal(temp);
+					tbJe= Convert.ToDecimal(temp);
 				}
 				// Extra item subtracts the bidder's je_Ok, e.g. 3000 gives −3000.
-				return 0 - je0;//这里需要取值工程量
+				return 0 - tbJe;
 			}
 			else if (ErrorType.IndexOf("金额") != -1)
 			{
 				temp = ExecuteToString("select je_Ok from PingBiao_TB_ZhuanYeGCZGJMX where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and XH='" + SqlValue(XH) + "' and DanWeiGuid='" + SqlValue(DanWeiGuid) + "'");
 				if (temp != "")
 				{
-					je0 = Convert.ToDecimal(temp);
+					tbJe = Convert.ToDecimal(temp);
 				}
 				temp= ExecuteToString("select je from PingBiao_ZB_ZhuanYeGCZGJ where BiaoDuanGuid='" + SqlValue(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlValue(DanWeiGCNo) + "' and XH='" + SqlValue(XH) + "'");
 				if (temp != "")
@@ -237,7 +235,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 				}
 				// Amount error: tender je minus bidder je_Ok, e.g. 10000 − 9500 = 500; an empty
 				// result counts as 0.
-				return je - je0;
+				return je - tbJe;
 			}
 			// Any other error type carries no amount adjustment.
 			return 0;
