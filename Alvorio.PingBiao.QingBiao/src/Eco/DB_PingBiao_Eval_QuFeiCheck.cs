@@ -34,8 +34,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             System.Type type = base.QingBiaoFactory.GetOutDllType("QDPDFWriterDlg.QuFeiInfo");
             if (type != null)
             {
-                object obj2 = Activator.CreateInstance(type);
-                DataTable table = type.GetMethod("GetGuiFeiList").Invoke(obj2, new object[0]) as DataTable;
+                object quFeiInfo = Activator.CreateInstance(type);
+                DataTable table = type.GetMethod("GetGuiFeiList").Invoke(quFeiInfo, new object[0]) as DataTable;
                 if (table != null)
                     return table.DefaultView;
             }
@@ -47,8 +47,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             System.Type type = base.QingBiaoFactory.GetOutDllType("QDPDFWriterDlg.QuFeiInfo");
             if (type != null)
             {
-                object obj2 = Activator.CreateInstance(type);
-                DataTable table = type.GetMethod("GetGuiFeiProjectSet").Invoke(obj2, new object[0]) as DataTable;
+                object quFeiInfo = Activator.CreateInstance(type);
+                DataTable table = type.GetMethod("GetGuiFeiProjectSet").Invoke(quFeiInfo, new object[0]) as DataTable;
                 if (table != null)
                     return table.DefaultView;
             }
@@ -61,21 +61,21 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 this.GuiFeiListDv = this.GetGuiFeiList();
             if (dvGuiFeiProjectSet == null)
                 this.dvGuiFeiProjectSet = this.ExecuteDataView("SELECT  BelongXiaQuCode,OperateUserName,OperateDate,Row_ID,YearFlag,RowGuid,BiaoDuanGuid,DanWeiGcNO,DanWeiGcName,Guifei1,Guifei2,Guifei3,Guifei4,Guifei5,Guifei6,Guifei7,Guifei8,Guifei9,Guifei10,Guifei11,Guifei12,Guifei13,Guifei14,Guifei15,Guifei16,Guifei17,Guifei18,Guifei19,Guifei20,Guifei21 FROM PingBiao_Eval_GuiFeiProjectSet WHERE  BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "'");
-            this.GuiFeiListDv.RowFilter = "GuifeiLb='" + GuifeiLb + "' and guifeitype='" + guifeitype + "'"; ;
+            this.GuiFeiListDv.RowFilter = "GuifeiLb='" + GuifeiLb + "' and guifeitype='" + guifeitype + "'";
             dvGuiFeiProjectSet.RowFilter = "DanWeiGcNO ='" + DanWeiGcNO + "'";
             // Returns 0 when no fee definition matches the type and category.
             if (this.GuiFeiListDv.Count == 0)
                 return 0.0;
             // The tender's rate sits in a column named "GuiFei" plus the list's GuiFeiId, e.g. id
             // 3 reads column GuiFei3. Only GuiFei1 to GuiFei21 are selected.
-            string str = "GuiFei" + GuiFeiListDv[0]["GuiFeiId"];
-            string str2 = "";
-            if ((dvGuiFeiProjectSet.Count > 0) && !string.IsNullOrEmpty(dvGuiFeiProjectSet[0][str].ToString()))
-                str2 = dvGuiFeiProjectSet[0][str].ToString();
+            string feiLvColumn = "GuiFei" + GuiFeiListDv[0]["GuiFeiId"];
+            string feiLvText = "";
+            if ((dvGuiFeiProjectSet.Count > 0) && !string.IsNullOrEmpty(dvGuiFeiProjectSet[0][feiLvColumn].ToString()))
+                feiLvText = dvGuiFeiProjectSet[0][feiLvColumn].ToString();
             double result = 0.0;
             // An empty, missing or unparsable rate gives 0, because TryParse sets result to 0 on
             // failure.
-            double.TryParse(str2, out result);
+            double.TryParse(feiLvText, out result);
             return result;
         }
 
@@ -90,7 +90,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             // GuiFeiListDv.RowFilter on every call.
             for (int i = 0; i < this.GuiFeiListDv.Table.Rows.Count; i++)
             {
-                string str = this.GuiFeiListDv.Table.Rows[i]["GuifeiName"].ToString();
+                string quFeiName = this.GuiFeiListDv.Table.Rows[i]["GuifeiName"].ToString();
                 string guifeiType = this.GuiFeiListDv.Table.Rows[i]["GuifeiType"].ToString();
                 string guifeiLb = this.GuiFeiListDv.Table.Rows[i]["GuifeiLb"].ToString();
                 // GetTouBiaoPriced must run before GetQuFeiJS and GetFeiLv, because only it loads
@@ -103,29 +103,29 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 double feiYongPrice = this.GetFeiYongPrice(guifeiType, guifeiLb, DanWeiGuid, DanWeiGCNo);
                 // Recalculated amount = base times rate, where the rate is already divided by 100.
                 // Example: base 50000 and a stored rate of 3 give 50000 * 0.03 = 1500.
-                double num5 = feiYongPrice * feiLv;
-                decimal num6 = Convert.ToDecimal(touBiaoPriced);
-                decimal num7 = Convert.ToDecimal(num5);
-                string str4 = "1";
-                double num8 = 0.0;
+                double calPrice = feiYongPrice * feiLv;
+                decimal decTouBiaoPriced = Convert.ToDecimal(touBiaoPriced);
+                decimal decCalPrice = Convert.ToDecimal(calPrice);
+                string isOK = "1";
+                double tiaoZhengPrice = 0.0;
                 // Both sides are rounded to 2 places, midpoint away from zero, before comparing,
                 // so float noise from feiYongPrice * feiLv does not flag a line. Example: 1234.565
                 // and 1234.57 both become 1234.57 and match.
-                if (Math.Round(num6, 2, MidpointRounding.AwayFromZero) != Math.Round(num7, 2, MidpointRounding.AwayFromZero))
+                if (Math.Round(decTouBiaoPriced, 2, MidpointRounding.AwayFromZero) != Math.Round(decCalPrice, 2, MidpointRounding.AwayFromZero))
                 {
-                    str4 = "0";
+                    isOK = "0";
                     // The adjustment is recalculated minus bid, both rounded. Example: bid 100.00
                     // and recalculated 102.50 store 2.50; it stays 0 when the amounts match, even
                     // if only the rate differs.
-                    num8 = Convert.ToDouble((double)(Math.Round(num7, 2, MidpointRounding.AwayFromZero) - Math.Round(num6, 2, MidpointRounding.AwayFromZero)));
+                    tiaoZhengPrice = Convert.ToDouble(Math.Round(decCalPrice, 2, MidpointRounding.AwayFromZero) - Math.Round(decTouBiaoPriced, 2, MidpointRounding.AwayFromZero));
                 }
                 // A rate that differs from the tender's rate fails the line but leaves the
                 // adjustment amount unchanged.
                 if (Convert.ToDecimal(feiLv) != Convert.ToDecimal(zBFeiLv))
                 {
-                    str4 = "0";
+                    isOK = "0";
                 }
-                this.InsertError_QuFei(ref dtError, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, DanWeiGuid, DanWeiName, str, guifeiLb, quFeiJS, feiLv, Convert.ToDouble(Math.Round(num6, 2, MidpointRounding.AwayFromZero)), zBFeiLv, Convert.ToDouble(Math.Round(num7, 2, MidpointRounding.AwayFromZero)), feiYongPrice, str4, num8);
+                this.InsertError_QuFei(ref dtError, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, DanWeiGuid, DanWeiName, quFeiName, guifeiLb, quFeiJS, feiLv, Convert.ToDouble(Math.Round(decTouBiaoPriced, 2, MidpointRounding.AwayFromZero)), zBFeiLv, Convert.ToDouble(Math.Round(decCalPrice, 2, MidpointRounding.AwayFromZero)), feiYongPrice, isOK, tiaoZhengPrice);
             }
             this.ExecDBSaveTable_SqlBulkCopy(dtError, this.tableName, 500, this.fieldList);
         }
