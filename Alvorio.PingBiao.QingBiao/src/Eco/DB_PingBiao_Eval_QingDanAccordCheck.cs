@@ -144,18 +144,18 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (QingBiaoCfg.QueQingDan)
             {
                 //缺清单
-                foreach (var item2 in dicZBItems)
+                foreach (var itemZB in dicZBItems)
                 {
                     // Items are matched only by bill code, which is the dictionary key. A tender
                     // item whose code the bidder lacks is reported as missing (801), even if the
                     // bidder lists the same work under another code.
-                    if (!dicTBItems.ContainsKey(item2.Key))
+                    if (!dicTBItems.ContainsKey(itemZB.Key))
                     {
-                        InsertError_QingDanItem(ref dtError, BiaoDuanGuid, item2.Value.DANWEIGCNO
-                            , item2.Value.DanWeiGCName, DanWeiGuid, DanWeiName
-                            , item2.Value.QingDanNO, item2.Value.QingDanName, string.Empty
-                            , item2.Value.QingDanName, 1
-                            , GetTiaoZhengJE(item2.Value.QingDanNO, DanWeiGCNo, DanWeiGuid, "801", "8", BiaoDuanGuid, dicZBItems, dicTBItems)
+                        InsertError_QingDanItem(ref dtError, BiaoDuanGuid, itemZB.Value.DANWEIGCNO
+                            , itemZB.Value.DanWeiGCName, DanWeiGuid, DanWeiName
+                            , itemZB.Value.QingDanNO, itemZB.Value.QingDanName, string.Empty
+                            , itemZB.Value.QingDanName, 1
+                            , GetTiaoZhengJE(itemZB.Value.QingDanNO, DanWeiGCNo, DanWeiGuid, "801", "8", BiaoDuanGuid, dicZBItems, dicTBItems)
                             , "801", "8", 0);
                     }
                 }
@@ -312,13 +312,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (QingBiaoCfg.QueQingDanBT)
             {
                 //缺清单标题
-                foreach (var item2 in dicZBItems)
+                foreach (var itemZB in dicZBItems)
                 {
-                    if (!dicTBItems.ContainsKey(item2.Key))
+                    if (!dicTBItems.ContainsKey(itemZB.Key))
                     {
-                        InsertError_QingDanItem(ref dtError, BiaoDuanGuid, item2.Value.DanWeiGCNO
-                            , item2.Value.DanWeiGCName, DanWeiGuid, DanWeiName, item2.Value.QingDanNo, item2.Value.Mc
-                            , string.Empty, item2.Value.Mc, 1, new decimal(0)
+                        InsertError_QingDanItem(ref dtError, BiaoDuanGuid, itemZB.Value.DanWeiGCNO
+                            , itemZB.Value.DanWeiGCName, DanWeiGuid, DanWeiName, itemZB.Value.QingDanNo, itemZB.Value.Mc
+                            , string.Empty, itemZB.Value.Mc, 1, new decimal(0)
                             , "801"
                             , "清单标题缺项目", 0);
                     }
@@ -525,8 +525,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 // GetDvValue leaves its filter on dv_ZB and returns an empty string when there is
                 // no match. A unit work the tender does not have is therefore compared with "" as
                 // its parent.
-                string ps_parentno = GetDvValue(dv_ZB, "DanWeiGCNO='" + item["DanWeiGCNO"].ToString() + "'", "Parent_No");
-                if (item["Parent_No"].ToString() != ps_parentno)
+                string zbParentNo = GetDvValue(dv_ZB, "DanWeiGCNO='" + item["DanWeiGCNO"].ToString() + "'", "Parent_No");
+                if (item["Parent_No"].ToString() != zbParentNo)
                 {
                     //单位工程没在对应的单项工程下
                     InsertError_QingDanItem(ref dt, BiaoDuanGuid, item["DanWeiGCNO"].ToString(), item["DanWeiGCName"].ToString()
