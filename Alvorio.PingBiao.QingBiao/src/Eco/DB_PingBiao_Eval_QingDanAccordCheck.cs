@@ -704,7 +704,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 // Codes are selected by the first character of ItemValue. 9 returns the 9xx
                 // adjustment types, 8 returns the 8xx types, and anything else returns the 1xx
                 // types.
-                case 9:
+                case (int)ComFunction.QingDanErrType.多清单:
                     // Oracle uses substr, while the other database uses substring. The filter is
                     // otherwise the same.
                     if (IsOracle())
@@ -716,7 +716,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                         dv = ExecuteDataView("select * from VIEW_CodeMain_CodeItems where codename='符合性检查_调整方式' and substring(ItemValue,1,1)='9'");
                     }
                     break;
-                case 8:
+                case (int)ComFunction.QingDanErrType.缺清单:
                     if (IsOracle())
                     {
                         dv = ExecuteDataView("select * from VIEW_CodeMain_CodeItems where codename='符合性检查_调整方式' and substr(ItemValue,1,1)='8'");
