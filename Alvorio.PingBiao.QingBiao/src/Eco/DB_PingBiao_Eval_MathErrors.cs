@@ -567,16 +567,16 @@ namespace Alvorio.PingBiao.QingBiao.Eco
         {
             if (QingBiaoCfg.QingDanBJYZ)
             {
-                decimal UnitPriceForCalTotal = 0;
+                decimal QingDanTotalPrice = 0;
                 decimal TotalPrice = 0;
                 DataView dv = new DataView();
-                string str;
+                string markValue;
                 //工程量清单填写的报价
-                UnitPriceForCalTotal = ToDecimal(ExecuteToString(" select TouBiaoTotal from pingbiao_kaibiaotoubiao  where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "'"), 0);
+                QingDanTotalPrice = ToDecimal(ExecuteToString(" select TouBiaoTotal from pingbiao_kaibiaotoubiao  where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "'"), 0);
 
                 //开标一览表中投标报价列计算出来的“投标总价”值
-                str = ExecuteToString(" select Markvalue from PingBiao_TBInfoMx  where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "' and BookMarkName='投标总价'");
-                if (string.IsNullOrEmpty(str))
+                markValue = ExecuteToString(" select Markvalue from PingBiao_TBInfoMx  where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "' and BookMarkName='投标总价'");
+                if (string.IsNullOrEmpty(markValue))
                 {
                     //该项目无投标报价检查
                     return;
@@ -584,13 +584,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 
                 //工程量清单填写的报价-开标一览表中投标报价列计算出来的“投标总价”值
                 TotalPrice = ToDecimal(ExecuteToString(" select Markvalue from PingBiao_TBInfoMx  where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "' and BookMarkName='投标总价'"), 0);
-                if (IsPriceError(UnitPriceForCalTotal, TotalPrice))
+                if (IsPriceError(QingDanTotalPrice, TotalPrice))
                 {
                     //此处加Error判断是为了防止_MathError表中重复记录
                     if (MethErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=26").Length == 0)
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "工程量清单报价=投标函报价", "工程量清单报价不等于投标函报价", "工程量清单报价不等于投标函报价", TotalPrice, UnitPriceForCalTotal,
-                                                "1", "26", UnitPriceForCalTotal - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "工程量清单报价=投标函报价", "工程量清单报价不等于投标函报价", "工程量清单报价不等于投标函报价", TotalPrice, QingDanTotalPrice,
+                                                "1", "26", QingDanTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -635,16 +635,16 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             else
                 return dv[0][Field].ToString();
         }
-        protected decimal ToDecimal(object str, decimal defaultValue)
+        protected decimal ToDecimal(object value, decimal defaultValue)
         {
-            if (str == null)
+            if (value == null)
                 return defaultValue;
-            else if (str.ToString() == "")
+            else if (value.ToString() == "")
                 return defaultValue;
             else
             {
                 decimal result = 0;
-                if (!decimal.TryParse(str.ToString(), out result))
+                if (!decimal.TryParse(value.ToString(), out result))
                     result = defaultValue;
                 return result;
             }
