@@ -314,11 +314,11 @@ namespace Alvorio.PingBiao.QingBiao.Entity
             string sql = db.DbProviderFactory.ToString() != "System.Data.OracleClient.OracleClientFactory" ?
               "SELECT Mc,DanWeiGCName,Xh,RcjId,Clbh,Ggxh,Dw,Dj,Hj,Sl,Bz,DanWeiGCNO,GCType FROM PingBiao_ZB_JiaGongCL WHERE  BiaoDuanGuid=@BiaoDuanGuid" :
                 "SELECT Mc,DanWeiGCName,Xh,RcjId,Clbh,Ggxh,Dw,Dj,Hj,Sl,Bz,DanWeiGCNO,GCType FROM PingBiao_ZB_JiaGongCL WHERE  BiaoDuanGuid=:BiaoDuanGuid";
-            DbCommand dbComment = db.GetSqlStringCommand(sql);
+            DbCommand dbCommand = db.GetSqlStringCommand(sql);
             // No command time limit; a long query waits indefinitely.
-            dbComment.CommandTimeout = 0;
-            db.AddInParameter(dbComment, "BiaoDuanGuid",DbType.String,BiaoDuanGuid);
-            using (IDataReader reader = db.ExecuteReader(dbComment))
+            dbCommand.CommandTimeout = 0;
+            db.AddInParameter(dbCommand, "BiaoDuanGuid",DbType.String,BiaoDuanGuid);
+            using (IDataReader reader = db.ExecuteReader(dbCommand))
             {
                 while (reader.Read())
                 {
@@ -438,11 +438,11 @@ namespace Alvorio.PingBiao.QingBiao.Entity
             string sql = db.DbProviderFactory.ToString() != "System.Data.OracleClient.OracleClientFactory" ?
               "SELECT * FROM PingBiao_ZB_JiaGongCL WHERE  BiaoDuanGuid=@BiaoDuanGuid AND DanWeiGCNO=@DanWeiGCNO " :
                 "SELECT * FROM PingBiao_ZB_JiaGongCL WHERE  BiaoDuanGuid=:BiaoDuanGuid AND DanWeiGCNO=:DanWeiGCNO ";
-            DbCommand dbComment = db.GetSqlStringCommand(sql);
-            dbComment.CommandTimeout = 0;
-            db.AddInParameter(dbComment, "BiaoDuanGuid",DbType.String,BiaoDuanGuid);
-            db.AddInParameter(dbComment,"DanWeiGCNO",DbType.String,DanWeiGCNO);
-            using (IDataReader reader = db.ExecuteReader(dbComment))
+            DbCommand dbCommand = db.GetSqlStringCommand(sql);
+            dbCommand.CommandTimeout = 0;
+            db.AddInParameter(dbCommand, "BiaoDuanGuid",DbType.String,BiaoDuanGuid);
+            db.AddInParameter(dbCommand,"DanWeiGCNO",DbType.String,DanWeiGCNO);
+            using (IDataReader reader = db.ExecuteReader(dbCommand))
             {
                 while (reader.Read())
                 {
