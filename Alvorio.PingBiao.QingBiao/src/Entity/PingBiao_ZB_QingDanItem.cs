@@ -230,15 +230,15 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // The grouping key is taken with ToString rather than the null check used
                     // below. Rows whose unit project number is null therefore all land in one
                     // shared group instead of being rejected.
-                    string comboxNO = dataReader["DANWEIGCNO"].ToString();
+                    string danWeiGCNO = dataReader["DANWEIGCNO"].ToString();
                     Dictionary<string, PingBiao_ZB_QingDanItem> dictItems = null;
                     // Each unit project's inner dictionary is created the first time the project
                     // appears, so the outer dictionary never holds an empty group.
-                    if (DictPackItems.ContainsKey(comboxNO)) dictItems = DictPackItems[comboxNO];
+                    if (DictPackItems.ContainsKey(danWeiGCNO)) dictItems = DictPackItems[danWeiGCNO];
                     else
                     {
                         dictItems = new Dictionary<string, PingBiao_ZB_QingDanItem>();
-                        DictPackItems.Add(comboxNO, dictItems);
+                        DictPackItems.Add(danWeiGCNO, dictItems);
                     }
                     PingBiao_ZB_QingDanItem entity = new PingBiao_ZB_QingDanItem(qbBase);
                     // The section GUID is copied from the argument rather than read back, since
