@@ -5,7 +5,6 @@ using System.Data.Common;
 using Alvorio.PingBiao.QingBiao;
 using Alvorio.PingBiao.QingBiao.Entity;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Alvorio.PingBiao.QingBiao;
 
 
 namespace Alvorio.PingBiao.QingBiao.Entity
