@@ -273,7 +273,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// <returns></returns>
         public Dictionary<string, PingBiao_ZB_MeasureItem> GetItems(string BiaoDuanGuid, string DANWEIGCNO)
         {
-            Dictionary<string, PingBiao_ZB_MeasureItem> item = new Dictionary<string, PingBiao_ZB_MeasureItem>();
+            Dictionary<string, PingBiao_ZB_MeasureItem> items = new Dictionary<string, PingBiao_ZB_MeasureItem>();
             Database db = qbBase.Db;
 
 
@@ -352,7 +352,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // database order.
                     try
                     {
-                        item.Add(measureItem.OrderNum, measureItem);
+                        items.Add(measureItem.OrderNum, measureItem);
                     }
                     catch { }
                     
@@ -360,7 +360,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
             }
 
             // If nothing matches, the dictionary is empty, never null.
-            return item;
+            return items;
         }
 
         #endregion
@@ -372,7 +372,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// <returns></returns>
         public Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem>> GetItems(string BiaoDuanGuid)
         {
-            Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem>> item = new Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem>>();
+            Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem>> items = new Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem>>();
             Database db = qbBase.Db;
             string sqlstring = "";
             // Only Oracle needs ':' markers. The OleDb branch and the fallback are identical.
@@ -406,13 +406,13 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     string DANWEIGCNO = dr["DANWEIGCNO"].ToString();
                     Dictionary<string, PingBiao_ZB_MeasureItem> sd = null;
                     // Each DanWeiGcNO gets one inner dictionary, created lazily on its first row.
-                    if (item.ContainsKey(DANWEIGCNO)) sd = item[DANWEIGCNO];
+                    if (items.ContainsKey(DANWEIGCNO)) sd = items[DANWEIGCNO];
                     else
                     {
                         sd = new Dictionary<string, PingBiao_ZB_MeasureItem>();
                         // The group is registered before the row's own Add. It can remain empty if
                         // every row for it is dropped below.
-                        item.Add(DANWEIGCNO, sd);
+                        items.Add(DANWEIGCNO, sd);
                     }
 
                     PingBiao_ZB_MeasureItem measureItem = new PingBiao_ZB_MeasureItem(qbBase);
@@ -469,7 +469,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                 }
             }
             // The outer dictionary is empty when the section has no rows.
-            return item;
+            return items;
         }
 
         #endregion

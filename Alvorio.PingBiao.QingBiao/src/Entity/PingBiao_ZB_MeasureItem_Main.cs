@@ -253,7 +253,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// <returns></returns>
         public Dictionary<string, PingBiao_ZB_MeasureItem_Main> GetItems(string BiaoDuanGuid, string DANWEIGCNO)
         {
-            Dictionary<string, PingBiao_ZB_MeasureItem_Main> item = new Dictionary<string, PingBiao_ZB_MeasureItem_Main>();
+            Dictionary<string, PingBiao_ZB_MeasureItem_Main> items = new Dictionary<string, PingBiao_ZB_MeasureItem_Main>();
             Database db = qbBase.Db;
 
 
@@ -326,7 +326,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // because the query has no ORDER BY.
                     try
                     {
-                        item.Add(measureItem.Xh, measureItem);
+                        items.Add(measureItem.Xh, measureItem);
                     }
                     catch { }
                     
@@ -334,7 +334,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
             }
 
             // An empty dictionary, not null, is returned when nothing matches.
-            return item;
+            return items;
         }
 
         #endregion
@@ -346,7 +346,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// <returns></returns>
         public Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem_Main>> GetItems(string BiaoDuanGuid)
         {
-            Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem_Main>> item = new Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem_Main>>();
+            Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem_Main>> items = new Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem_Main>>();
             Database db = qbBase.Db;
             string sqlstring = "";
                 // Only Oracle differs, using ':' markers. The OleDb branch and the fallback branch
@@ -381,13 +381,13 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     Dictionary<string, PingBiao_ZB_MeasureItem_Main> sd = null;
                     // The outer dictionary holds one inner dictionary per DanWeiGcNO. Each group
                     // is created on the first row that has that number.
-                    if (item.ContainsKey(DANWEIGCNO)) sd = item[DANWEIGCNO];
+                    if (items.ContainsKey(DANWEIGCNO)) sd = items[DANWEIGCNO];
                     else
                     {
                         sd = new Dictionary<string, PingBiao_ZB_MeasureItem_Main>();
                         // The group is added before its row is checked. A group can therefore stay
                         // empty if all of its rows are later dropped at the Add below.
-                        item.Add(DANWEIGCNO, sd);
+                        items.Add(DANWEIGCNO, sd);
                     }
 
                     PingBiao_ZB_MeasureItem_Main measureItem = new PingBiao_ZB_MeasureItem_Main(qbBase);
@@ -439,7 +439,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                 }
             }
             // Sections with no rows give an empty outer dictionary.
-            return item;
+            return items;
         }
 
         #endregion

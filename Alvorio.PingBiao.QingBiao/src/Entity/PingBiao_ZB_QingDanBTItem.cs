@@ -203,7 +203,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// <returns></returns>
         public Dictionary<string, Dictionary<string, PingBiao_ZB_QingDanBTItem>> GetItems(string BiaoDuanGuid)
         {
-            Dictionary<string, Dictionary<string, PingBiao_ZB_QingDanBTItem>> item = new Dictionary<string, Dictionary<string, PingBiao_ZB_QingDanBTItem>>();
+            Dictionary<string, Dictionary<string, PingBiao_ZB_QingDanBTItem>> items = new Dictionary<string, Dictionary<string, PingBiao_ZB_QingDanBTItem>>();
             Database db = qbBase.Db;
             // The two statements differ only in the parameter marker: ':' for Oracle and '@' for
             // other providers. No rows are filtered beyond the section.
@@ -227,13 +227,13 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     Dictionary<string, PingBiao_ZB_QingDanBTItem> sd = null;
                     // One inner dictionary per DanWeiGCNO, created on the first row seen for that
                     // number.
-                    if (item.ContainsKey(DANWEIGCNO)) sd = item[DANWEIGCNO];
+                    if (items.ContainsKey(DANWEIGCNO)) sd = items[DANWEIGCNO];
                     else
                     {
                         sd = new Dictionary<string, PingBiao_ZB_QingDanBTItem>();
                         // The group is added before the row. A group whose only rows are dropped
                         // at the Add stays in the result, empty.
-                        item.Add(DANWEIGCNO, sd);
+                        items.Add(DANWEIGCNO, sd);
                     }
                     PingBiao_ZB_QingDanBTItem Item_ThreeBT = new PingBiao_ZB_QingDanBTItem(qbBase);
                     // The argument is stored as BiaoDuanGuid, although the column is also
@@ -297,7 +297,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                 }
             }
             // The outer dictionary is empty when the section has no heading rows.
-            return item;
+            return items;
         }
 	}
 }
