@@ -256,16 +256,16 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // DBNull string form here, so all such rows share one group even though their
                     // DanWeiGCNO property stays null.
                     string DanWeiGCNO = dr["DanWeiGCNO"].ToString();
-                    Dictionary<string, PingBiao_ZB_CaiLiaoZGMX> temp = null;
+                    Dictionary<string, PingBiao_ZB_CaiLiaoZGMX> danWeiItems = null;
                     // The inner dictionary is created the first time a unit-project number
                     // appears. The outer map therefore holds only units that have at least one
                     // row.
                     if (items.ContainsKey(DanWeiGCNO))
-                        temp = items[DanWeiGCNO];
+                        danWeiItems = items[DanWeiGCNO];
                     else
                     {
-                        temp = new Dictionary<string, PingBiao_ZB_CaiLiaoZGMX>();
-                        items.Add(DanWeiGCNO, temp);
+                        danWeiItems = new Dictionary<string, PingBiao_ZB_CaiLiaoZGMX>();
+                        items.Add(DanWeiGCNO, danWeiItems);
                     }
                     PingBiao_ZB_CaiLiaoZGMX item = new PingBiao_ZB_CaiLiaoZGMX(qbBase);
                     // A NULL column leaves the property at its default: null for strings and 0 for
@@ -332,7 +332,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // does not fix.
                     try
                     {
-                        temp.Add(item.Clbh, item);
+                        danWeiItems.Add(item.Clbh, item);
                     }
                     catch { }
 

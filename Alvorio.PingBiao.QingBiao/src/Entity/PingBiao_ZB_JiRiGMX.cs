@@ -301,13 +301,13 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // lookups must resolve to the same column of the reader. A NULL value is
                     // turned into its DBNull string form, so such rows share one group.
                     string DanWeiGCNO = dr["DANWEIGCNO"].ToString();
-                    Dictionary<string, PingBiao_ZB_JiRiGMX> temp = null;
+                    Dictionary<string, PingBiao_ZB_JiRiGMX> danWeiItems = null;
                     if (items.ContainsKey(DanWeiGCNO))
-                        temp = items[DanWeiGCNO];
+                        danWeiItems = items[DanWeiGCNO];
                     else
                     {
-                        temp = new Dictionary<string, PingBiao_ZB_JiRiGMX>();
-                        items.Add(DanWeiGCNO, temp);
+                        danWeiItems = new Dictionary<string, PingBiao_ZB_JiRiGMX>();
+                        items.Add(DanWeiGCNO, danWeiItems);
                     }
                     PingBiao_ZB_JiRiGMX item = new PingBiao_ZB_JiRiGMX(qbBase);
                     if (!Convert.IsDBNull(dr["Xh"]))
@@ -352,7 +352,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // and the first row read is kept.
                     try
                     {
-                        temp.Add(item.Xh, item);
+                        danWeiItems.Add(item.Xh, item);
                     }
                     catch { }
                 }

@@ -404,15 +404,15 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     //判断是否有数据库不为空，不为空则赋值
                     //实例化类
                     string DANWEIGCNO = dr["DANWEIGCNO"].ToString();
-                    Dictionary<string, PingBiao_ZB_MeasureItem> sd = null;
+                    Dictionary<string, PingBiao_ZB_MeasureItem> danWeiItems = null;
                     // Each DanWeiGcNO gets one inner dictionary, created lazily on its first row.
-                    if (items.ContainsKey(DANWEIGCNO)) sd = items[DANWEIGCNO];
+                    if (items.ContainsKey(DANWEIGCNO)) danWeiItems = items[DANWEIGCNO];
                     else
                     {
-                        sd = new Dictionary<string, PingBiao_ZB_MeasureItem>();
+                        danWeiItems = new Dictionary<string, PingBiao_ZB_MeasureItem>();
                         // The group is registered before the row's own Add. It can remain empty if
                         // every row for it is dropped below.
-                        items.Add(DANWEIGCNO, sd);
+                        items.Add(DANWEIGCNO, danWeiItems);
                     }
 
                     PingBiao_ZB_MeasureItem measureItem = new PingBiao_ZB_MeasureItem(qbBase);
@@ -463,7 +463,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // values throw, the exception is swallowed, and the row is dropped.
                     try
                     {
-                        sd.Add(measureItem.OrderNum, measureItem);
+                        danWeiItems.Add(measureItem.OrderNum, measureItem);
                     }
                     catch { }
                 }

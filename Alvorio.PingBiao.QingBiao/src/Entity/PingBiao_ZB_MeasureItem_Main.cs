@@ -378,16 +378,16 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     //判断是否有数据库不为空，不为空则赋值
                     //实例化类
                     string DANWEIGCNO = dr["DANWEIGCNO"].ToString();
-                    Dictionary<string, PingBiao_ZB_MeasureItem_Main> sd = null;
+                    Dictionary<string, PingBiao_ZB_MeasureItem_Main> danWeiItems = null;
                     // The outer dictionary holds one inner dictionary per DanWeiGcNO. Each group
                     // is created on the first row that has that number.
-                    if (items.ContainsKey(DANWEIGCNO)) sd = items[DANWEIGCNO];
+                    if (items.ContainsKey(DANWEIGCNO)) danWeiItems = items[DANWEIGCNO];
                     else
                     {
-                        sd = new Dictionary<string, PingBiao_ZB_MeasureItem_Main>();
+                        danWeiItems = new Dictionary<string, PingBiao_ZB_MeasureItem_Main>();
                         // The group is added before its row is checked. A group can therefore stay
                         // empty if all of its rows are later dropped at the Add below.
-                        items.Add(DANWEIGCNO, sd);
+                        items.Add(DANWEIGCNO, danWeiItems);
                     }
 
                     PingBiao_ZB_MeasureItem_Main measureItem = new PingBiao_ZB_MeasureItem_Main(qbBase);
@@ -433,7 +433,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // so such rows can arrive here.
                     try
                     {
-                        sd.Add(measureItem.Xh, measureItem);
+                        danWeiItems.Add(measureItem.Xh, measureItem);
                     }
                     catch { }
                 }

@@ -202,13 +202,13 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // A NULL DanWeiGcNo is grouped under its DBNull string form, while the item's
                     // own DanWeiGcNo stays null.
                     string DanWeiGCNO = dr["DANWEIGCNO"].ToString();
-                    Dictionary<string, PingBiao_ZB_QdCSData> temp = null;
+                    Dictionary<string, PingBiao_ZB_QdCSData> danWeiItems = null;
                     if (items.ContainsKey(DanWeiGCNO))
-                        temp = items[DanWeiGCNO];
+                        danWeiItems = items[DanWeiGCNO];
                     else
                     {
-                        temp = new Dictionary<string, PingBiao_ZB_QdCSData>();
-                        items.Add(DanWeiGCNO, temp);
+                        danWeiItems = new Dictionary<string, PingBiao_ZB_QdCSData>();
+                        items.Add(DanWeiGCNO, danWeiItems);
                     }
                     PingBiao_ZB_QdCSData item = new PingBiao_ZB_QdCSData(qbBase);
                     // BiaoDuanGuid is not selected, so it is copied from the argument.
@@ -252,7 +252,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // NULL names are dropped without notice.
                     try
                     {
-                        temp.Add(item.CanShuName, item);
+                        danWeiItems.Add(item.CanShuName, item);
                     }
                     catch { }
 

@@ -224,16 +224,16 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     //判断是否有数据库不为空，不为空则赋值
                     //实例化类
                     string DANWEIGCNO = dr["DanWeiGCNO"].ToString();
-                    Dictionary<string, PingBiao_ZB_QingDanBTItem> sd = null;
+                    Dictionary<string, PingBiao_ZB_QingDanBTItem> danWeiItems = null;
                     // One inner dictionary per DanWeiGCNO, created on the first row seen for that
                     // number.
-                    if (items.ContainsKey(DANWEIGCNO)) sd = items[DANWEIGCNO];
+                    if (items.ContainsKey(DANWEIGCNO)) danWeiItems = items[DANWEIGCNO];
                     else
                     {
-                        sd = new Dictionary<string, PingBiao_ZB_QingDanBTItem>();
+                        danWeiItems = new Dictionary<string, PingBiao_ZB_QingDanBTItem>();
                         // The group is added before the row. A group whose only rows are dropped
                         // at the Add stays in the result, empty.
-                        items.Add(DANWEIGCNO, sd);
+                        items.Add(DANWEIGCNO, danWeiItems);
                     }
                     PingBiao_ZB_QingDanBTItem Item_ThreeBT = new PingBiao_ZB_QingDanBTItem(qbBase);
                     // The argument is stored as BiaoDuanGuid, although the column is also
@@ -291,7 +291,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // order.
                     try
                     {
-                        sd.Add(Item_ThreeBT.Xh, Item_ThreeBT);
+                        danWeiItems.Add(Item_ThreeBT.Xh, Item_ThreeBT);
                     }
                     catch { }
                 }

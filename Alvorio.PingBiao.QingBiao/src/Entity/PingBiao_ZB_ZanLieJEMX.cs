@@ -470,19 +470,19 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // upper-case name "DANWEIGCNO", which matches "DanWeiGCNO" in the SELECT list.
                     string danweiGCNO = dataReader["DANWEIGCNO"].ToString();
 
-                    Dictionary<string, PingBiao_ZB_ZanLieJEMX> tmp = null;
+                    Dictionary<string, PingBiao_ZB_ZanLieJEMX> danWeiItems = null;
 
                     // A unit project's inner dictionary is created on its first row and reused for
                     // its later rows.
                     if (result.ContainsKey(danweiGCNO))
-                        tmp = result[danweiGCNO];
+                        danWeiItems = result[danweiGCNO];
                     else
                     {
-                        tmp = new Dictionary<string, PingBiao_ZB_ZanLieJEMX>();
+                        danWeiItems = new Dictionary<string, PingBiao_ZB_ZanLieJEMX>();
                         // The group is added before the item, so a unit project whose rows are all
                         // dropped as duplicates or null Xh still shows up as an empty inner
                         // dictionary.
-                        result.Add(danweiGCNO, tmp);
+                        result.Add(danweiGCNO, danWeiItems);
                     }
 
                     PingBiao_ZB_ZanLieJEMX objInfo = new PingBiao_ZB_ZanLieJEMX(qbBase);
@@ -535,7 +535,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // different unit projects never clashes.
                     try
                     {
-                        tmp.Add(objInfo.Xh, objInfo);
+                        danWeiItems.Add(objInfo.Xh, objInfo);
                     }
                     catch { }
 

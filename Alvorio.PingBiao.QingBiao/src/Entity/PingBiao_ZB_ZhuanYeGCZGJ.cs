@@ -473,18 +473,18 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // empty string, while the property set below stays null for that row.
                     string danweiGCNO = dataReader["DANWEIGCNO"].ToString();
 
-                    Dictionary<string, PingBiao_ZB_ZhuanYeGCZGJ> tmp = null;
+                    Dictionary<string, PingBiao_ZB_ZhuanYeGCZGJ> danWeiItems = null;
 
                     // Groups are created lazily on the first row of a unit project and filled by
                     // its later rows.
                     if (result.ContainsKey(danweiGCNO))
-                        tmp = result[danweiGCNO];
+                        danWeiItems = result[danweiGCNO];
                     else
                     {
-                        tmp = new Dictionary<string, PingBiao_ZB_ZhuanYeGCZGJ>();
+                        danWeiItems = new Dictionary<string, PingBiao_ZB_ZhuanYeGCZGJ>();
                         // The group is stored before its item, so a unit project may appear with
                         // an empty inner dictionary if all its rows are dropped.
-                        result.Add(danweiGCNO, tmp);
+                        result.Add(danweiGCNO, danWeiItems);
                     }
 
 
@@ -537,7 +537,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // with a null Xh, are skipped without notice.
                     try
                    {
-                        tmp.Add(objInfo.Xh, objInfo);
+                        danWeiItems.Add(objInfo.Xh, objInfo);
 
                 }
                    catch { }
