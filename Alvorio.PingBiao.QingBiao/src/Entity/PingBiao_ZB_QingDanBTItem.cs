@@ -235,22 +235,22 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         // at the Add stays in the result, empty.
                         items.Add(DANWEIGCNO, danWeiItems);
                     }
-                    PingBiao_ZB_QingDanBTItem Item_ThreeBT = new PingBiao_ZB_QingDanBTItem(qbBase);
+                    PingBiao_ZB_QingDanBTItem biaoTiItem = new PingBiao_ZB_QingDanBTItem(qbBase);
                     // The argument is stored as BiaoDuanGuid, although the column is also
                     // selected. The two match because of the WHERE clause.
-                    Item_ThreeBT.BiaoDuanGuid = BiaoDuanGuid;
+                    biaoTiItem.BiaoDuanGuid = BiaoDuanGuid;
                     if (dr["Row_ID"] != DBNull.Value)
                     {
                         // Row_ID keeps its default of 0 when the column is NULL.
-                        Item_ThreeBT.Row_ID = System.Convert.ToInt32(dr["Row_ID"]);
+                        biaoTiItem.Row_ID = System.Convert.ToInt32(dr["Row_ID"]);
                     }
                     if (dr["Xh"] != DBNull.Value)
                     {
-                        Item_ThreeBT.Xh = System.Convert.ToString(dr["Xh"]);
+                        biaoTiItem.Xh = System.Convert.ToString(dr["Xh"]);
                     }
                     if (dr["Mc"] != DBNull.Value)
                     {
-                        Item_ThreeBT.Mc = System.Convert.ToString(dr["Mc"]);
+                        biaoTiItem.Mc = System.Convert.ToString(dr["Mc"]);
                     }
                     if (dr["ZongheTotalPrice"] != DBNull.Value)
                     {
@@ -258,32 +258,32 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         // columns do not throw. Non-empty text is parsed by
                         // Convert.ToDecimal(string) with the current culture's number format. A
                         // text value that does not parse throws and aborts the whole read.
-                        Item_ThreeBT.ZongheTotalPrice = System.Convert.ToDecimal(dr["ZongheTotalPrice"].ToString() == "" ? "0" : dr["ZongheTotalPrice"].ToString());
+                        biaoTiItem.ZongheTotalPrice = System.Convert.ToDecimal(dr["ZongheTotalPrice"].ToString() == "" ? "0" : dr["ZongheTotalPrice"].ToString());
                     }
                     if (dr["ZongheUnitPrice"] != DBNull.Value)
                     {
-                        Item_ThreeBT.ZongheUnitPrice = System.Convert.ToDecimal(dr["ZongheUnitPrice"].ToString() == "" ? "0" : dr["ZongheUnitPrice"].ToString());
+                        biaoTiItem.ZongheUnitPrice = System.Convert.ToDecimal(dr["ZongheUnitPrice"].ToString() == "" ? "0" : dr["ZongheUnitPrice"].ToString());
                     }
                     if (dr["Bz"] != DBNull.Value)
                     {
-                        Item_ThreeBT.Bz = System.Convert.ToString(dr["Bz"]);
+                        biaoTiItem.Bz = System.Convert.ToString(dr["Bz"]);
                     }
                     if (dr["DanWeiGCNO"] != DBNull.Value)
                     {
-                        Item_ThreeBT.DanWeiGCNO = System.Convert.ToString(dr["DanWeiGCNO"]);
+                        biaoTiItem.DanWeiGCNO = System.Convert.ToString(dr["DanWeiGCNO"]);
                     }
                     if (dr["DanWeiGCName"] != DBNull.Value)
                     {
-                        Item_ThreeBT.DanWeiGCName = System.Convert.ToString(dr["DanWeiGCName"]);
+                        biaoTiItem.DanWeiGCName = System.Convert.ToString(dr["DanWeiGCName"]);
                     }
                     if (dr["Quantity"] != DBNull.Value)
                     {
                         // This uses the same ""-to-0 rule as the price columns.
-                        Item_ThreeBT.Quantity = System.Convert.ToDecimal(dr["Quantity"].ToString() == "" ? "0" : dr["Quantity"].ToString());
+                        biaoTiItem.Quantity = System.Convert.ToDecimal(dr["Quantity"].ToString() == "" ? "0" : dr["Quantity"].ToString());
                     }
                     if (dr["Unit"] != DBNull.Value)
                     {
-                        Item_ThreeBT.Unit = System.Convert.ToString(dr["Unit"]);
+                        biaoTiItem.Unit = System.Convert.ToString(dr["Unit"]);
                     }
                     // The key is Xh, and the first row per Xh in each group wins. Duplicates and
                     // NULL Xh (Add throws ArgumentNullException) are swallowed, and the row is
@@ -291,7 +291,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // order.
                     try
                     {
-                        danWeiItems.Add(Item_ThreeBT.Xh, Item_ThreeBT);
+                        danWeiItems.Add(biaoTiItem.Xh, biaoTiItem);
                     }
                     catch { }
                 }
