@@ -233,7 +233,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     string danWeiGCNO = dataReader["DANWEIGCNO"].ToString();
                     Dictionary<string, PingBiao_ZB_QingDanItem> dictItems = null;
                     // Each unit project's inner dictionary is created the first time the project
-                    // appears, so the outer dictionary never holds an empty group.
+                    // appears. It stays empty if every row of that project is dropped at the Add.
                     if (DictPackItems.ContainsKey(danWeiGCNO)) dictItems = DictPackItems[danWeiGCNO];
                     else
                     {

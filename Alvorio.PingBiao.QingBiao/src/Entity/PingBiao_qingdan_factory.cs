@@ -303,7 +303,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
 
         private bool _isduplicate = false;
         /// <summary>
-        /// Holds the repeat lines found by this instance's GetItems calls. Nothing shown clears it,
+        /// Holds the repeat lines found by this instance's GetItems calls. Nothing here clears it,
         /// so calling GetItems again on the same instance adds to what is already there.
         /// </summary>
         private Collection<PingBiao_TB_QingDanBTItem> col = new Collection<PingBiao_TB_QingDanBTItem>();
