@@ -5,7 +5,6 @@ using System.Data.Common;
 using Alvorio.PingBiao.QingBiao;
 using Alvorio.PingBiao.QingBiao.Entity;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Alvorio.PingBiao.QingBiao;
 
 
 namespace Alvorio.PingBiao.QingBiao.Entity
@@ -274,7 +273,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// <returns></returns>
         public Dictionary<string, PingBiao_ZB_MeasureItem> GetItems(string BiaoDuanGuid, string DANWEIGCNO)
         {
-            Dictionary<string, PingBiao_ZB_MeasureItem> item = new Dictionary<string, PingBiao_ZB_MeasureItem>();
+            Dictionary<string, PingBiao_ZB_MeasureItem> items = new Dictionary<string, PingBiao_ZB_MeasureItem>();
             Database db = qbBase.Db;
 
 
@@ -353,7 +352,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // database order.
                     try
                     {
-                        item.Add(measureItem.OrderNum, measureItem);
+                        items.Add(measureItem.OrderNum, measureItem);
                     }
                     catch { }
                     
@@ -361,7 +360,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
             }
 
             // If nothing matches, the dictionary is empty, never null.
-            return item;
+            return items;
         }
 
         #endregion
@@ -373,7 +372,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// <returns></returns>
         public Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem>> GetItems(string BiaoDuanGuid)
         {
-            Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem>> item = new Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem>>();
+            Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem>> items = new Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem>>();
             Database db = qbBase.Db;
             string sqlstring = "";
             // Only Oracle needs ':' markers. The OleDb branch and the fallback are identical.
@@ -405,15 +404,15 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     //判断是否有数据库不为空，不为空则赋值
                     //实例化类
                     string DANWEIGCNO = dr["DANWEIGCNO"].ToString();
-                    Dictionary<string, PingBiao_ZB_MeasureItem> sd = null;
+                    Dictionary<string, PingBiao_ZB_MeasureItem> danWeiItems = null;
                     // Each DanWeiGcNO gets one inner dictionary, created lazily on its first row.
-                    if (item.ContainsKey(DANWEIGCNO)) sd = item[DANWEIGCNO];
+                    if (items.ContainsKey(DANWEIGCNO)) danWeiItems = items[DANWEIGCNO];
                     else
                     {
-                        sd = new Dictionary<string, PingBiao_ZB_MeasureItem>();
+                        danWeiItems = new Dictionary<string, PingBiao_ZB_MeasureItem>();
                         // The group is registered before the row's own Add. It can remain empty if
                         // every row for it is dropped below.
-                        item.Add(DANWEIGCNO, sd);
+                        items.Add(DANWEIGCNO, danWeiItems);
                     }
 
                     PingBiao_ZB_MeasureItem measureItem = new PingBiao_ZB_MeasureItem(qbBase);
@@ -464,13 +463,13 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // values throw, the exception is swallowed, and the row is dropped.
                     try
                     {
-                        sd.Add(measureItem.OrderNum, measureItem);
+                        danWeiItems.Add(measureItem.OrderNum, measureItem);
                     }
                     catch { }
                 }
             }
             // The outer dictionary is empty when the section has no rows.
-            return item;
+            return items;
         }
 
         #endregion

@@ -5,7 +5,6 @@ using System.Data.Common;
 using Alvorio.PingBiao.QingBiao;
 using Alvorio.PingBiao.QingBiao.Entity;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Alvorio.PingBiao.QingBiao;
 
 
 namespace Alvorio.PingBiao.QingBiao.Entity
@@ -254,7 +253,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// <returns></returns>
         public Dictionary<string, PingBiao_ZB_MeasureItem_Main> GetItems(string BiaoDuanGuid, string DANWEIGCNO)
         {
-            Dictionary<string, PingBiao_ZB_MeasureItem_Main> item = new Dictionary<string, PingBiao_ZB_MeasureItem_Main>();
+            Dictionary<string, PingBiao_ZB_MeasureItem_Main> items = new Dictionary<string, PingBiao_ZB_MeasureItem_Main>();
             Database db = qbBase.Db;
 
 
@@ -327,7 +326,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // because the query has no ORDER BY.
                     try
                     {
-                        item.Add(measureItem.Xh, measureItem);
+                        items.Add(measureItem.Xh, measureItem);
                     }
                     catch { }
                     
@@ -335,7 +334,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
             }
 
             // An empty dictionary, not null, is returned when nothing matches.
-            return item;
+            return items;
         }
 
         #endregion
@@ -347,7 +346,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// <returns></returns>
         public Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem_Main>> GetItems(string BiaoDuanGuid)
         {
-            Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem_Main>> item = new Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem_Main>>();
+            Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem_Main>> items = new Dictionary<string, Dictionary<string, PingBiao_ZB_MeasureItem_Main>>();
             Database db = qbBase.Db;
             string sqlstring = "";
                 // Only Oracle differs, using ':' markers. The OleDb branch and the fallback branch
@@ -379,16 +378,16 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     //判断是否有数据库不为空，不为空则赋值
                     //实例化类
                     string DANWEIGCNO = dr["DANWEIGCNO"].ToString();
-                    Dictionary<string, PingBiao_ZB_MeasureItem_Main> sd = null;
+                    Dictionary<string, PingBiao_ZB_MeasureItem_Main> danWeiItems = null;
                     // The outer dictionary holds one inner dictionary per DanWeiGcNO. Each group
                     // is created on the first row that has that number.
-                    if (item.ContainsKey(DANWEIGCNO)) sd = item[DANWEIGCNO];
+                    if (items.ContainsKey(DANWEIGCNO)) danWeiItems = items[DANWEIGCNO];
                     else
                     {
-                        sd = new Dictionary<string, PingBiao_ZB_MeasureItem_Main>();
+                        danWeiItems = new Dictionary<string, PingBiao_ZB_MeasureItem_Main>();
                         // The group is added before its row is checked. A group can therefore stay
                         // empty if all of its rows are later dropped at the Add below.
-                        item.Add(DANWEIGCNO, sd);
+                        items.Add(DANWEIGCNO, danWeiItems);
                     }
 
                     PingBiao_ZB_MeasureItem_Main measureItem = new PingBiao_ZB_MeasureItem_Main(qbBase);
@@ -434,13 +433,13 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // so such rows can arrive here.
                     try
                     {
-                        sd.Add(measureItem.Xh, measureItem);
+                        danWeiItems.Add(measureItem.Xh, measureItem);
                     }
                     catch { }
                 }
             }
             // Sections with no rows give an empty outer dictionary.
-            return item;
+            return items;
         }
 
         #endregion

@@ -5,7 +5,6 @@ using System.Data.Common;
 using Alvorio.PingBiao.QingBiao;
 using Alvorio.PingBiao.QingBiao.Entity;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Alvorio.PingBiao.QingBiao;
 
 
 namespace Alvorio.PingBiao.QingBiao.Entity
@@ -204,7 +203,7 @@ namespace Alvorio.PingBiao.QingBiao.Entity
         /// <returns></returns>
         public Dictionary<string, Dictionary<string, PingBiao_ZB_QingDanBTItem>> GetItems(string BiaoDuanGuid)
         {
-            Dictionary<string, Dictionary<string, PingBiao_ZB_QingDanBTItem>> item = new Dictionary<string, Dictionary<string, PingBiao_ZB_QingDanBTItem>>();
+            Dictionary<string, Dictionary<string, PingBiao_ZB_QingDanBTItem>> items = new Dictionary<string, Dictionary<string, PingBiao_ZB_QingDanBTItem>>();
             Database db = qbBase.Db;
             // The two statements differ only in the parameter marker: ':' for Oracle and '@' for
             // other providers. No rows are filtered beyond the section.
@@ -225,33 +224,33 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     //判断是否有数据库不为空，不为空则赋值
                     //实例化类
                     string DANWEIGCNO = dr["DanWeiGCNO"].ToString();
-                    Dictionary<string, PingBiao_ZB_QingDanBTItem> sd = null;
+                    Dictionary<string, PingBiao_ZB_QingDanBTItem> danWeiItems = null;
                     // One inner dictionary per DanWeiGCNO, created on the first row seen for that
                     // number.
-                    if (item.ContainsKey(DANWEIGCNO)) sd = item[DANWEIGCNO];
+                    if (items.ContainsKey(DANWEIGCNO)) danWeiItems = items[DANWEIGCNO];
                     else
                     {
-                        sd = new Dictionary<string, PingBiao_ZB_QingDanBTItem>();
+                        danWeiItems = new Dictionary<string, PingBiao_ZB_QingDanBTItem>();
                         // The group is added before the row. A group whose only rows are dropped
                         // at the Add stays in the result, empty.
-                        item.Add(DANWEIGCNO, sd);
+                        items.Add(DANWEIGCNO, danWeiItems);
                     }
-                    PingBiao_ZB_QingDanBTItem Item_ThreeBT = new PingBiao_ZB_QingDanBTItem(qbBase);
+                    PingBiao_ZB_QingDanBTItem biaoTiItem = new PingBiao_ZB_QingDanBTItem(qbBase);
                     // The argument is stored as BiaoDuanGuid, although the column is also
                     // selected. The two match because of the WHERE clause.
-                    Item_ThreeBT.BiaoDuanGuid = BiaoDuanGuid;
+                    biaoTiItem.BiaoDuanGuid = BiaoDuanGuid;
                     if (dr["Row_ID"] != DBNull.Value)
                     {
                         // Row_ID keeps its default of 0 when the column is NULL.
-                        Item_ThreeBT.Row_ID = System.Convert.ToInt32(dr["Row_ID"]);
+                        biaoTiItem.Row_ID = System.Convert.ToInt32(dr["Row_ID"]);
                     }
                     if (dr["Xh"] != DBNull.Value)
                     {
-                        Item_ThreeBT.Xh = System.Convert.ToString(dr["Xh"]);
+                        biaoTiItem.Xh = System.Convert.ToString(dr["Xh"]);
                     }
                     if (dr["Mc"] != DBNull.Value)
                     {
-                        Item_ThreeBT.Mc = System.Convert.ToString(dr["Mc"]);
+                        biaoTiItem.Mc = System.Convert.ToString(dr["Mc"]);
                     }
                     if (dr["ZongheTotalPrice"] != DBNull.Value)
                     {
@@ -259,32 +258,32 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                         // columns do not throw. Non-empty text is parsed by
                         // Convert.ToDecimal(string) with the current culture's number format. A
                         // text value that does not parse throws and aborts the whole read.
-                        Item_ThreeBT.ZongheTotalPrice = System.Convert.ToDecimal(dr["ZongheTotalPrice"].ToString() == "" ? "0" : dr["ZongheTotalPrice"].ToString());
+                        biaoTiItem.ZongheTotalPrice = System.Convert.ToDecimal(dr["ZongheTotalPrice"].ToString() == "" ? "0" : dr["ZongheTotalPrice"].ToString());
                     }
                     if (dr["ZongheUnitPrice"] != DBNull.Value)
                     {
-                        Item_ThreeBT.ZongheUnitPrice = System.Convert.ToDecimal(dr["ZongheUnitPrice"].ToString() == "" ? "0" : dr["ZongheUnitPrice"].ToString());
+                        biaoTiItem.ZongheUnitPrice = System.Convert.ToDecimal(dr["ZongheUnitPrice"].ToString() == "" ? "0" : dr["ZongheUnitPrice"].ToString());
                     }
                     if (dr["Bz"] != DBNull.Value)
                     {
-                        Item_ThreeBT.Bz = System.Convert.ToString(dr["Bz"]);
+                        biaoTiItem.Bz = System.Convert.ToString(dr["Bz"]);
                     }
                     if (dr["DanWeiGCNO"] != DBNull.Value)
                     {
-                        Item_ThreeBT.DanWeiGCNO = System.Convert.ToString(dr["DanWeiGCNO"]);
+                        biaoTiItem.DanWeiGCNO = System.Convert.ToString(dr["DanWeiGCNO"]);
                     }
                     if (dr["DanWeiGCName"] != DBNull.Value)
                     {
-                        Item_ThreeBT.DanWeiGCName = System.Convert.ToString(dr["DanWeiGCName"]);
+                        biaoTiItem.DanWeiGCName = System.Convert.ToString(dr["DanWeiGCName"]);
                     }
                     if (dr["Quantity"] != DBNull.Value)
                     {
                         // This uses the same ""-to-0 rule as the price columns.
-                        Item_ThreeBT.Quantity = System.Convert.ToDecimal(dr["Quantity"].ToString() == "" ? "0" : dr["Quantity"].ToString());
+                        biaoTiItem.Quantity = System.Convert.ToDecimal(dr["Quantity"].ToString() == "" ? "0" : dr["Quantity"].ToString());
                     }
                     if (dr["Unit"] != DBNull.Value)
                     {
-                        Item_ThreeBT.Unit = System.Convert.ToString(dr["Unit"]);
+                        biaoTiItem.Unit = System.Convert.ToString(dr["Unit"]);
                     }
                     // The key is Xh, and the first row per Xh in each group wins. Duplicates and
                     // NULL Xh (Add throws ArgumentNullException) are swallowed, and the row is
@@ -292,13 +291,13 @@ namespace Alvorio.PingBiao.QingBiao.Entity
                     // order.
                     try
                     {
-                        sd.Add(Item_ThreeBT.Xh, Item_ThreeBT);
+                        danWeiItems.Add(biaoTiItem.Xh, biaoTiItem);
                     }
                     catch { }
                 }
             }
             // The outer dictionary is empty when the section has no heading rows.
-            return item;
+            return items;
         }
 	}
 }
