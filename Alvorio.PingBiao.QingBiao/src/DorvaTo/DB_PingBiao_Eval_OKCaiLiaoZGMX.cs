@@ -171,7 +171,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         strErrors += "单价,<br/>";
 
 
-                        rightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstZB[kvp.Key].Dj), 2) + "~";
+                        rightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(lstZB[kvp.Key].Dj, 2) + "~";
                         errorContent += "错误单价：" + ComFunction.FormatXiaoShuCount(dj, 2) + "~";
                     }
                 }

@@ -86,9 +86,8 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 strRy = kvp.Value.RcjId;
                 strGGXH = kvp.Value.Ggxh;
                 strDW = kvp.Value.Dw;
-                // Dj is converted explicitly; the comparison below rounds both sides to 2
-                // decimals.
-                strDJ = Convert.ToDecimal(kvp.Value.Dj);
+                // The comparison below rounds both sides to 2 decimals.
+                strDJ = kvp.Value.Dj;
                 // These variables are declared outside the loop, so they must be reset on every
                 // row or errors would carry over between rows.
                 strErrors = "";
@@ -144,7 +143,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     if (ComFunction.FormatXiaoShuCount(strDJ, 2) != ComFunction.FormatXiaoShuCount(lstZB[kvp.Key].Dj, 2))
                     {
                         strErrors += "单价,\r\n";
-                        strRightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstZB[kvp.Key].Dj), 2) + "~";
+                        strRightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(lstZB[kvp.Key].Dj, 2) + "~";
                         strErrorContent += "错误单价：" + ComFunction.FormatXiaoShuCount(strDJ, 2) + "~";
                     }
                 }

@@ -80,9 +80,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             DataRow[] dr;
             foreach (KeyValuePair<string, PingBiao_TB_JiRiGMX> item in lstTBs)
             {
-                // Convert.ToDecimal throws if the quantity or price text is not numeric, which
-                // stops the check for the whole unit project.
-                xh = item.Value.Xh; mc = item.Value.Mc; sl = Convert.ToDecimal(item.Value.ZdSl); zhdj = Convert.ToDecimal(item.Value.Zhdj);
+                xh = item.Value.Xh; mc = item.Value.Mc; sl = item.Value.ZdSl; zhdj = item.Value.Zhdj;
                 zqZhengque = ""; zqCuowu = ""; ywChinese = "";
 
                 dr = dvzb.Table.Select("XH='" + EscapeLiteral(xh) + "'");
@@ -117,7 +115,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     if (ComFunction.FormatXiaoShuCount(sl, 2) != ComFunction.FormatXiaoShuCount(lstZBs[item.Key].ZdSl, 2))
                     {
                         zqZhengque += "数量,\r\n";
-                        zqCuowu += "正确数量：" + ComFunction.FormatXiaoShuCount(System.Convert.ToDecimal(lstZBs[item.Key].ZdSl), 2) + "~";
+                        zqCuowu += "正确数量：" + ComFunction.FormatXiaoShuCount(lstZBs[item.Key].ZdSl, 2) + "~";
                         ywChinese += "错误数量：" + ComFunction.FormatXiaoShuCount(sl, 2) + "~";
                     }
                 }
@@ -134,7 +132,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         // The adjustment is the bidder's price times the missing quantity, for
                         // example price 50 with standard 10 and bid 8 gives 50 × 2 = 100. A name
                         // error alone leaves it at zero.
-                        sum = zhdj * (System.Convert.ToDecimal(lstZBs[item.Key].ZdSl) - sl);
+                        sum = zhdj * (lstZBs[item.Key].ZdSl - sl);
                     }
 
                     // The error count is the number of comma-separated parts, so one error such as

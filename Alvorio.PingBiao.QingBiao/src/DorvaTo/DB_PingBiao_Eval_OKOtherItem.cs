@@ -47,7 +47,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     {
                         // The adjustment is the standard amount minus the bid amount; for example
                         // 10000 standard and 8000 bid gives +2000.
-                        this.InsertError_OtherItem(ref dtError, BiaoDuanGuid, dv_tbZL[0]["DanWeiGCNo"].ToString(), dv_tbZL[0]["DanWeiGCName"].ToString(), DanWeiGuid, DanWeiName, dv_tbZL[0]["OrderNum"].ToString(), dv_tbZL[0]["OtherItemName"].ToString(), "错误暂列金额：" + ComFunction.FormatXiaoShuCount(System.Convert.ToDecimal(tb123), 2), "正确暂列金额：" + ComFunction.FormatXiaoShuCount(System.Convert.ToDecimal(zb123), 2), 1, System.Convert.ToDecimal(zb123) - System.Convert.ToDecimal(tb123), "100", "其他项目", "暂列金额", System.Convert.ToInt32(dv_tbZL[0]["Row_ID"]));
+                        this.InsertError_OtherItem(ref dtError, BiaoDuanGuid, dv_tbZL[0]["DanWeiGCNo"].ToString(), dv_tbZL[0]["DanWeiGCName"].ToString(), DanWeiGuid, DanWeiName, dv_tbZL[0]["OrderNum"].ToString(), dv_tbZL[0]["OtherItemName"].ToString(), "错误暂列金额：" + ComFunction.FormatXiaoShuCount(tb123, 2), "正确暂列金额：" + ComFunction.FormatXiaoShuCount(zb123, 2), 1, zb123 - tb123, "100", "其他项目", "暂列金额", System.Convert.ToInt32(dv_tbZL[0]["Row_ID"]));
                     }
                 }
             }

@@ -84,7 +84,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 xh = item.Value.Xh;
                 mc = item.Value.Mc;
                 dw = item.Value.Dw;
-                dj = Convert.ToDecimal(item.Value.ZdJe);
+                dj = item.Value.ZdJe;
                 pcReason = "";
                 pcRight = "";
                 pcError = "";
@@ -140,7 +140,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     if (ComFunction.FormatXiaoShuCount(dj, 2) != ComFunction.FormatXiaoShuCount(lstQD[item.Key].ZdJe, 2))
                     {
                         pcReason += "金额,<br/>";
-                        pcRight += "正确金额：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstQD[item.Key].ZdJe), 2) + "~";
+                        pcRight += "正确金额：" + ComFunction.FormatXiaoShuCount(lstQD[item.Key].ZdJe, 2) + "~";
                         pcError += "错误金额：" + ComFunction.FormatXiaoShuCount(dj, 2) + "~";
                     }
                 }

@@ -79,7 +79,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 xh = item.Value.Xh;
                 mc = item.Value.Mc;
                 gcnr = item.Value.Gcnr;
-                dj = Convert.ToDecimal(item.Value.Je);
+                dj = item.Value.Je;
                 pcReason = "";
                 pcRight = "";
                 pcError = "";
@@ -135,7 +135,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     if (ComFunction.FormatXiaoShuCount(dj, 2) != ComFunction.FormatXiaoShuCount(lstQD[item.Key].Je, 2))
                     {
                         pcReason += "金额,<br/>";
-                        pcRight += "正确金额：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstQD[item.Key].Je), 2) + "~";
+                        pcRight += "正确金额：" + ComFunction.FormatXiaoShuCount(lstQD[item.Key].Je, 2) + "~";
                         pcError += "错误金额：" + ComFunction.FormatXiaoShuCount(dj, 2) + "~";
                     }
                 }
