@@ -111,24 +111,9 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
                     if (errType != "")
                     {
-                        string ErrorBiaoDuanGuid = BiaoDuanGuid;
-                        string ErrorDanWeiGCNo = item.Value.DANWEIGCNO;
-                        string ErrorDanWeiGCName = item.Value.DanWeiGCName;
-                        string ErrorDanWeiGuid = DanWeiGuid;
-                        string ErrorDanWeiName = DanWeiName;
-                        string ErrorXH = xh;
-                        string ErrorItemName = mc;
-                        string ErrorContent = ywErr;
-                        string RightContent = errZq;
-                        string ErrorType = ComFunction.GetErrorType(errType);
                         // GetErrorType is expected to return "code~count". The part after the "~"
                         // becomes the error count, and an answer without "~" throws here.
-                        int ErrorNum = Convert.ToInt32(ErrorType.Split('~')[1]);
-                        decimal TiaoZhengTotal = 0;
-                        string TiaoZhengType = "100";
-                        string ErrorDescription = "措施项目二";
-                        string ErrorCode = ComFunction.GetErrorType(errType);
-                        InsertError_Csxm2Item(ref dtError, ErrorBiaoDuanGuid, ErrorDanWeiGCNo, ErrorDanWeiGCName, ErrorDanWeiGuid, ErrorDanWeiName, ErrorXH, ErrorItemName, ErrorContent, RightContent, ErrorNum, TiaoZhengTotal, TiaoZhengType, ErrorDescription, ErrorCode.Split('~')[0], item.Value.Row_ID);
+                        InsertError_Csxm2Item(ref dtError, BiaoDuanGuid, item.Value.DANWEIGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, xh, mc, ywErr, errZq, Convert.ToInt32(ComFunction.GetErrorType(errType).Split('~')[1]), 0, "100", "措施项目二", ComFunction.GetErrorType(errType).Split('~')[0], item.Value.Row_ID);
                     }
                 }
             }
