@@ -75,13 +75,13 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 }
             }
 
-            string xh = "", ywChinese = "", zqZhengque = "", zqCuowu = "", mc = "";
+            string xh = "", errorContent = "", strErrors = "", rightContent = "", mc = "";
             decimal sl = 0, zhdj = 0;
             DataRow[] dr;
             foreach (KeyValuePair<string, PingBiao_TB_JiRiGMX> item in lstTBs)
             {
                 xh = item.Value.Xh; mc = item.Value.Mc; sl = item.Value.ZdSl; zhdj = item.Value.Zhdj;
-                zqZhengque = ""; zqCuowu = ""; ywChinese = "";
+                strErrors = ""; rightContent = ""; errorContent = "";
 
                 dr = dvzb.Table.Select("XH='" + EscapeLiteral(xh) + "'");
                 //多项检查
@@ -102,9 +102,9 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     // this normalisation removes are not reported.
                     if (ComFunction.FormatSpecialStr(mc) != ComFunction.FormatSpecialStr(lstZBs[item.Key].Mc))
                     {
-                        zqZhengque += "名称,\r\n";
-                        zqCuowu += "正确名称：" + lstZBs[item.Key].Mc + "~";
-                        ywChinese += "错误名称：" + mc + "~";
+                        strErrors += "名称,\r\n";
+                        rightContent += "正确名称：" + lstZBs[item.Key].Mc + "~";
+                        errorContent += "错误名称：" + mc + "~";
                     }
 
                 }
@@ -114,20 +114,20 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     // Quantities are compared at two decimals, so 1.004 and 1.00 count as equal.
                     if (ComFunction.FormatXiaoShuCount(sl, 2) != ComFunction.FormatXiaoShuCount(lstZBs[item.Key].ZdSl, 2))
                     {
-                        zqZhengque += "数量,\r\n";
-                        zqCuowu += "正确数量：" + ComFunction.FormatXiaoShuCount(lstZBs[item.Key].ZdSl, 2) + "~";
-                        ywChinese += "错误数量：" + ComFunction.FormatXiaoShuCount(sl, 2) + "~";
+                        strErrors += "数量,\r\n";
+                        rightContent += "正确数量：" + ComFunction.FormatXiaoShuCount(lstZBs[item.Key].ZdSl, 2) + "~";
+                        errorContent += "错误数量：" + ComFunction.FormatXiaoShuCount(sl, 2) + "~";
                     }
                 }
                 // Trims the last comma and line break, so a single error reads "名称" and not "名称,\r\n".
-                if (zqZhengque.EndsWith("\r\n"))
+                if (strErrors.EndsWith("\r\n"))
                 {
-                    zqZhengque = zqZhengque.Substring(0, zqZhengque.Length - 3);
+                    strErrors = strErrors.Substring(0, strErrors.Length - 3);
                 }
-                if (zqZhengque != "")
+                if (strErrors != "")
                 {
                     decimal sum = 0;
-                    if (zqZhengque.IndexOf("数量") != -1)
+                    if (strErrors.IndexOf("数量") != -1)
                     {
                         // The adjustment is the bidder's price times the missing quantity, for
                         // example price 50 with standard 10 and bid 8 gives 50 × 2 = 100. A name
@@ -137,7 +137,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
                     // The error count is the number of comma-separated parts, so one error such as
                     // "名称" gives 1.
-                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, item.Value.DanWeiGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, xh, mc, ywChinese, zqCuowu, zqZhengque.Split(',').Length, sum, "100", "计日工", zqZhengque, item.Value.Row_ID);
+                    InsertError_OtherItem(ref dtError, BiaoDuanGuid, item.Value.DanWeiGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, xh, mc, errorContent, rightContent, strErrors.Split(',').Length, sum, "100", "计日工", strErrors, item.Value.Row_ID);
                 }
             }
             //重复项检查

@@ -84,36 +84,36 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     }
                     string xh = item.Value.OrderNum;
                     string mc = item.Value.MeasureItemName;
-                    string errZq = "", errType = "", ywErr = "", zqErr = "";
+                    string rightContent = "", errType = "", errorContent = "", zqErr = "";
                     if (ComFunction.FormatSpecialStr(mc) != ComFunction.FormatSpecialStr(lstZBs[item.Key].MeasureItemName))
                     {
                         // The codes 1, 3 and 4 stand for name, unit and quantity and are turned
                         // into the stored error type by GetErrorType.
                         errType += "1,";
-                        errZq = errZq + "正确名称：" + lstZBs[item.Key].MeasureItemName + "~";
-                        ywErr = ywErr + "错误名称：" + mc + "~";
+                        rightContent = rightContent + "正确名称：" + lstZBs[item.Key].MeasureItemName + "~";
+                        errorContent = errorContent + "错误名称：" + mc + "~";
                     }
                     if (ComFunction.FormatSpecialStr(item.Value.Unit) != ComFunction.FormatSpecialStr(lstZBs[item.Key].Unit))
                     {
                         errType += "3,";
-                        errZq = errZq + "正确单位：" + lstZBs[item.Key].Unit + "~";
-                        ywErr = ywErr + "错误单位：" + item.Value.Unit + "~";
+                        rightContent = rightContent + "正确单位：" + lstZBs[item.Key].Unit + "~";
+                        errorContent = errorContent + "错误单位：" + item.Value.Unit + "~";
                     }
                     // Quantities are compared exactly, with no rounding, unlike the day-work
                     // check.
                     if (item.Value.Quantity != lstZBs[item.Key].Quantity)
                     {
                         errType += "4,";
-                        errZq = errZq + "正确数量：" + ComFunction.GetQuantity(lstZBs[item.Key].Quantity.ToString()) + "~";
+                        rightContent = rightContent + "正确数量：" + ComFunction.GetQuantity(lstZBs[item.Key].Quantity.ToString()) + "~";
                         // This text has no trailing "~", unlike the name and unit parts.
-                        ywErr = ywErr + "错误数量：" + ComFunction.GetQuantity(item.Value.Quantity.ToString());
+                        errorContent = errorContent + "错误数量：" + ComFunction.GetQuantity(item.Value.Quantity.ToString());
                     }
 
                     if (errType != "")
                     {
                         // GetErrorType is expected to return "code~count". The part after the "~"
                         // becomes the error count, and an answer without "~" throws here.
-                        InsertError_Csxm2Item(ref dtError, BiaoDuanGuid, item.Value.DANWEIGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, xh, mc, ywErr, errZq, Convert.ToInt32(ComFunction.GetErrorType(errType).Split('~')[1]), 0, "100", "措施项目二", ComFunction.GetErrorType(errType).Split('~')[0], item.Value.Row_ID);
+                        InsertError_Csxm2Item(ref dtError, BiaoDuanGuid, item.Value.DANWEIGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, xh, mc, errorContent, rightContent, Convert.ToInt32(ComFunction.GetErrorType(errType).Split('~')[1]), 0, "100", "措施项目二", ComFunction.GetErrorType(errType).Split('~')[0], item.Value.Row_ID);
                     }
                 }
             }
