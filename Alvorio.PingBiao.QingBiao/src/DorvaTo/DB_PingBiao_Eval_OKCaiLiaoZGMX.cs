@@ -102,7 +102,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             foreach (KeyValuePair<string, PingBiao_TB_CaiLiaoZGMX> kvp in lstTB)
             {
                 string xh = kvp.Value.Xh;
-                string mingchen = kvp.Value.Clbh;
+                string clbh = kvp.Value.Clbh;
                 string ry = kvp.Value.RcjId;
                 string mc = kvp.Value.Mc;
                 string ggxh = kvp.Value.Ggxh;

@@ -69,25 +69,25 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             string strID = "";
             string strMingChen = "";
             string strRy = "";
-            string strMC = "";
+            string strClbh = "";
             string strGGXH = "";
             string strDW = "";
             string strErrors = "";
             string strRightContent = "";
             string strErrorContent = "";
-            decimal strDJ = 0;
+            decimal dj = 0;
 
             foreach (KeyValuePair<string, PingBiao_TB_FbrgyclMx> kvp in lstTB)
             {
 
                 strID = kvp.Value.Xh;
                 strMingChen = kvp.Value.Mc;
-                strMC = kvp.Value.Clbh;
+                strClbh = kvp.Value.Clbh;
                 strRy = kvp.Value.RcjId;
                 strGGXH = kvp.Value.Ggxh;
                 strDW = kvp.Value.Dw;
                 // The comparison below rounds both sides to 2 decimals.
-                strDJ = kvp.Value.Dj;
+                dj = kvp.Value.Dj;
                 // These variables are declared outside the loop, so they must be reset on every
                 // row or errors would carry over between rows.
                 strErrors = "";
@@ -100,7 +100,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     {
                         //这个错误不需要选择修正类型
                         InsertError_OtherItem(ref dtError, BiaoDuanGuid, kvp.Value.DanWeiGCNO, kvp.Value.DanWeiGCName, DanWeiGuid, DanWeiName,
-                             strMC, strMingChen, kvp.Value.Mc, "", 1, 0, "000", "甲供材料", "多项目", kvp.Value.Row_ID);
+                             strClbh, strMingChen, kvp.Value.Mc, "", 1, 0, "000", "甲供材料", "多项目", kvp.Value.Row_ID);
 
                         continue;
                     }
@@ -140,11 +140,11 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 //3.2单价是否不同，需在设置中配置是否检查单价
                 if (QingBiaoCfgTD.JgclDJError)
                 {
-                    if (ComFunction.FormatXiaoShuCount(strDJ, 2) != ComFunction.FormatXiaoShuCount(lstZB[kvp.Key].Dj, 2))
+                    if (ComFunction.FormatXiaoShuCount(dj, 2) != ComFunction.FormatXiaoShuCount(lstZB[kvp.Key].Dj, 2))
                     {
                         strErrors += "单价,\r\n";
                         strRightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(lstZB[kvp.Key].Dj, 2) + "~";
-                        strErrorContent += "错误单价：" + ComFunction.FormatXiaoShuCount(strDJ, 2) + "~";
+                        strErrorContent += "错误单价：" + ComFunction.FormatXiaoShuCount(dj, 2) + "~";
                     }
                 }
                 if (strErrors.EndsWith(",\r\n"))
@@ -158,7 +158,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 if (strErrors != "")
                 {
                     InsertError_OtherItem(ref dtError, BiaoDuanGuid, kvp.Value.DanWeiGCNO, kvp.Value.DanWeiGCName, DanWeiGuid, DanWeiName,
-                         strMC, strMingChen, strErrorContent, strRightContent, strErrors.Split(',').Length, 0, "000", "甲供材料", strErrors, kvp.Value.Row_ID);
+                         strClbh, strMingChen, strErrorContent, strRightContent, strErrors.Split(',').Length, 0, "000", "甲供材料", strErrors, kvp.Value.Row_ID);
                 }
             }
 
