@@ -41,13 +41,13 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 {
                     // Only the first row on each side is compared. Null or empty amounts count as
                     // 0.
-                    decimal tb123 = string.IsNullOrEmpty(System.Convert.ToString(dv_tbZL[0]["TotalPrice"])) ? 0 : System.Convert.ToDecimal(dv_tbZL[0]["TotalPrice"]);
-                    decimal zb123 = string.IsNullOrEmpty(System.Convert.ToString(dv_ZBZL[0]["TotalPrice"])) ? 0 : System.Convert.ToDecimal(dv_ZBZL[0]["TotalPrice"]);
-                    if (tb123 != zb123)
+                    decimal tbTotalPrice = string.IsNullOrEmpty(System.Convert.ToString(dv_tbZL[0]["TotalPrice"])) ? 0 : System.Convert.ToDecimal(dv_tbZL[0]["TotalPrice"]);
+                    decimal zbTotalPrice = string.IsNullOrEmpty(System.Convert.ToString(dv_ZBZL[0]["TotalPrice"])) ? 0 : System.Convert.ToDecimal(dv_ZBZL[0]["TotalPrice"]);
+                    if (tbTotalPrice != zbTotalPrice)
                     {
                         // The adjustment is the standard amount minus the bid amount; for example
                         // 10000 standard and 8000 bid gives +2000.
-                        this.InsertError_OtherItem(ref dtError, BiaoDuanGuid, dv_tbZL[0]["DanWeiGCNo"].ToString(), dv_tbZL[0]["DanWeiGCName"].ToString(), DanWeiGuid, DanWeiName, dv_tbZL[0]["OrderNum"].ToString(), dv_tbZL[0]["OtherItemName"].ToString(), "错误暂列金额：" + ComFunction.FormatXiaoShuCount(tb123, 2), "正确暂列金额：" + ComFunction.FormatXiaoShuCount(zb123, 2), 1, zb123 - tb123, "100", "其他项目", "暂列金额", System.Convert.ToInt32(dv_tbZL[0]["Row_ID"]));
+                        this.InsertError_OtherItem(ref dtError, BiaoDuanGuid, dv_tbZL[0]["DanWeiGCNo"].ToString(), dv_tbZL[0]["DanWeiGCName"].ToString(), DanWeiGuid, DanWeiName, dv_tbZL[0]["OrderNum"].ToString(), dv_tbZL[0]["OtherItemName"].ToString(), "错误暂列金额：" + ComFunction.FormatXiaoShuCount(tbTotalPrice, 2), "正确暂列金额：" + ComFunction.FormatXiaoShuCount(zbTotalPrice, 2), 1, zbTotalPrice - tbTotalPrice, "100", "其他项目", "暂列金额", System.Convert.ToInt32(dv_tbZL[0]["Row_ID"]));
                     }
                 }
             }
@@ -58,14 +58,14 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 if (dv_tbZY.Count > 0 && dv_ZBZY.Count > 0)
                 {
                     // DBNull.ToString gives an empty string, which becomes "0" below.
-                    string tb123 = dv_tbZY[0]["TotalPrice"].ToString();
-                    string zb123 = dv_ZBZY[0]["TotalPrice"].ToString();
-                    tb123 = string.IsNullOrEmpty(tb123) ? "0" : tb123;
-                    zb123 = string.IsNullOrEmpty(zb123) ? "0" : zb123;
+                    string tbTotalPrice = dv_tbZY[0]["TotalPrice"].ToString();
+                    string zbTotalPrice = dv_ZBZY[0]["TotalPrice"].ToString();
+                    tbTotalPrice = string.IsNullOrEmpty(tbTotalPrice) ? "0" : tbTotalPrice;
+                    zbTotalPrice = string.IsNullOrEmpty(zbTotalPrice) ? "0" : zbTotalPrice;
 
-                    if (System.Convert.ToDecimal(tb123) != System.Convert.ToDecimal(zb123))
+                    if (System.Convert.ToDecimal(tbTotalPrice) != System.Convert.ToDecimal(zbTotalPrice))
                     {
-                        this.InsertError_OtherItem(ref dtError, BiaoDuanGuid, dv_tbZY[0]["DanWeiGCNo"].ToString(), dv_tbZY[0]["DanWeiGCName"].ToString(), DanWeiGuid, DanWeiName, dv_tbZY[0]["OrderNum"].ToString(), dv_tbZY[0]["OtherItemName"].ToString(), "错误专业工程暂估价：" + ComFunction.FormatXiaoShuCount(System.Convert.ToDecimal(tb123), 2), "正确专业工程暂估价：" + ComFunction.FormatXiaoShuCount(System.Convert.ToDecimal(zb123), 2), 1, System.Convert.ToDecimal(zb123) - System.Convert.ToDecimal(tb123), "100", "其他项目", "专业工程暂估价", System.Convert.ToInt32(dv_tbZY[0]["Row_ID"]));
+                        this.InsertError_OtherItem(ref dtError, BiaoDuanGuid, dv_tbZY[0]["DanWeiGCNo"].ToString(), dv_tbZY[0]["DanWeiGCName"].ToString(), DanWeiGuid, DanWeiName, dv_tbZY[0]["OrderNum"].ToString(), dv_tbZY[0]["OtherItemName"].ToString(), "错误专业工程暂估价：" + ComFunction.FormatXiaoShuCount(System.Convert.ToDecimal(tbTotalPrice), 2), "正确专业工程暂估价：" + ComFunction.FormatXiaoShuCount(System.Convert.ToDecimal(zbTotalPrice), 2), 1, System.Convert.ToDecimal(zbTotalPrice) - System.Convert.ToDecimal(tbTotalPrice), "100", "其他项目", "专业工程暂估价", System.Convert.ToInt32(dv_tbZY[0]["Row_ID"]));
                     }
                 }
             }
