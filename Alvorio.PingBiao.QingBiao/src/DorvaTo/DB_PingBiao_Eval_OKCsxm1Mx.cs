@@ -149,7 +149,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
         protected virtual decimal GetTiaoZhengJE(string XH, string DanWeiGCNo, string DanWeiGuid, string TiaoZhengType, string ErrorType)
         {
-            decimal free = 0;
+            decimal je = 0;
             string strSql;
             if (TiaoZhengType == "801")
             {
@@ -159,9 +159,9 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 string strvalue = ExecuteToString(strSql);
                 if (strvalue != "")
                 {
-                    free = Convert.ToDecimal(strvalue);
+                    je = Convert.ToDecimal(strvalue);
                 }
-                return free;
+                return je;
             }
             else if (TiaoZhengType == "802")
             {
@@ -180,9 +180,9 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 string strvalue = ExecuteToString(strSql);
                 if (strvalue != "")
                 {
-                    free = Convert.ToDecimal(strvalue);
+                    je = Convert.ToDecimal(strvalue);
                 }
-                return -free;
+                return -je;
             }
             else if (TiaoZhengType == "902")
             {

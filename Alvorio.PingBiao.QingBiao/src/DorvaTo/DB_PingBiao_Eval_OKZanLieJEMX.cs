@@ -74,7 +74,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             string xh = "";
             string mc = "";
             string dw = "";
-            decimal dj = 0;
+            decimal zdje = 0;
             string pcReason = "";
             string pcError = "";
             string pcRight = "";
@@ -84,7 +84,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 xh = item.Value.Xh;
                 mc = item.Value.Mc;
                 dw = item.Value.Dw;
-                dj = item.Value.ZdJe;
+                zdje = item.Value.ZdJe;
                 pcReason = "";
                 pcRight = "";
                 pcError = "";
@@ -137,11 +137,11 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 if (QingBiaoCfgTD.ZljeJEError)
                 {
                     //金额错误
-                    if (ComFunction.FormatXiaoShuCount(dj, 2) != ComFunction.FormatXiaoShuCount(lstQD[item.Key].ZdJe, 2))
+                    if (ComFunction.FormatXiaoShuCount(zdje, 2) != ComFunction.FormatXiaoShuCount(lstQD[item.Key].ZdJe, 2))
                     {
                         pcReason += "金额,<br/>";
                         pcRight += "正确金额：" + ComFunction.FormatXiaoShuCount(lstQD[item.Key].ZdJe, 2) + "~";
-                        pcError += "错误金额：" + ComFunction.FormatXiaoShuCount(dj, 2) + "~";
+                        pcError += "错误金额：" + ComFunction.FormatXiaoShuCount(zdje, 2) + "~";
                     }
                 }
 

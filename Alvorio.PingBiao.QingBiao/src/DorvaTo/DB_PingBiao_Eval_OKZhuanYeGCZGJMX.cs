@@ -69,7 +69,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             string xh = "";
             string mc = "";
             string gcnr = "";
-            decimal dj = 0;
+            decimal je = 0;
             string pcReason = "";
             string pcError = "";
             string pcRight = "";
@@ -79,7 +79,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 xh = item.Value.Xh;
                 mc = item.Value.Mc;
                 gcnr = item.Value.Gcnr;
-                dj = item.Value.Je;
+                je = item.Value.Je;
                 pcReason = "";
                 pcRight = "";
                 pcError = "";
@@ -132,11 +132,11 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 if (QingBiaoCfgTD.ZygczgjJEError)
                 {
                     //金额错误
-                    if (ComFunction.FormatXiaoShuCount(dj, 2) != ComFunction.FormatXiaoShuCount(lstQD[item.Key].Je, 2))
+                    if (ComFunction.FormatXiaoShuCount(je, 2) != ComFunction.FormatXiaoShuCount(lstQD[item.Key].Je, 2))
                     {
                         pcReason += "金额,<br/>";
                         pcRight += "正确金额：" + ComFunction.FormatXiaoShuCount(lstQD[item.Key].Je, 2) + "~";
-                        pcError += "错误金额：" + ComFunction.FormatXiaoShuCount(dj, 2) + "~";
+                        pcError += "错误金额：" + ComFunction.FormatXiaoShuCount(je, 2) + "~";
                     }
                 }
 
@@ -160,11 +160,11 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 if (QingBiaoCfgTD.ZygczgjCFError)
                 {
                     //专业工程暂估价清单编号重复
-                    PingBiao_TB_ZhuanYeGCZGJMX zljeEntity = new PingBiao_TB_ZhuanYeGCZGJMX(this);
+                    PingBiao_TB_ZhuanYeGCZGJMX zygczgjEntity = new PingBiao_TB_ZhuanYeGCZGJMX(this);
                     // GetRepeatQD uses the items loaded into this same instance, so GetItems must
                     // be called first.
-                    zljeEntity.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
-                    foreach (PingBiao_TB_ZhuanYeGCZGJMX item in zljeEntity.GetRepeatQD())
+                    zygczgjEntity.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
+                    foreach (PingBiao_TB_ZhuanYeGCZGJMX item in zygczgjEntity.GetRepeatQD())
                     {
                         // Duplicate rows carry a zero adjustment and "23" as their error type.
                         this.InsertError_OtherItem(ref dtError, BiaoDuanGuid, item.DanWeiGCNO, item.DanWeiGCName, item.DanWeiGuid,
@@ -197,7 +197,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         /// </summary>
         public decimal GetTiaoZhengJE(string XH, string DanWeiGCNo, string DanWeiGuid, string ErrorType)
         {
-            decimal zanLie = 0;
+            decimal zhaoBiao = 0;
             decimal touBiao = 0;
             string objVal;
             if (ErrorType == "缺项目")
@@ -206,9 +206,9 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
                 if (objVal != "")
                 {
-                    zanLie = Convert.ToDecimal(objVal);
+                    zhaoBiao = Convert.ToDecimal(objVal);
                 }
-                return zanLie;
+                return zhaoBiao;
             }
             else if (ErrorType == "多项目")
             {
@@ -235,9 +235,9 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 objVal = this.ExecuteToString("select je from PingBiao_ZB_ZhuanYeGCZGJ where BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "' and DanWeiGCNo='" + SqlText(DanWeiGCNo) + "' and XH='" + SqlText(XH) + "'");
                 if (objVal != "")
                 {
-                    zanLie = Convert.ToDecimal(objVal);
+                    zhaoBiao = Convert.ToDecimal(objVal);
                 }
-                return zanLie - touBiao;
+                return zhaoBiao - touBiao;
             }
             else
             {
