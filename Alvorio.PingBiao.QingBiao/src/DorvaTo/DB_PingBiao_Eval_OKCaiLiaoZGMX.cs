@@ -53,7 +53,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         public void StartCheck()
         {
             DataView dv = GetAllCanYuChuBuPSDanWei(BiaoDuanGuid);//获取所有参与评审的单位
-            DataView dvGC = SelectDWGC(BiaoDuanGuid, "ZB001");
+            DataView dvGC = SelectDWGC(BiaoDuanGuid, ZhaoBiaoDanWeiGuid);
 
             ResourcePriceInfo = Load_ResourceCaiLiaoPrice(BiaoDuanGuid);
 
