@@ -174,8 +174,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 }
             }
 
-            // Saves the rows in batches of 500. Nothing is written for this unit project if an
-            // early return happens above.
+            // Saves the rows in batches of 500.
             this.ExecDBSaveTable_SqlBulkCopy(dtError, tableName, 500, fieldList);
         }
 
