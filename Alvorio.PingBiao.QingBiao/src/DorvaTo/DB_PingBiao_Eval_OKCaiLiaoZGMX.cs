@@ -53,7 +53,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         public void StartCheck()
         {
             DataView dv = GetAllCanYuChuBuPSDanWei(BiaoDuanGuid);//获取所有参与评审的单位
-            DataView dvGC = SelectDWGC(BiaoDuanGuid, "ZB001");
+            DataView dvGC = SelectDWGC(BiaoDuanGuid, ZhaoBiaoDanWeiGuid);
 
             ResourcePriceInfo = Load_ResourceCaiLiaoPrice(BiaoDuanGuid);
 
@@ -102,7 +102,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             foreach (KeyValuePair<string, PingBiao_TB_CaiLiaoZGMX> kvp in lstTB)
             {
                 string xh = kvp.Value.Xh;
-                string mingchen = kvp.Value.Clbh;
+                string clbh = kvp.Value.Clbh;
                 string ry = kvp.Value.RcjId;
                 string mc = kvp.Value.Mc;
                 string ggxh = kvp.Value.Ggxh;
@@ -171,7 +171,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         strErrors += "单价,<br/>";
 
 
-                        rightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(Convert.ToDecimal(lstZB[kvp.Key].Dj), 2) + "~";
+                        rightContent += "正确单价：" + ComFunction.FormatXiaoShuCount(lstZB[kvp.Key].Dj, 2) + "~";
                         errorContent += "错误单价：" + ComFunction.FormatXiaoShuCount(dj, 2) + "~";
                     }
                 }
