@@ -235,12 +235,12 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
             // Pass 1 always checks unit projects. Pass 2, which checks the bill-item list, runs
             // only when QingDanBTValidCheck is on.
-            int passCountt = 1;
+            int passCount = 1;
             if( QingBiaoCfgTD.QingDanBTValidCheck)
-               passCountt = 2;
-            for (int passi = 1; passi <= passCountt; passi++)
+               passCount = 2;
+            for (int pass = 1; pass <= passCount; pass++)
             {
-                if (passi == 1)
+                if (pass == 1)
                     CheckDanWeiGC(BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCNo, DanWeiGCName);
                 else
                     CheckItemBT(BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCNo, DanWeiGCName);
@@ -339,12 +339,12 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
             if (QingBiaoCfgTD.QingDanBTCFError)
             {
-                PingBiao_TB_QingDanBTItem blz = new PingBiao_TB_QingDanBTItem(this);
+                PingBiao_TB_QingDanBTItem tbBTLoader = new PingBiao_TB_QingDanBTItem(this);
                 // The repeat check reloads the bidder's bill items for this unit project into a
                 // fresh object, so GetRepeatQD sees the raw rows rather than the keyed dictionary,
                 // which cannot hold duplicates.
-                blz.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
-                foreach (PingBiao_TB_QingDanBTItem model in blz.GetRepeatQD())
+                tbBTLoader.GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
+                foreach (PingBiao_TB_QingDanBTItem model in tbBTLoader.GetRepeatQD())
                 {
 
                     InsertError_QingDanItem(ref dtError, BiaoDuanGuid, model.DanWeiGCNO, model.DanWeiGCName, model.DanWeiGuid, model.DanWeiName, model.Xh, model.Mc, "", "", 1, 0, "100", ComFunction.GetErrorType("18").Split('~')[0], model.Row_ID);
@@ -361,16 +361,16 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             if (ischecked.Contains(DanWeiGuid))
                 return;
             ischecked.Add(DanWeiGuid);
-            DataView dtZB = SelectDWGC(BiaoDuanGuid, "ZB001");
-            DataView dtTB = SelectDWGC(BiaoDuanGuid, DanWeiGuid);
+            DataView dvZB = SelectDWGC(BiaoDuanGuid, "ZB001");
+            DataView dvTB = SelectDWGC(BiaoDuanGuid, DanWeiGuid);
             DataTable dtError = BeginInsert(tableName, fieldList);
 
-            foreach (DataRowView drv in dtZB)
+            foreach (DataRowView drv in dvZB)
             {
                 // The filter is built by concatenating the tender's DanweiGCNo into a quoted
                 // literal. A value containing a quote will break the filter expression.
-                dtTB.RowFilter = "DanweiGCNo='" + drv["DanweiGCNo"] + "'";
-                if (dtTB.Count == 0)
+                dvTB.RowFilter = "DanweiGCNo='" + drv["DanweiGCNo"] + "'";
+                if (dvTB.Count == 0)
                 {
                     InsertError_QingDanItem(ref dtError, BiaoDuanGuid, drv["DanweiGCNo"].ToString(), drv["DanWeiGCName"].ToString(), DanWeiGuid, DanWeiName, "", "", "", drv["DanWeiGCName"].ToString(), 1, 0, "801", "缺单位工程", 0);
                 }
@@ -380,14 +380,14 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     // table, so the later pass reports only unit projects that were never matched.
                     // If the bidder has two rows with the same DanweiGCNo, only the first is
                     // consumed and the second is reported as extra.
-                    dtTB.Table.Rows.Remove(dtTB[0].Row);
+                    dvTB.Table.Rows.Remove(dvTB[0].Row);
                 }
             }
             // AcceptChanges commits the removals before the filter is cleared. Only rows left
             // unmatched by the tender list are then visited.
-            dtTB.Table.AcceptChanges();
-            dtTB.RowFilter = "";
-            foreach (DataRowView drv in dtTB)
+            dvTB.Table.AcceptChanges();
+            dvTB.RowFilter = "";
+            foreach (DataRowView drv in dvTB)
             {
                 InsertError_QingDanItem(ref dtError, BiaoDuanGuid, drv["DanWeiGCNO"].ToString(), drv["DanWeiGCName"].ToString(), DanWeiGuid, DanWeiName, "", "", drv["DanWeiGCName"].ToString(), "", 1, 0, "901", "多单位工程", 0);
             }
