@@ -53,7 +53,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         public void LoopDanWeiGC(LoopDanWeiGCFunc Func)
         {
             if (DanWeiGCNODv == null)
-                DanWeiGCNODv = SelectDWGC(BiaoDuanGuid,"ZB001");
+                DanWeiGCNODv = SelectDWGC(BiaoDuanGuid,ZhaoBiaoDanWeiGuid);
             foreach (DataRowView r in DanWeiGCNODv)
             {
                 Func(r["DanWeiGCName"].ToString(), r["DanWeiGCNo"].ToString());

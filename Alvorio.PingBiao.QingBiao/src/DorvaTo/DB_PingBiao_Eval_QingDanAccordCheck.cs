@@ -361,7 +361,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             if (ischecked.Contains(DanWeiGuid))
                 return;
             ischecked.Add(DanWeiGuid);
-            DataView dvZB = SelectDWGC(BiaoDuanGuid, "ZB001");
+            DataView dvZB = SelectDWGC(BiaoDuanGuid, ZhaoBiaoDanWeiGuid);
             DataView dvTB = SelectDWGC(BiaoDuanGuid, DanWeiGuid);
             DataTable dtError = BeginInsert(tableName, fieldList);
 
@@ -511,7 +511,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             // the group whose ItemValue starts with "1".
             switch (Convert.ToInt16(ErrorType))
             {
-                case 9:
+                case (short)ComFunction.QingDanErrType.多清单:
                     if (IsOracle())
                     {
                         dv = ExecuteDataView("select * from VIEW_CodeMain_CodeItems where codename='符合性检查_调整方式' and substr(ItemValue,1,1)='9'");
@@ -521,7 +521,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                         dv = ExecuteDataView("select * from VIEW_CodeMain_CodeItems where codename='符合性检查_调整方式' and substring(ItemValue,1,1)='9'");
                     }
                     break;
-                case 8:
+                case (short)ComFunction.QingDanErrType.缺清单:
                     if (IsOracle())
                     {
                         dv = ExecuteDataView("select * from VIEW_CodeMain_CodeItems where codename='符合性检查_调整方式' and substr(ItemValue,1,1)='8'");
