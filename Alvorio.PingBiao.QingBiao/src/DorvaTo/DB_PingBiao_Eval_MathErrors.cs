@@ -551,10 +551,10 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 return defaultValue;
             else
             {
-                decimal tem = 0M;
-                if (!decimal.TryParse(str.ToString(), out tem))
-                    tem = defaultValue;
-                return tem;
+                decimal result = 0M;
+                if (!decimal.TryParse(str.ToString(), out result))
+                    result = defaultValue;
+                return result;
             }
         }
         /// <summary>
