@@ -129,16 +129,16 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             // column lookup throw.
             string key = "GuiFei" + GuiFeiListDv[0]["GuiFeiId"];
 
-            string temp = "";
+            string feiLvText = "";
 
             // An empty cell, a missing sub-project row or unparsable text all leave the rate at 0.
             // The prescribed amount is then 0, and any nonzero quote is flagged.
             if (dvGuiFeiProjectSet.Count > 0 && !string.IsNullOrEmpty(dvGuiFeiProjectSet[0][key].ToString()))
-                temp = dvGuiFeiProjectSet[0][key].ToString();
+                feiLvText = dvGuiFeiProjectSet[0][key].ToString();
 
             double Lv = 0;
 
-            double.TryParse(temp, out Lv);
+            double.TryParse(feiLvText, out Lv);
 
             return Lv;
         }
@@ -188,29 +188,29 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 double CalPrice = FeiYongPrice * ZBFeiLv;
 
 
-                decimal p1 = Convert.ToDecimal(TouBiaoPriced);
+                decimal touBiaoPricedDec = Convert.ToDecimal(TouBiaoPriced);
 
-                decimal p2 = Convert.ToDecimal(CalPrice);
-                string OK = "1";
+                decimal calPriceDec = Convert.ToDecimal(CalPrice);
+                string IsOK = "1";
                 double AddPrice = 0;
 
                 // Both sides are converted to decimal and rounded to cents away from zero before
                 // comparing, so binary double noise below a cent never marks an item as wrong.
                 // Example: quoted 1234.565 rounds to 1234.57; base 123456.5 times 0.01 is
                 // 1234.565, also 1234.57, so the item is accepted.
-                if (Math.Round(p1, 2, MidpointRounding.AwayFromZero) != Math.Round(p2, 2, MidpointRounding.AwayFromZero))
+                if (Math.Round(touBiaoPricedDec, 2, MidpointRounding.AwayFromZero) != Math.Round(calPriceDec, 2, MidpointRounding.AwayFromZero))
                 {
-                    OK = "0";
+                    IsOK = "0";
                     // The adjustment is the prescribed amount minus the quoted amount, both in
                     // cents, so a positive value means the bidder quoted too little. Example:
                     // prescribed 1234.57 and quoted 1200.00 give 34.57. It stays 0 whenever the
                     // item matches.
-                    AddPrice = Convert.ToDouble(Math.Round(p2, 2, MidpointRounding.AwayFromZero) - Math.Round(p1, 2, MidpointRounding.AwayFromZero));
+                    AddPrice = Convert.ToDouble(Math.Round(calPriceDec, 2, MidpointRounding.AwayFromZero) - Math.Round(touBiaoPricedDec, 2, MidpointRounding.AwayFromZero));
                 }
 
 
                 InsertError_QuFei(ref dtError, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, DanWeiGuid, DanWeiName, QuFeiName, GuifeiLb,
-    QuFeiJS, FeiLv, Convert.ToDouble(Math.Round(p1, 2, MidpointRounding.AwayFromZero)), ZBFeiLv, Convert.ToDouble(Math.Round(p2, 2, MidpointRounding.AwayFromZero)), FeiYongPrice, OK,AddPrice);
+    QuFeiJS, FeiLv, Convert.ToDouble(Math.Round(touBiaoPricedDec, 2, MidpointRounding.AwayFromZero)), ZBFeiLv, Convert.ToDouble(Math.Round(calPriceDec, 2, MidpointRounding.AwayFromZero)), FeiYongPrice, IsOK,AddPrice);
 
 
             }
