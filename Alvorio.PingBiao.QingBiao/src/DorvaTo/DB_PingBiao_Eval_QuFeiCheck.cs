@@ -375,12 +375,6 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             else if (GuifeiType == "2")
             {
 
-                double TouBiaoPriced = 0;   
-
-                double CalPrice = 0;
-
-
-
                 // OtherItemDV is also filled only in GetTouBiaoPriced, so that call must come
                 // first here too.
                 OtherItemDV.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'"; 
@@ -408,9 +402,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             // The base used for the prescribed amount is the same fee base the bidder reported, so
             // the check tests the bidder's multiplication against the section rate, not the base
             // itself.
-            double FeiYongPrice = GetQuFeiJS(GuifeiType, GuifeiLb, DanWeiGuid, DanWeiGCNo);
-
-            return FeiYongPrice;
+            return GetQuFeiJS(GuifeiType, GuifeiLb, DanWeiGuid, DanWeiGCNo);
 
         }
         #endregion
