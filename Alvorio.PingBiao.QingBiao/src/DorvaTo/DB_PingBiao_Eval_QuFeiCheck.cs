@@ -4,12 +4,12 @@ using System.Data;
 namespace Alvorio.PingBiao.QingBiao.DorvaTo
 {
     /// <summary>
-    /// General list of aids
+    /// Checks each regulated fee a bidder quoted against the rate set for the unit project
     /// </summary>
     public class DB_PingBiao_Eval_QuFeiCheck : QingBiaoBase
     {
         /// <summary>
-        /// Tables
+        /// Result table name
         /// </summary>
         protected string tableName = "";
         /// <summary>
@@ -21,7 +21,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         /// </summary>
         protected DataView GuiFeiListDv = null;
         /// <summary>
-        /// Fee list dataview
+        /// Fee rates set per unit project
         /// </summary>
         protected DataView dvGuiFeiProjectSet = null;
         /// <summary>
@@ -29,11 +29,11 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         /// </summary>
         public DataView FeiYongWjDv = null;
         /// <summary>
-        /// Other
+        /// Bidders' measure items (PingBiao_TB_Csxm1Mx)
         /// </summary>
         public DataView OtherItemDV = null;
         /// <summary>
-        /// Fees
+        /// Fee bases of the bidders' measure items (PingBiao_TB_Csxm1Mx)
         /// </summary>
         public DataView QuFeiJSDv = null;
         /// <summary>
@@ -102,7 +102,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
 
         /// <summary>
-        /// Bid Rate: Reserved Fee Decision Percentage
+        /// Rate the tender sets for a fee in a unit project
         /// </summary>
         /// <param name="BiaoDuanGuid"></param>
         /// <param name="guifeitype"></param>
@@ -149,7 +149,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
 
         /// <summary>
-        /// By Item
+        /// Checks every fee for one bidder and unit project
         /// </summary>
         /// <param name="BiaoDuanGuid"></param>
         /// <param name="DanWeiGuid"></param>
@@ -267,14 +267,14 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
         #region "Get Related Data"
         /// <summary>
-        /// 投标Enterprise Fee Offer
+        /// 投标报价
         /// </summary>
         /// <param name="GuifeiType"></param>
         /// <param name="GuifeiLb"></param>
         /// <returns></returns>
         protected virtual double GetTouBiaoPriced(string GuifeiType,string GuifeiLb,string DanWeiGuid,string DanWeiGCNo)
         {
-            double TouBiaoPriced = 0;//投标Enterprise Fee Offer
+            double TouBiaoPriced = 0;//投标报价
 
             // Type "1" items come from the fee document table, and type "2" items from the measure
             // item detail table. Any other type leaves every value at 0.
@@ -310,14 +310,14 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
 
         /// <summary>
-        /// Fee計數
+        /// 取费基数
         /// </summary>
         /// <param name="GuifeiType"></param>
         /// <param name="GuifeiLb"></param>
         /// <returns></returns>
         protected virtual double GetQuFeiJS(string GuifeiType, string GuifeiLb,string DanWeiGuid,string DanWeiGCNo)
         {
-            double QuFeiJS = 0;//Fee計數
+            double QuFeiJS = 0;//取费基数
 
             if (GuifeiType == "1")
             {
