@@ -53,7 +53,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         public void LoopDanWeiGC(LoopDanWeiGCFunc Func)
         {
             if (DanWeiGCNODv == null)
-                DanWeiGCNODv = SelectDWGC(BiaoDuanGuid,"ZB001");
+                DanWeiGCNODv = SelectDWGC(BiaoDuanGuid,ZhaoBiaoDanWeiGuid);
             foreach (DataRowView r in DanWeiGCNODv)
             {
                 Func(r["DanWeiGCName"].ToString(), r["DanWeiGCNo"].ToString());
@@ -551,10 +551,10 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 return defaultValue;
             else
             {
-                decimal tem = 0M;
-                if (!decimal.TryParse(str.ToString(), out tem))
-                    tem = defaultValue;
-                return tem;
+                decimal result = 0M;
+                if (!decimal.TryParse(str.ToString(), out result))
+                    result = defaultValue;
+                return result;
             }
         }
         /// <summary>

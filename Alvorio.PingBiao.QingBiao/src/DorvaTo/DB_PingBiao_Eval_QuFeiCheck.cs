@@ -4,12 +4,12 @@ using System.Data;
 namespace Alvorio.PingBiao.QingBiao.DorvaTo
 {
     /// <summary>
-    /// General list of aids
+    /// Checks each regulated fee a bidder quoted against the rate set for the unit project
     /// </summary>
     public class DB_PingBiao_Eval_QuFeiCheck : QingBiaoBase
     {
         /// <summary>
-        /// Tables
+        /// Result table name
         /// </summary>
         protected string tableName = "";
         /// <summary>
@@ -21,7 +21,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         /// </summary>
         protected DataView GuiFeiListDv = null;
         /// <summary>
-        /// Fee list dataview
+        /// Fee rates set per unit project
         /// </summary>
         protected DataView dvGuiFeiProjectSet = null;
         /// <summary>
@@ -29,11 +29,11 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         /// </summary>
         public DataView FeiYongWjDv = null;
         /// <summary>
-        /// Other
+        /// Bidders' measure items (PingBiao_TB_Csxm1Mx)
         /// </summary>
         public DataView OtherItemDV = null;
         /// <summary>
-        /// Fees
+        /// Fee bases of the bidders' measure items (PingBiao_TB_Csxm1Mx)
         /// </summary>
         public DataView QuFeiJSDv = null;
         /// <summary>
@@ -102,7 +102,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
 
         /// <summary>
-        /// Bid Rate: Reserved Fee Decision Percentage
+        /// Rate the tender sets for a fee in a unit project
         /// </summary>
         /// <param name="BiaoDuanGuid"></param>
         /// <param name="guifeitype"></param>
@@ -129,16 +129,16 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             // column lookup throw.
             string key = "GuiFei" + GuiFeiListDv[0]["GuiFeiId"];
 
-            string temp = "";
+            string feiLvText = "";
 
             // An empty cell, a missing sub-project row or unparsable text all leave the rate at 0.
             // The prescribed amount is then 0, and any nonzero quote is flagged.
             if (dvGuiFeiProjectSet.Count > 0 && !string.IsNullOrEmpty(dvGuiFeiProjectSet[0][key].ToString()))
-                temp = dvGuiFeiProjectSet[0][key].ToString();
+                feiLvText = dvGuiFeiProjectSet[0][key].ToString();
 
             double Lv = 0;
 
-            double.TryParse(temp, out Lv);
+            double.TryParse(feiLvText, out Lv);
 
             return Lv;
         }
@@ -149,7 +149,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
 
         /// <summary>
-        /// By Item
+        /// Checks every fee for one bidder and unit project
         /// </summary>
         /// <param name="BiaoDuanGuid"></param>
         /// <param name="DanWeiGuid"></param>
@@ -188,29 +188,29 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 double CalPrice = FeiYongPrice * ZBFeiLv;
 
 
-                decimal p1 = Convert.ToDecimal(TouBiaoPriced);
+                decimal touBiaoPricedDec = Convert.ToDecimal(TouBiaoPriced);
 
-                decimal p2 = Convert.ToDecimal(CalPrice);
-                string OK = "1";
+                decimal calPriceDec = Convert.ToDecimal(CalPrice);
+                string IsOK = "1";
                 double AddPrice = 0;
 
                 // Both sides are converted to decimal and rounded to cents away from zero before
                 // comparing, so binary double noise below a cent never marks an item as wrong.
                 // Example: quoted 1234.565 rounds to 1234.57; base 123456.5 times 0.01 is
                 // 1234.565, also 1234.57, so the item is accepted.
-                if (Math.Round(p1, 2, MidpointRounding.AwayFromZero) != Math.Round(p2, 2, MidpointRounding.AwayFromZero))
+                if (Math.Round(touBiaoPricedDec, 2, MidpointRounding.AwayFromZero) != Math.Round(calPriceDec, 2, MidpointRounding.AwayFromZero))
                 {
-                    OK = "0";
+                    IsOK = "0";
                     // The adjustment is the prescribed amount minus the quoted amount, both in
                     // cents, so a positive value means the bidder quoted too little. Example:
                     // prescribed 1234.57 and quoted 1200.00 give 34.57. It stays 0 whenever the
                     // item matches.
-                    AddPrice = Convert.ToDouble(Math.Round(p2, 2, MidpointRounding.AwayFromZero) - Math.Round(p1, 2, MidpointRounding.AwayFromZero));
+                    AddPrice = Convert.ToDouble(Math.Round(calPriceDec, 2, MidpointRounding.AwayFromZero) - Math.Round(touBiaoPricedDec, 2, MidpointRounding.AwayFromZero));
                 }
 
 
                 InsertError_QuFei(ref dtError, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, DanWeiGuid, DanWeiName, QuFeiName, GuifeiLb,
-    QuFeiJS, FeiLv, Convert.ToDouble(Math.Round(p1, 2, MidpointRounding.AwayFromZero)), ZBFeiLv, Convert.ToDouble(Math.Round(p2, 2, MidpointRounding.AwayFromZero)), FeiYongPrice, OK,AddPrice);
+    QuFeiJS, FeiLv, Convert.ToDouble(Math.Round(touBiaoPricedDec, 2, MidpointRounding.AwayFromZero)), ZBFeiLv, Convert.ToDouble(Math.Round(calPriceDec, 2, MidpointRounding.AwayFromZero)), FeiYongPrice, IsOK,AddPrice);
 
 
             }
@@ -267,14 +267,14 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
         #region "Get Related Data"
         /// <summary>
-        /// 投标Enterprise Fee Offer
+        /// 投标报价
         /// </summary>
         /// <param name="GuifeiType"></param>
         /// <param name="GuifeiLb"></param>
         /// <returns></returns>
         protected virtual double GetTouBiaoPriced(string GuifeiType,string GuifeiLb,string DanWeiGuid,string DanWeiGCNo)
         {
-            double TouBiaoPriced = 0;//投标Enterprise Fee Offer
+            double TouBiaoPriced = 0;//投标报价
 
             // Type "1" items come from the fee document table, and type "2" items from the measure
             // item detail table. Any other type leaves every value at 0.
@@ -310,14 +310,14 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
 
         /// <summary>
-        /// Fee計數
+        /// 取费基数
         /// </summary>
         /// <param name="GuifeiType"></param>
         /// <param name="GuifeiLb"></param>
         /// <returns></returns>
         protected virtual double GetQuFeiJS(string GuifeiType, string GuifeiLb,string DanWeiGuid,string DanWeiGCNo)
         {
-            double QuFeiJS = 0;//Fee計數
+            double QuFeiJS = 0;//取费基数
 
             if (GuifeiType == "1")
             {
@@ -375,12 +375,6 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             else if (GuifeiType == "2")
             {
 
-                double TouBiaoPriced = 0;   
-
-                double CalPrice = 0;
-
-
-
                 // OtherItemDV is also filled only in GetTouBiaoPriced, so that call must come
                 // first here too.
                 OtherItemDV.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'"; 
@@ -408,9 +402,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             // The base used for the prescribed amount is the same fee base the bidder reported, so
             // the check tests the bidder's multiplication against the section rate, not the base
             // itself.
-            double FeiYongPrice = GetQuFeiJS(GuifeiType, GuifeiLb, DanWeiGuid, DanWeiGCNo);
-
-            return FeiYongPrice;
+            return GetQuFeiJS(GuifeiType, GuifeiLb, DanWeiGuid, DanWeiGCNo);
 
         }
         #endregion
