@@ -210,8 +210,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
         protected virtual void MathCheck3(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName, string DanWeiGCNo, string DanWeiGCName)
         {
             DataView dv = new DataView();
-            decimal m = 0;
-            decimal n = 0;
+            decimal calTotalPrice = 0;
+            decimal totalPrice = 0;
             if (QingBiaoCfgTL.JscwQDZJ)
             {
                 System.Text.StringBuilder sql = new System.Text.StringBuilder();
@@ -221,11 +221,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 dv = ExecuteDataView(sql.ToString());
                 for (int i = 0; i < dv.Count; i++)
                 {
-                    m = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
-                    n = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
-                    if (IsPriceError(m, n))
+                    calTotalPrice = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
+                    totalPrice = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
+                    if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), n, m, "1", "1", m - n, dv[i]["QingDanName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), totalPrice, calTotalPrice, "1", "1", calTotalPrice - totalPrice, dv[i]["QingDanName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -238,11 +238,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 dv = ExecuteDataView(sql.ToString());
                 for (int i = 0; i < dv.Count; i++)
                 {
-                    m = ToDecimal(dv[i]["fl"], 0) * ToDecimal(dv[i]["Quantity"], 0);
-                    n = ToDecimal(dv[i]["je"], 0);
-                    if (IsPriceError(m, n))
+                    calTotalPrice = ToDecimal(dv[i]["fl"], 0) * ToDecimal(dv[i]["Quantity"], 0);
+                    totalPrice = ToDecimal(dv[i]["je"], 0);
+                    if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "基数×费率＝金额", "措施项目一错误：项目为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), n, m, "1", "2", m - n, dv[i]["mc"].ToString(), "", ToDecimal(dv[i]["fl"], 0), ToDecimal(dv[i]["js"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "基数×费率＝金额", "措施项目一错误：项目为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "2", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), "", ToDecimal(dv[i]["fl"], 0), ToDecimal(dv[i]["js"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -253,11 +253,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 dv = ExecuteDataView(sql.ToString());
                 for (int i = 0; i < dv.Count; i++)
                 {
-                    m = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
-                    n = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
-                    if (IsPriceError(m, n))
+                    calTotalPrice = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
+                    totalPrice = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
+                    if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "措施项目二错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), n, m, "1", "3", m - n, dv[i]["MeasureItemName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "措施项目二错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), totalPrice, calTotalPrice, "1", "3", calTotalPrice - totalPrice, dv[i]["MeasureItemName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -268,11 +268,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 dv = ExecuteDataView(sql.ToString());
                 for (int i = 0; i < dv.Count; i++)
                 {
-                    m = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
-                    n = ToDecimal(dv[i]["zhhj"], 0);
-                    if (IsPriceError(m, n))
+                    calTotalPrice = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
+                    totalPrice = ToDecimal(dv[i]["zhhj"], 0);
+                    if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "计日工错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), n, m, "1", "18", m - n, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["zdsl"], 0), ToDecimal(dv[i]["zhdj"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "计日工错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "18", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["zdsl"], 0), ToDecimal(dv[i]["zhdj"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -283,11 +283,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 dv = ExecuteDataView(sql.ToString());
                 for (int i = 0; i < dv.Count; i++)
                 {
-                    m = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
-                    n = ToDecimal(dv[i]["hj"], 0);
-                    if (IsPriceError(m, n))
+                    calTotalPrice = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
+                    totalPrice = ToDecimal(dv[i]["hj"], 0);
+                    if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "暂估材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), n, m, "1", "19", m - n, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["sl"], 0), ToDecimal(dv[i]["dj"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "暂估材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "19", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["sl"], 0), ToDecimal(dv[i]["dj"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -300,11 +300,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 dv = ExecuteDataView(sql.ToString());
                 for (int i = 0; i < dv.Count; i++)
                 {
-                    m = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
-                    n = ToDecimal(dv[i]["hj"], 0);
-                    if (IsPriceError(m, n))
+                    calTotalPrice = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
+                    totalPrice = ToDecimal(dv[i]["hj"], 0);
+                    if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "甲供材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), n, m, "1", "20", m - n, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["sl"], 0), ToDecimal(dv[i]["dj"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "甲供材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "20", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["sl"], 0), ToDecimal(dv[i]["dj"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -473,14 +473,14 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             // The caller's RowFilter is saved and put back after the lookup, so the shared view
             // can be queried again with a different filter; a thrown exception before restoring
             // would leave the filter changed.
-            string strb = dv.RowFilter;
+            string savedFilter = dv.RowFilter;
             dv.RowFilter = RowFilter;
             object obj = null;
             // When the filter matches nothing the result is null, which ToDecimal turns into its
             // default; with several matches only the first row is read.
             if (dv.Count > 0)
                 obj = dv[0][Field];
-            dv.RowFilter = strb;
+            dv.RowFilter = savedFilter;
             return obj;
         }
 
