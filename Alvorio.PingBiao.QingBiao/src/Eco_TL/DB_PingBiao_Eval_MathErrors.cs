@@ -70,7 +70,6 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
         /// </summary>
         protected virtual void MathCheck1(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName, string DanWeiGCNo, string DanWeiGCName)
         {
-            DataView dvBiao = new DataView();
             decimal sumPrice = 0;
             decimal totalPrice = 0;
             // Totals are grouped per fee category once, and each check then picks its category row
@@ -368,7 +367,6 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 ischecked.Add(DanWeiGuid);
                 decimal sumPrice = 0;
                 decimal totalPrice = 0;
-                DataView dv = new DataView();
                 sumPrice = ToDecimal(ExecuteToString(" select sum(Je_OK) as sumPrice from PingBiao_TB_FywjMx  where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "'" + JscwGCZZJConfig), 0);
                 totalPrice = ToDecimal(ExecuteToString(" select sum(TouBiaoTotal) as TotalPrice from PingBiao_TouBiao_DetailBaoJia  where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and OrderNum <> 0"), 0);
 
@@ -395,7 +393,6 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 ischeckedTBInfo.Add(DanWeiGuid);
                 decimal sumPrice = 0;
                 decimal totalPrice = 0;
-                DataView dv = new DataView();
                 string markvalue;
                 sumPrice = ToDecimal(ExecuteToString(" select TouBiaoTotal from pingbiao_kaibiaotoubiao  where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "'"), 0);
                 markvalue = ExecuteToString(" select Markvalue from PingBiao_TBInfoMx  where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and BookMarkName='投标总价'");
