@@ -79,14 +79,14 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 return 0;
             else
             {
-                String strFeiLv = "GuiFei" + GuiFeiListDv[0]["GuiFeiId"];//通过查找计费类型ID获得
-                string dblFeiLv = "";
+                String feiLvColumn = "GuiFei" + GuiFeiListDv[0]["GuiFeiId"];//通过查找计费类型ID获得
+                string feiLvText = "";
 
-                if (dvGuiFeiProjectSet.Count > 0 && !String.IsNullOrEmpty(dvGuiFeiProjectSet[0][strFeiLv].ToString()))
-                    dblFeiLv = dvGuiFeiProjectSet[0][strFeiLv].ToString();
+                if (dvGuiFeiProjectSet.Count > 0 && !String.IsNullOrEmpty(dvGuiFeiProjectSet[0][feiLvColumn].ToString()))
+                    feiLvText = dvGuiFeiProjectSet[0][feiLvColumn].ToString();
 
                 double result = 0;
-                double.TryParse(dblFeiLv, out result);
+                double.TryParse(feiLvText, out result);
                 return result;
             }
         }
@@ -115,20 +115,20 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 double FeiYongPrice = GetFeiYongPrice(GuifeiType, GuifeiLb, DanWeiGuid, DanWeiGCNo);//	费用价(费用价)
                 // The expected fee is base amount times required rate, e.g. 200000 × 0.015 = 3000.
                 double CalPrice = FeiYongPrice * ZBFeiLv;//	计算价格   	计算价格=费用价*招标费率
-                decimal ox = Convert.ToDecimal(TouBiaoPriced);
-                decimal oy = Convert.ToDecimal(CalPrice);
+                decimal decTouBiaoPriced = Convert.ToDecimal(TouBiaoPriced);
+                decimal decCalPrice = Convert.ToDecimal(CalPrice);
                 string IsOK = "1";//	是否合规  	计算价格=投标暂估价? 1:0
                 double TiaoZhengPrice = 0;
 
                 // Both sides are rounded to 2 places away from zero before comparing, so
                 // differences below a cent do not count; the adjustment is expected minus bid,
                 // e.g. 3000.00 − 2950.00 = 50.00.
-                if (Math.Round(ox, 2, MidpointRounding.AwayFromZero) != Math.Round(oy, 2, MidpointRounding.AwayFromZero))
+                if (Math.Round(decTouBiaoPriced, 2, MidpointRounding.AwayFromZero) != Math.Round(decCalPrice, 2, MidpointRounding.AwayFromZero))
                 {
                     IsOK = "0";
-                    TiaoZhengPrice = Convert.ToDouble(Math.Round(oy, 2, MidpointRounding.AwayFromZero) - Math.Round(ox, 2, MidpointRounding.AwayFromZero));
+                    TiaoZhengPrice = Convert.ToDouble(Math.Round(decCalPrice, 2, MidpointRounding.AwayFromZero) - Math.Round(decTouBiaoPriced, 2, MidpointRounding.AwayFromZero));
                 }
-                InsertError_QuFei(ref dtError, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, DanWeiGuid, DanWeiName, QuFeiName, GuifeiLb, QuFeiJS, FeiLv, Convert.ToDouble(Math.Round(ox, 2, MidpointRounding.AwayFromZero)), ZBFeiLv, Convert.ToDouble(Math.Round(oy, 2, MidpointRounding.AwayFromZero)), FeiYongPrice, IsOK, TiaoZhengPrice);
+                InsertError_QuFei(ref dtError, BiaoDuanGuid, DanWeiGCNo, DanWeiGCName, DanWeiGuid, DanWeiName, QuFeiName, GuifeiLb, QuFeiJS, FeiLv, Convert.ToDouble(Math.Round(decTouBiaoPriced, 2, MidpointRounding.AwayFromZero)), ZBFeiLv, Convert.ToDouble(Math.Round(decCalPrice, 2, MidpointRounding.AwayFromZero)), FeiYongPrice, IsOK, TiaoZhengPrice);
 
             }
 
