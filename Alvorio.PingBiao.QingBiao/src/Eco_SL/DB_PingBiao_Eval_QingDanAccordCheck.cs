@@ -19,13 +19,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
             // Uses the preloaded tender items for this project when present, otherwise reads them
             // from the database; the bid items follow the same rule below.
             if (lstZBs != null && lstZBs.ContainsKey(DanWeiGCNo))
-                qdzbDS = lstZBs[DanWeiGCNo] as Dictionary<string, PingBiao_ZB_QingDanItem>;
+                qdzbDS = lstZBs[DanWeiGCNo];
             else
                 qdzbDS = new PingBiao_ZB_QingDanItem(this).GetItems(BiaoDuanGuid, DanWeiGCNo);
 
             Dictionary<string, PingBiao_TB_QingDanItem> qdTBDS = null;
             if (lstTBs != null && lstTBs.ContainsKey(DanWeiGCNo))
-                qdTBDS = lstTBs[DanWeiGCNo] as Dictionary<string, PingBiao_TB_QingDanItem>;
+                qdTBDS = lstTBs[DanWeiGCNo];
             else
                 qdTBDS = new PingBiao_TB_QingDanItem(this).GetItems(BiaoDuanGuid, DanWeiGCNo, DanWeiGuid);
 
