@@ -23,8 +23,8 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
             if (QingBiaoCfg.JscwQDZJ)
             {
                 DataView dv = new DataView();
-                decimal tmplj = 0;
-                decimal tmphj = 0;
+                decimal calTotalPrice = 0;
+                decimal totalPrice = 0;
 
                 StringBuilder strSql = new StringBuilder();
                 // The product is computed in SQL from the corrected (_OK) unit price and quantity,
@@ -40,13 +40,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                 {
                     // A null product or total reads as 0, so a line with no price and no total
                     // passes, while a total with no price is flagged.
-                    tmplj = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
-                    tmphj = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
-                    if (IsPriceError(tmplj, tmphj))
+                    calTotalPrice = ToDecimal(dv[i]["UnitPriceMultQuantity"], 0);
+                    totalPrice = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
+                    if (IsPriceError(calTotalPrice, totalPrice))
                     {
                         InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName,
-                            dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), tmphj, tmplj, "1", "1",
-                            tmplj - tmphj, dv[i]["QingDanName"].ToString(), dv[i]["Unit"].ToString(),
+                            dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), totalPrice, calTotalPrice, "1", "1",
+                            calTotalPrice - totalPrice, dv[i]["QingDanName"].ToString(), dv[i]["Unit"].ToString(),
                             ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
                     }
                 }
@@ -94,27 +94,27 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                 decimal SumTotalPrice = 0;
                 decimal TotalPrice = 0;
 
-                decimal ClaimTotalPrice;
+                decimal Zdjef;
                 SumTotalPrice = ToDecimal(ExecuteToString(" select sum(ZongHeTotalPrice) as sumPrice from PingBiao_TB_QingDanItem "
                     + " where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "'"), 0);
                 TotalPrice = ToDecimal(ExecuteToString(" select QingDanTotal as TotalPrice from " +
                     "PingBiao_TouBiao_DetailBaoJia " +
                     " where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and OrderNum = 0 "), 0);
 
-                ClaimTotalPrice = ToDecimal(ExecuteToString(" select zdjef from " +
+                Zdjef = ToDecimal(ExecuteToString(" select zdjef from " +
                    "PingBiao_TouBiao_DetailBaoJia " +
                    " where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and OrderNum = 0 "), 0);
 
                 // The item-price sum is compared with the stated list total plus zdjef, which is
                 // also the recorded value the difference is taken from.
-                if (IsPriceError(SumTotalPrice, TotalPrice + ClaimTotalPrice))
+                if (IsPriceError(SumTotalPrice, TotalPrice + Zdjef))
                 {
                     // Adds at most one overall-total error of type 10 per bidder.
                     if (MethErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=10").Length == 0)
                     {
                         InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName,
-                            "单项工程", "", "分组工程总价之和=工程总造价", "工程项目总价", "工程项目总价表", TotalPrice + ClaimTotalPrice, SumTotalPrice, "1", "10",
-                            SumTotalPrice - (TotalPrice + ClaimTotalPrice), "", "", 0, 0, 0, 0, 0, 0, 0);
+                            "单项工程", "", "分组工程总价之和=工程总造价", "工程项目总价", "工程项目总价表", TotalPrice + Zdjef, SumTotalPrice, "1", "10",
+                            SumTotalPrice - (TotalPrice + Zdjef), "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -127,12 +127,12 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
         /// </summary>
         protected virtual bool IsPriceError(decimal SumTotalPrice, decimal TotalPrice)
         {
-            bool b = false;
+            bool isError = false;
             if (QingBiaoCfg.MathCheckMothed == "ChaE")
             {
                 if (Math.Abs(SumTotalPrice - TotalPrice) > QingBiaoCfg.MathCheckData)
                 {
-                    b = true;
+                    isError = true;
                 }
             }
             else
@@ -143,11 +143,11 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                 {
                     if (Math.Abs((SumTotalPrice - TotalPrice) / TotalPrice) > QingBiaoCfg.MathCheckData)
                     {
-                        b = true;
+                        isError = true;
                     }
                 }
             }
-            return b;
+            return isError;
         }
 
         /// <summary>
