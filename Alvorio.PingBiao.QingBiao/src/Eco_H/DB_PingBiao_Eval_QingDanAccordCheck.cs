@@ -79,20 +79,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
                 }
                 if (canShuType != "")
                 {
-                    string biaoDuanGuid = BiaoDuanGuid;
-                    string danWeiGCNo = DanWeiGCNo;
-                    string danWeiGcName = pair2.Value.DanWeiGcName;
-                    string danWeiGuid = DanWeiGuid;
-                    string danWeiName = DanWeiName;
-                    string qingDanNo = Convert.ToString(pair2.Value.CanShuNumber);
-                    string qingDanName = pair2.Value.CanShuName;
-                    string errorContent = str4;
-                    string rightContent = str3;
-                    int errorNum = Convert.ToInt32(ComFunction.GetErrorType(canShuType).Split(new char[] { '~' })[1]);
-                    decimal tiaoZhengTotal = 0M;
-                    string tiaoZhengType = "100";
-                    string errorType = ComFunction.GetErrorType(canShuType).Split(new char[] { '~' })[0];
-                    this.InsertError(biaoDuanGuid, danWeiGCNo, danWeiGcName, danWeiGuid, danWeiName, qingDanNo, qingDanName, errorContent, rightContent, errorNum, tiaoZhengTotal, tiaoZhengType, errorType, pair2.Value.Row_ID);
+                    this.InsertError(BiaoDuanGuid, DanWeiGCNo, pair2.Value.DanWeiGcName, DanWeiGuid, DanWeiName, Convert.ToString(pair2.Value.CanShuNumber), pair2.Value.CanShuName, str4, str3, Convert.ToInt32(ComFunction.GetErrorType(canShuType).Split('~')[1]), 0M, "100", ComFunction.GetErrorType(canShuType).Split('~')[0], pair2.Value.Row_ID);
                 }
             }
         }
