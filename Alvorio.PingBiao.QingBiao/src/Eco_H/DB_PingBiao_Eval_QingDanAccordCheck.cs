@@ -25,19 +25,19 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
             // rows.
             this.ExecuteNonQuery("delete from PingBiao_Eval_QingDanAccordCheck where BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "'");
             this.lstZBs = new PingBiao_ZB_QdCSData(this).GetItems(BiaoDuanGuid);
-            DataView view = this.SelectPassRecord(BiaoDuanGuid);
+            DataView dvDanWei = this.SelectPassRecord(BiaoDuanGuid);
             // Every unit project in the tender data is checked for each bidder, so a bidder with
             // no data for a unit project is still reported.
-            DataView view2 = this.ExecuteDataView("SELECT DISTINCT (DanWeiGcNo)  FROM PingBiao_ZB_QdCSData where BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "'");
-            for (int i = 0; i < view.Count; i++)
+            DataView dvDanWeiGCNo = this.ExecuteDataView("SELECT DISTINCT (DanWeiGcNo)  FROM PingBiao_ZB_QdCSData where BiaoDuanGuid='" + SqlText(BiaoDuanGuid) + "'");
+            for (int i = 0; i < dvDanWei.Count; i++)
             {
-                Dictionary<string, Dictionary<string, PingBiao_TB_QdCSData>> dictionary = new PingBiao_TB_QdCSData(this).GetItems(BiaoDuanGuid, view[i]["DanWeiGuid"].ToString());
-                for (int j = 0; j < view2.Count; j++)
+                Dictionary<string, Dictionary<string, PingBiao_TB_QdCSData>> lstTBs = new PingBiao_TB_QdCSData(this).GetItems(BiaoDuanGuid, dvDanWei[i]["DanWeiGuid"].ToString());
+                for (int j = 0; j < dvDanWeiGCNo.Count; j++)
                 {
                     Dictionary<string, PingBiao_TB_QdCSData> lstPB = new Dictionary<string, PingBiao_TB_QdCSData>();
-                    if (dictionary.ContainsKey(view2[j]["DanWeiGCNo"].ToString()))
-                        lstPB = dictionary[view2[j]["DanWeiGCNo"].ToString()];
-                    this.QingDan_ValidCheck(BiaoDuanGuid, view2[j]["DanWeiGCNo"].ToString(), view[i]["DanWeiGuid"].ToString(), view[i]["DanWeiName"].ToString(), lstPB);
+                    if (lstTBs.ContainsKey(dvDanWeiGCNo[j]["DanWeiGCNo"].ToString()))
+                        lstPB = lstTBs[dvDanWeiGCNo[j]["DanWeiGCNo"].ToString()];
+                    this.QingDan_ValidCheck(BiaoDuanGuid, dvDanWeiGCNo[j]["DanWeiGCNo"].ToString(), dvDanWei[i]["DanWeiGuid"].ToString(), dvDanWei[i]["DanWeiName"].ToString(), lstPB);
                 }
             }
             this.EndInsert();
@@ -45,41 +45,41 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
 
         public void QingDan_ValidCheck(string BiaoDuanGuid, string DanWeiGCNo, string DanWeiGuid, string DanWeiName, Dictionary<string, PingBiao_TB_QdCSData> lstPB)
         {
-            Dictionary<string, PingBiao_ZB_QdCSData> dictionary = null;
+            Dictionary<string, PingBiao_ZB_QdCSData> lstZB = null;
             if (this.lstZBs.ContainsKey(DanWeiGCNo))
-                dictionary = this.lstZBs[DanWeiGCNo];
+                lstZB = this.lstZBs[DanWeiGCNo];
             else
-                dictionary = new Dictionary<string, PingBiao_ZB_QdCSData>();
-            string str = "";
-            foreach (KeyValuePair<string, PingBiao_ZB_QdCSData> pair in dictionary)
+                lstZB = new Dictionary<string, PingBiao_ZB_QdCSData>();
+            string canShuData = "";
+            foreach (KeyValuePair<string, PingBiao_ZB_QdCSData> pairZB in lstZB)
             {
                 // A tender parameter absent from the bidder is recorded as a missing item with
                 // error count 1, adjustment type "100" and error type "8".
-                if (!lstPB.ContainsKey(pair.Key))
+                if (!lstPB.ContainsKey(pairZB.Key))
                 {
-                    this.InsertError(BiaoDuanGuid, DanWeiGCNo, pair.Value.DanWeiGcName, DanWeiGuid, DanWeiName, Convert.ToString(pair.Value.CanShuNumber), pair.Value.CanShuName, "", "", 1, 0M, "100", "8", pair.Value.Row_ID);
+                    this.InsertError(BiaoDuanGuid, DanWeiGCNo, pairZB.Value.DanWeiGcName, DanWeiGuid, DanWeiName, Convert.ToString(pairZB.Value.CanShuNumber), pairZB.Value.CanShuName, "", "", 1, 0M, "100", "8", pairZB.Value.Row_ID);
                 }
             }
-            foreach (KeyValuePair<string, PingBiao_TB_QdCSData> pair2 in lstPB)
+            foreach (KeyValuePair<string, PingBiao_TB_QdCSData> pairTB in lstPB)
             {
-                str = pair2.Value.CanShuData.ToString();
+                canShuData = pairTB.Value.CanShuData.ToString();
                 string canShuType = "";
-                string str3 = "";
-                string str4 = "";
+                string rightContent = "";
+                string errorContent = "";
                 // A parameter the tender lacks for that unit project is passed over.
-                if (!dictionary.ContainsKey(pair2.Key))
+                if (!lstZB.ContainsKey(pairTB.Key))
                     continue;
-                if (str != dictionary[pair2.Key].CanShuData.ToString())
+                if (canShuData != lstZB[pairTB.Key].CanShuData.ToString())
                 {
                     // Error codes are collected as a comma-separated list and resolved by
                     // ComFunction.GetErrorType into "type~count".
                     canShuType = canShuType + "4,";
-                    str3 = str3 + "正确参数值：" + dictionary[pair2.Key].CanShuData.ToString() + "~";
-                    str4 = str4 + "错误参数值：" + str + "~";
+                    rightContent = rightContent + "正确参数值：" + lstZB[pairTB.Key].CanShuData.ToString() + "~";
+                    errorContent = errorContent + "错误参数值：" + canShuData + "~";
                 }
                 if (canShuType != "")
                 {
-                    this.InsertError(BiaoDuanGuid, DanWeiGCNo, pair2.Value.DanWeiGcName, DanWeiGuid, DanWeiName, Convert.ToString(pair2.Value.CanShuNumber), pair2.Value.CanShuName, str4, str3, Convert.ToInt32(ComFunction.GetErrorType(canShuType).Split('~')[1]), 0M, "100", ComFunction.GetErrorType(canShuType).Split('~')[0], pair2.Value.Row_ID);
+                    this.InsertError(BiaoDuanGuid, DanWeiGCNo, pairTB.Value.DanWeiGcName, DanWeiGuid, DanWeiName, Convert.ToString(pairTB.Value.CanShuNumber), pairTB.Value.CanShuName, errorContent, rightContent, Convert.ToInt32(ComFunction.GetErrorType(canShuType).Split('~')[1]), 0M, "100", ComFunction.GetErrorType(canShuType).Split('~')[0], pairTB.Value.Row_ID);
                 }
             }
         }
@@ -131,23 +131,23 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
 
         private decimal GetTiaoZhengJE(string QingDanNo, string DanWeiGCNo, string DanWeiGuid, string TiaoZhengType, string ErrorType, string BiaoDuanGuid, Dictionary<string, PingBiao_ZB_QingDanItem> lstZB, Dictionary<string, PingBiao_TB_QingDanItem> lstTB)
         {
-            decimal num = new decimal(0);
-            decimal num2 = new decimal(0);
-            decimal num3 = new decimal(0);
+            decimal TBDJ = 0;
+            decimal ZBSL = 0;
+            decimal TBSL = 0;
             if (lstTB.ContainsKey(QingDanNo))
-                num = lstTB[QingDanNo].ZongHeUnitPrice;
+                TBDJ = lstTB[QingDanNo].ZongHeUnitPrice;
             if (lstZB.ContainsKey(QingDanNo))
-                num2 = lstZB[QingDanNo].Quantity;
+                ZBSL = lstZB[QingDanNo].Quantity;
             if (lstTB.ContainsKey(QingDanNo))
-                num3 = lstTB[QingDanNo].Quantity;
+                TBSL = lstTB[QingDanNo].Quantity;
             if (TiaoZhengType == "801")
-                return (num * num2);
+                return (TBDJ * ZBSL);
             if (TiaoZhengType == "802")
                 return 0M;
             if (TiaoZhengType == "803")
                 return 0M;
             if (TiaoZhengType == "901")
-                return (-num * num3);
+                return (-TBDJ * TBSL);
             if (TiaoZhengType == "902")
                 return 0M;
             if (TiaoZhengType == "100")
@@ -156,7 +156,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_H
                 {
                     // For these error types the adjustment is unit price times (tender quantity
                     // minus bid quantity). Example: price 10, quantities 100 and 90 give 100.
-                    return (num * (num2 - num3));
+                    return (TBDJ * (ZBSL - TBSL));
                 }
                 return 0M;
             }
