@@ -39,7 +39,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                     {
                         InsertError_QingDanItem(ref dt_QD_WT, BiaoDuanGuid, rs.Value.DANWEIGCNO, rs.Value.DanWeiGCName,
                            DanWeiGuid, DanWeiName, rs.Value.QingDanNO, rs.Value.QingDanName, "", rs.Value.QingDanName,
-                           1, GetTiaoZhengJE(rs.Value.QingDanNO, DanWeiGCNo, DanWeiGuid, "801", ((int)ComFunction.QingDanErrType.缺清单).ToString(), BiaoDuanGuid, qdzbDS, qdTBDS), "801", ((int)ComFunction.QingDanErrType.缺清单).ToString(), 0);
+                           1, GetTiaoZhengJE(rs.Value.QingDanNO, DanWeiGCNo, DanWeiGuid, "801", "8", BiaoDuanGuid, qdzbDS, qdTBDS), "801", "8", 0);
                     }
                 }
             }
@@ -66,7 +66,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                     {
                         InsertError_QingDanItem(ref dt_QD_WT, BiaoDuanGuid, rs_t.Value.DanWeiGCNO, rs_t.Value.DanWeiGCName, DanWeiGuid,
                             DanWeiName, QingDanNO, QingDanName, QingDanName, "",
-                            1, GetTiaoZhengJE(QingDanNO, DanWeiGCNo, DanWeiGuid, "901", ((int)ComFunction.QingDanErrType.多清单).ToString(), BiaoDuanGuid, qdzbDS, qdTBDS), "901", ((int)ComFunction.QingDanErrType.多清单).ToString(), rs_t.Value.Row_ID);
+                            1, GetTiaoZhengJE(QingDanNO, DanWeiGCNo, DanWeiGuid, "901", "9", BiaoDuanGuid, qdzbDS, qdTBDS), "901", "9", rs_t.Value.Row_ID);
                     }
                 }
                 else
@@ -84,7 +84,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                                 // Codes are collected as a comma list, e.g. "1,3," for wrong name
                                 // and unit, and correct and wrong texts are joined with "~", so
                                 // one row records every field error of the item.
-                                ErrorType += (int)ComFunction.QingDanErrType.清单名称错误 + ",";
+                                ErrorType += "1,";
                                 CorrectStr += "正确清单名称：" + qdzbDS[rs_t.Key].QingDanName + "~";
                                 ErrorStr += "错误清单名称：" + QingDanName + "~";
                             }
@@ -97,7 +97,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                         {
                             if (ComFunction.FormatSpecialStr(XiangMuTZ) != ComFunction.FormatSpecialStr(qdzbDS[rs_t.Key].XiangMuTZ))
                             {
-                                ErrorType += (int)ComFunction.QingDanErrType.项目特征错误 + ",";
+                                ErrorType += "2,";
                                 CorrectStr += "正确项目特征：" + qdzbDS[rs_t.Key].XiangMuTZ + "~";
                                 ErrorStr += "错误项目特征：" + XiangMuTZ + "~";
                             }
@@ -109,7 +109,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                     {
                         if (ComFunction.FormatSpecialStr(Unit) != ComFunction.FormatSpecialStr(qdzbDS[rs_t.Key].Unit))
                         {
-                            ErrorType += (int)ComFunction.QingDanErrType.清单单位错误 + ",";
+                            ErrorType += "3,";
                             CorrectStr += "正确清单单位：" + qdzbDS[rs_t.Key].Unit + "~";
                             ErrorStr += "错误清单单位：" + Unit + "~";
                         }
@@ -119,7 +119,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                     {
                         if (Quantity != QingBiao.ComFunction.GetQuantity(qdzbDS[rs_t.Key].Quantity.ToString()))
                         {
-                            ErrorType += (int)ComFunction.QingDanErrType.清单数量错误 + ",";
+                            ErrorType += "4,";
                             CorrectStr += "正确清单数量：" + QingBiao.ComFunction.GetQuantity(qdzbDS[rs_t.Key].Quantity.ToString()) + "~";
                             ErrorStr += "错误清单数量：" + Quantity + "~";
                         }

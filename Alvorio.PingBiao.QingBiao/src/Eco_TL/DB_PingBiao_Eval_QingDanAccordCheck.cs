@@ -83,7 +83,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 {
                     if (!lstTB.ContainsKey(item.Key))
                     {
-                        InsertError_QingDanItem(ref dtError, BiaoDuanGuid, item.Value.DANWEIGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, item.Value.QingDanNO, item.Value.QingDanName, "", item.Value.QingDanName, 1, GetTiaoZhengJE(item.Value.QingDanNO, DanWeiGCNo, DanWeiGuid, "801", ((int)ComFunction.QingDanErrType.缺清单).ToString(), BiaoDuanGuid, lstZB, lstTB), "801", ((int)ComFunction.QingDanErrType.缺清单).ToString(), 0);
+                        InsertError_QingDanItem(ref dtError, BiaoDuanGuid, item.Value.DANWEIGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, item.Value.QingDanNO, item.Value.QingDanName, "", item.Value.QingDanName, 1, GetTiaoZhengJE(item.Value.QingDanNO, DanWeiGCNo, DanWeiGuid, "801", "8", BiaoDuanGuid, lstZB, lstTB), "801", "8", 0);
                     }
                 }
             }
@@ -106,7 +106,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 {
                     if (QingBiaoCfgTL.DuoQingDan)
                     {
-                        InsertError_QingDanItem(ref dtError, BiaoDuanGuid, item.Value.DanWeiGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, QingDanNo, QingDanName, QingDanName, "", 1, GetTiaoZhengJE(QingDanNo, DanWeiGCNo, DanWeiGuid, "901", ((int)ComFunction.QingDanErrType.多清单).ToString(), BiaoDuanGuid, lstZB, lstTB), "901", ((int)ComFunction.QingDanErrType.多清单).ToString(), item.Value.Row_ID);
+                        InsertError_QingDanItem(ref dtError, BiaoDuanGuid, item.Value.DanWeiGCNO, item.Value.DanWeiGCName, DanWeiGuid, DanWeiName, QingDanNo, QingDanName, QingDanName, "", 1, GetTiaoZhengJE(QingDanNo, DanWeiGCNo, DanWeiGuid, "901", "9", BiaoDuanGuid, lstZB, lstTB), "901", "9", item.Value.Row_ID);
                     }
                 }
                 else
@@ -121,7 +121,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                             // differences that it normalises are not reported.
                             if (ComFunction.FormatSpecialStr(QingDanName) != ComFunction.FormatSpecialStr(lstZB[item.Key].QingDanName))
                             {
-                                ErrorType += (int)ComFunction.QingDanErrType.清单名称错误 + ",";
+                                ErrorType += "1,";
                                 RightContent += "正确清单名称：" + lstZB[item.Key].QingDanName + "~";
                                 ErrorContent += "错误清单名称：" + QingDanName + "~";
                             }
@@ -133,7 +133,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                         {
                             if (ComFunction.FormatSpecialStr(XiangMuTZ) != ComFunction.FormatSpecialStr(lstZB[item.Key].XiangMuTZ))
                             {
-                                ErrorType += (int)ComFunction.QingDanErrType.项目特征错误 + ",";
+                                ErrorType += "2,";
                                 RightContent += "正确项目特征：" + lstZB[item.Key].XiangMuTZ + "~";
                                 ErrorContent += "错误项目特征：" + XiangMuTZ + "~";
                             }
@@ -143,7 +143,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     {
                         if (ComFunction.FormatSpecialStr(Unit) != ComFunction.FormatSpecialStr(lstZB[item.Key].Unit))
                         {
-                            ErrorType += (int)ComFunction.QingDanErrType.清单单位错误 + ",";
+                            ErrorType += "3,";
                             RightContent += "正确清单单位：" + lstZB[item.Key].Unit + "~";
                             ErrorContent += "错误清单单位：" + Unit + "~";
                         }
@@ -154,7 +154,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                         // sides go through the same formatting before comparison.
                         if (Quantity != ComFunction.GetQuantity(lstZB[item.Key].Quantity.ToString()))
                         {
-                            ErrorType += (int)ComFunction.QingDanErrType.清单数量错误 + ",";
+                            ErrorType += "4,";
                             RightContent += "正确清单数量：" + ComFunction.GetQuantity(lstZB[item.Key].Quantity.ToString()) + "~";
                             ErrorContent += "错误清单数量：" + Quantity + "~";
                         }
