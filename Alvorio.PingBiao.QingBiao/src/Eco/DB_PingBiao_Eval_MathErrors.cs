@@ -60,7 +60,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
         public void LoopDanWeiGC(LoopDanWeiGCFunc Func)
         {
             if (DanWeiGCNODv == null)
-                DanWeiGCNODv = SelectDWGC(BiaoDuanGuid, "ZB001");
+                DanWeiGCNODv = SelectDWGC(BiaoDuanGuid, ZhaoBiaoDanWeiGuid);
             foreach (DataRowView rowView in DanWeiGCNODv)
             {
                 Func(rowView["DanWeiGCName"].ToString(), rowView["DanWeiGCNo"].ToString());

@@ -59,7 +59,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             // Only ResourcePriceInfo, tblsts and zblsts are kept; the two views are loaded and
             // then dropped.
             DataView dv = GetAllCanYuChuBuPSDanWei(BiaoDuanGuid);
-            DataView dvDWGC = SelectDWGC(BiaoDuanGuid, "ZB001");
+            DataView dvDWGC = SelectDWGC(BiaoDuanGuid, ZhaoBiaoDanWeiGuid);
             ResourcePriceInfo = Load_ResourceCaiLiaoPrice(BiaoDuanGuid);
             tblsts = new PingBiao_TB_CaiLiaoZGMX(this).GetItems(BiaoDuanGuid);
             zblsts = new PingBiao_ZB_CaiLiaoZGMX(this).GetItems(BiaoDuanGuid);

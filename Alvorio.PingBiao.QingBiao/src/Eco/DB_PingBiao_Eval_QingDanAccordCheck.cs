@@ -421,7 +421,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (ischecked.Contains(DanWeiGuid))
                 return;
             ischecked.Add(DanWeiGuid);
-            DataView dv_ZB = SelectDWGC(BiaoDuanGuid, "ZB001");
+            DataView dv_ZB = SelectDWGC(BiaoDuanGuid, ZhaoBiaoDanWeiGuid);
             DataView dv_TB = SelectDWGC(BiaoDuanGuid, DanWeiGuid);
             DataTable dt = BeginInsert(tableName, fieldList);
             foreach (DataRowView item in dv_TB)
@@ -517,7 +517,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             if (ischecked.Contains(DanWeiGuid + "DanWeiGC_ParentNo"))
                 return;
             ischecked.Add(DanWeiGuid + "DanWeiGC_ParentNo");
-            DataView dv_ZB = SelectDWGC(BiaoDuanGuid, "ZB001");
+            DataView dv_ZB = SelectDWGC(BiaoDuanGuid, ZhaoBiaoDanWeiGuid);
             DataView dv_TB = SelectDWGC(BiaoDuanGuid, DanWeiGuid);
             DataTable dt = BeginInsert(tableName, fieldList);
             foreach (DataRowView item in dv_TB)
