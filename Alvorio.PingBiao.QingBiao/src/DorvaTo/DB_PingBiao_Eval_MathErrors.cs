@@ -8,7 +8,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
     {
        protected string tableName = "";
        protected string fieldList = "";
-       protected DataTable MethErrorItem = null;
+       protected DataTable MathErrorItem = null;
        public DB_PingBiao_Eval_MathErrors()
        {
            tableName = "PingBiao_Eval_MathErrors";            
@@ -33,10 +33,10 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         /// <param name="BiaoDuanGuid"></param>
         public override  void CheckItem(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName)
         {
-            if (MethErrorItem == null)
-                MethErrorItem = BeginInsert(tableName, fieldList);
+            if (MathErrorItem == null)
+                MathErrorItem = BeginInsert(tableName, fieldList);
             else
-                MethErrorItem.Rows.Clear();
+                MathErrorItem.Rows.Clear();
 
             MathCheck1(BiaoDuanGuid, DanWeiGuid, DanWeiName);
             MathCheck2(BiaoDuanGuid, DanWeiGuid, DanWeiName);
@@ -45,7 +45,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             MathCheck5(BiaoDuanGuid, DanWeiGuid, DanWeiName);          
             MathCheckTBInfo(BiaoDuanGuid, DanWeiGuid, DanWeiName);
 
-            ExecDBSaveTable_SqlBulkCopy(MethErrorItem, tableName, 500, fieldList);
+            ExecDBSaveTable_SqlBulkCopy(MathErrorItem, tableName, 500, fieldList);
         }
         /// <summary>
         /// 对于一点特殊情况 如安徽标 专业工程分开计算 则必须对每个单位工程都判断专业工程进行比较
@@ -88,7 +88,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwXMQDHJErrorConfig, "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单费用总价", "分部分项工程量清单计价表", TotalPrice, SumTotalPrice, "1", "4", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单费用总价", "分部分项工程量清单计价表", TotalPrice, SumTotalPrice, "1", "4", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
 
@@ -108,7 +108,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwCSXMQDJJHJErrorConfig2, "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施项目清单费用总价", "措施项目清单计价表", TotalPrice, SumTotalPrice, "1", "5", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施项目清单费用总价", "措施项目清单计价表", TotalPrice, SumTotalPrice, "1", "5", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -123,7 +123,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwQTXMHJErrorConfig2, "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的其他项目费用总价", "其他项目清单计价表", TotalPrice, SumTotalPrice, "1", "6", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的其他项目费用总价", "其他项目清单计价表", TotalPrice, SumTotalPrice, "1", "6", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -140,7 +140,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目人工小计", "计日工项目人工小计", TotalPrice, SumTotalPrice, "1", "11", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目人工小计", "计日工项目人工小计", TotalPrice, SumTotalPrice, "1", "11", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -157,7 +157,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目材料小计", "计日工项目材料小计", TotalPrice, SumTotalPrice, "1", "12", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目材料小计", "计日工项目材料小计", TotalPrice, SumTotalPrice, "1", "12", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -174,7 +174,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目机械小计", "计日工项目机械小计", TotalPrice, SumTotalPrice, "1", "13", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目机械小计", "计日工项目机械小计", TotalPrice, SumTotalPrice, "1", "13", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -191,7 +191,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目费用总价", "计日工项目清单计价表", TotalPrice, SumTotalPrice, "1", "14", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目费用总价", "计日工项目清单计价表", TotalPrice, SumTotalPrice, "1", "14", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -206,7 +206,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的总承包服务费项目费用总价", "总承包服务费项目清单计价表", TotalPrice, SumTotalPrice, "1", "15", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的总承包服务费项目费用总价", "总承包服务费项目清单计价表", TotalPrice, SumTotalPrice, "1", "15", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -220,7 +220,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwXMQDHJErrorConfig, "zjg"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单暂估价合计", "清单暂估价合计", TotalPrice, SumTotalPrice, "1", "16", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单暂估价合计", "清单暂估价合计", TotalPrice, SumTotalPrice, "1", "16", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -234,7 +234,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwCSXMQDJJHJErrorConfig2, "zjg"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施暂估价合计", "措施暂估价合计", TotalPrice, SumTotalPrice, "1", "17", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施暂估价合计", "措施暂估价合计", TotalPrice, SumTotalPrice, "1", "17", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -260,7 +260,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "单位工程各项费用之和=总价", "专业为：" + DanWeiGCName + "的单位工程项目总价", "单位工程费汇总表", TotalPrice, SumTotalPrice, "1", "7", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "单位工程各项费用之和=总价", "专业为：" + DanWeiGCName + "的单位工程项目总价", "单位工程费汇总表", TotalPrice, SumTotalPrice, "1", "7", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
             }
@@ -289,7 +289,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref  MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref  MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), TotalPrice, SumTotalPrice,
                         "1", "1", (SumTotalPrice - TotalPrice),dv[i]["QingDanName"].ToString(),dv[i]["Unit"].ToString(),ToDecimal(dv[i]["Quantity"], 0),ToDecimal(dv[i]["ZongHeUnitPrice"], 0),0,0,0,0,0);
                     }
                 }
@@ -307,7 +307,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(dv[i]["je"], 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref  MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "基数×费率＝金额", "措施项目一错误：项目为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref  MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "基数×费率＝金额", "措施项目一错误：项目为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), TotalPrice, SumTotalPrice,
                          "1", "2", (SumTotalPrice - TotalPrice),dv[i]["mc"].ToString(),"",ToDecimal(dv[i]["fl"], 0),ToDecimal(dv[i]["js"], 0),0,0,0,0,0);
                     }
                 }
@@ -327,7 +327,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref  MethErrorItem, BiaoDuanGuid,  DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "措施项目二错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref  MathErrorItem, BiaoDuanGuid,  DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "措施项目二错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), TotalPrice, SumTotalPrice,
                          "1", "3", (SumTotalPrice - TotalPrice),dv[i]["MeasureItemName"].ToString(),dv[i]["Unit"].ToString(),ToDecimal(dv[i]["Quantity"], 0),ToDecimal(dv[i]["ZongHeUnitPrice"], 0),0,0,0,0,0);
                     }
                 }
@@ -346,7 +346,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(dv[i]["zhhj"], 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref  MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "计日工错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref  MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "计日工错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), TotalPrice, SumTotalPrice,
                          "1", "18", (SumTotalPrice - TotalPrice),dv[i]["mc"].ToString(),dv[i]["dw"].ToString(),ToDecimal(dv[i]["zdsl"], 0),ToDecimal(dv[i]["zhdj"], 0),0,0,0,0,0);
 
                     }
@@ -365,7 +365,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(dv[i]["hj"], 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref  MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "暂估材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref  MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "暂估材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), TotalPrice, SumTotalPrice,
                          "1", "19", (SumTotalPrice - TotalPrice),dv[i]["mc"].ToString(),dv[i]["dw"].ToString(),ToDecimal(dv[i]["sl"], 0),ToDecimal(dv[i]["dj"], 0),0,0,0,0,0);
                     }
                 }
@@ -384,7 +384,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(dv[i]["hj"], 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref  MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "甲供材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref  MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "甲供材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), TotalPrice, SumTotalPrice,
                          "1", "20", (SumTotalPrice - TotalPrice),dv[i]["mc"].ToString(),dv[i]["dw"].ToString(),ToDecimal(dv[i]["sl"], 0),ToDecimal(dv[i]["dj"], 0),0,0,0,0,0);
                     }
                 }
@@ -417,7 +417,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(dv[i]["ZongHeUnitPrice"], 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref  MethErrorItem, BiaoDuanGuid,  DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "人工费+材料费+机械费+管理费+利润＝综合单价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref  MathErrorItem, BiaoDuanGuid,  DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "人工费+材料费+机械费+管理费+利润＝综合单价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), TotalPrice, SumTotalPrice,
                         "1", "8", (SumTotalPrice - TotalPrice),dv[i]["QingDanName"].ToString(),dv[i]["Unit"].ToString(),ToDecimal(dv[i]["Quantity"], 0),ToDecimal(dv[i]["ZongHeUnitPrice"], 0),0,0,0,0,0);
                     }
                 }
@@ -437,7 +437,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                     TotalPrice = ToDecimal(dv[i]["ZongHeUnitPrice"], 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref  MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "人工费+材料费+机械费+管理费+利润＝综合单价", "措施项目错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref  MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "人工费+材料费+机械费+管理费+利润＝综合单价", "措施项目错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), TotalPrice, SumTotalPrice,
                         "1", "9", (SumTotalPrice - TotalPrice),dv[i]["MeasureItemName"].ToString(),dv[i]["Unit"].ToString(),ToDecimal(dv[i]["Quantity"], 0),
                         ToDecimal(dv[i]["ZongHeUnitPrice"], 0),ToDecimal(dv[i]["LaborUnitPrice"], 0),ToDecimal(dv[i]["MaterialUnitPrice"], 0),
                         ToDecimal(dv[i]["MachineUnitPrice"], 0),ToDecimal(dv[i]["OverheadUnitPrice"], 0),ToDecimal(dv[i]["Profit"], 0));
@@ -473,9 +473,9 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
 
                 if (IsPriceError(SumTotalPrice, TotalPrice))
                 {
-                    if (MethErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=10").Length == 0)
+                    if (MathErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=10").Length == 0)
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "单位工程总价之和=工程总造价", "单项工程总价", "单项工程费汇总表", TotalPrice, SumTotalPrice, "1", "10", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "单位工程总价之和=工程总造价", "单项工程总价", "单项工程费汇总表", TotalPrice, SumTotalPrice, "1", "10", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -507,9 +507,9 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 TotalPrice = ToDecimal(ExecuteToString(" select Markvalue from PingBiao_TBInfoMx  where BiaoDuanGuid='" + BiaoDuanGuid + "' and DanWeiGuid='" + DanWeiGuid + "' and BookMarkName='投标总价'"), 0);
                 if (IsPriceError(SumTotalPrice, TotalPrice))
                 {
-                    if (MethErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=26").Length == 0)
+                    if (MathErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=26").Length == 0)
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "工程量清单报价=投标函报价", "工程量清单报价不等于投标函报价", "工程量清单报价不等于投标函报价", TotalPrice, SumTotalPrice, "1", "26", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "工程量清单报价=投标函报价", "工程量清单报价不等于投标函报价", "工程量清单报价不等于投标函报价", TotalPrice, SumTotalPrice, "1", "26", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 }
             }

@@ -12,7 +12,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
         protected string tableName = "";
         protected string fieldList = "";
         //找出来的计算错误项数据
-        protected DataTable MethErrorItem = null ;
+        protected DataTable MathErrorItem = null ;
         public DB_PingBiao_Eval_MathErrors()
         {
             tableName = "PingBiao_Eval_MathErrors";
@@ -33,10 +33,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco
 
         public override void CheckItem(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName)
         {
-            if (MethErrorItem == null)
-                MethErrorItem = BeginInsert(tableName, fieldList);
+            if (MathErrorItem == null)
+                MathErrorItem = BeginInsert(tableName, fieldList);
             else
-                MethErrorItem.Rows.Clear();
+                MathErrorItem.Rows.Clear();
             //第一部分
             MathCheck1(BiaoDuanGuid, DanWeiGuid, DanWeiName);
             //第二部分
@@ -53,7 +53,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             //单项工程检查
             MathCheckDXGC(BiaoDuanGuid, DanWeiGuid, DanWeiName);
 
-            ExecDBSaveTable_SqlBulkCopy(MethErrorItem, tableName, 500, fieldList);
+            ExecDBSaveTable_SqlBulkCopy(MathErrorItem, tableName, 500, fieldList);
         }
 
         public delegate void LoopDanWeiGCFunc(string DanWeiGCName, string DanWeiGCNo);
@@ -102,7 +102,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwXMQDHJErrorConfig, "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单费用总价", "分部分项工程量清单计价表", TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单费用总价", "分部分项工程量清单计价表", TotalPrice, SumTotalPrice,
                                "1", "4", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -121,7 +121,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwCSXMQDJJHJErrorConfig2, "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施项目清单费用总价", "措施项目清单计价表", TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施项目清单费用总价", "措施项目清单计价表", TotalPrice, SumTotalPrice,
                                             "1", "5", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -137,7 +137,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwQTXMHJErrorConfig2, "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的其他项目费用总价", "其他项目清单计价表", TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的其他项目费用总价", "其他项目清单计价表", TotalPrice, SumTotalPrice,
                                             "1", "6", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -154,7 +154,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目人工小计", "计日工项目人工小计", TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目人工小计", "计日工项目人工小计", TotalPrice, SumTotalPrice,
                                             "1", "11", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -171,7 +171,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目材料小计", "计日工项目材料小计", TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目材料小计", "计日工项目材料小计", TotalPrice, SumTotalPrice,
                                             "1", "12", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -188,7 +188,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目机械小计", "计日工项目机械小计", TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目机械小计", "计日工项目机械小计", TotalPrice, SumTotalPrice,
                                             "1", "13", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -205,7 +205,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目费用总价", "计日工项目清单计价表", TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目费用总价", "计日工项目清单计价表", TotalPrice, SumTotalPrice,
                                             "1", "14", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -222,7 +222,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的总承包服务费项目费用总价", "总承包服务费项目清单计价表", TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的总承包服务费项目费用总价", "总承包服务费项目清单计价表", TotalPrice, SumTotalPrice,
                                             "1", "15", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -238,7 +238,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwXMQDHJErrorConfig, "zjg"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单暂估价合计", "清单暂估价合计", TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单暂估价合计", "清单暂估价合计", TotalPrice, SumTotalPrice,
                                             "1", "16", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -254,7 +254,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     TotalPrice = ToDecimal(GetDataViewValue(fywjmxDV, "DanWeiGCNo='" + DanWeiGCNo + "' and " + JscwCSXMQDJJHJErrorConfig2, "zjg"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施暂估价合计", "措施暂估价合计", TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施暂估价合计", "措施暂估价合计", TotalPrice, SumTotalPrice,
                                             "1", "17", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -280,7 +280,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     TotalPrice = ToDecimal(GetDvValue(dv2, "DanWeiGCNo='" + DanWeiGCNo + "'", "totalPrice"), 0);
                     if (IsPriceError(SumTotalPrice, TotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "单位工程各项费用之和=总价", "专业为：" + DanWeiGCName + "的单位工程项目总价", "单位工程费汇总表", TotalPrice, SumTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "单位工程各项费用之和=总价", "专业为：" + DanWeiGCName + "的单位工程项目总价", "单位工程费汇总表", TotalPrice, SumTotalPrice,
                                             "1", "7", SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -308,7 +308,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     ZongHeTotalPrice = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
                     if (IsPriceError(UnitPriceMultQuantity, ZongHeTotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
                                             "1", "1", UnitPriceMultQuantity - ZongHeTotalPrice, dv[i]["QingDanName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
                     }
                 }
@@ -331,7 +331,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     ZongHeTotalPrice = ToDecimal(dv[i]["je"], 0);
                     if (IsPriceError(UnitPriceMultQuantity, ZongHeTotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "基数×费率＝金额", "措施项目一错误：项目为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "基数×费率＝金额", "措施项目一错误：项目为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
                                             "1", "2", UnitPriceMultQuantity - ZongHeTotalPrice, dv[i]["mc"].ToString(), "", ToDecimal(dv[i]["fl"], 0), ToDecimal(dv[i]["js"], 0), 0, 0, 0, 0, 0);
                     }
                 }
@@ -354,7 +354,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     ZongHeTotalPrice = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
                     if (IsPriceError(UnitPriceMultQuantity, ZongHeTotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "措施项目二错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "措施项目二错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
                                             "1", "3", UnitPriceMultQuantity - ZongHeTotalPrice, dv[i]["MeasureItemName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
                     }
                 }
@@ -378,7 +378,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     ZongHeTotalPrice = ToDecimal(dv[i]["zhhj"], 0);
                     if (IsPriceError(UnitPriceMultQuantity, ZongHeTotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "计日工错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "计日工错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
                                             "1", "18", UnitPriceMultQuantity - ZongHeTotalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["zdsl"], 0), ToDecimal(dv[i]["zhdj"], 0), 0, 0, 0, 0, 0);
                     }
                 }
@@ -401,7 +401,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     ZongHeTotalPrice = ToDecimal(dv[i]["hj"], 0);
                     if (IsPriceError(UnitPriceMultQuantity, ZongHeTotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "暂估材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "暂估材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
                                             "1", "19", UnitPriceMultQuantity - ZongHeTotalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["sl"], 0), ToDecimal(dv[i]["dj"], 0), 0, 0, 0, 0, 0);
                     }
                 }
@@ -425,7 +425,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     ZongHeTotalPrice = ToDecimal(dv[i]["hj"], 0);
                     if (IsPriceError(UnitPriceMultQuantity, ZongHeTotalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "甲供材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "甲供材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), ZongHeTotalPrice, UnitPriceMultQuantity,
                                            "1", "20", UnitPriceMultQuantity - ZongHeTotalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["sl"], 0), ToDecimal(dv[i]["dj"], 0), 0, 0, 0, 0, 0);
                     }
                 }
@@ -452,7 +452,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     ZongHeUnitPrice = ToDecimal(dv1[i]["ZongHeUnitPrice"], 0);
                     if (IsPriceError(SumPrice, ZongHeUnitPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv1[i]["DanWeiGCName"].ToString(), dv1[i]["DanWeiGCNo"].ToString(), "人工费+材料费+机械费+管理费+利润＝综合单价", "清单错误：编码为：" + dv1[i]["QingDanNo"].ToString(), dv1[i]["QingDanNo"].ToString(), ZongHeUnitPrice, SumPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv1[i]["DanWeiGCName"].ToString(), dv1[i]["DanWeiGCNo"].ToString(), "人工费+材料费+机械费+管理费+利润＝综合单价", "清单错误：编码为：" + dv1[i]["QingDanNo"].ToString(), dv1[i]["QingDanNo"].ToString(), ZongHeUnitPrice, SumPrice,
                                         "1", "8", SumPrice - ZongHeUnitPrice, dv1[i]["QingDanName"].ToString(), dv1[i]["Unit"].ToString(), ToDecimal(dv1[i]["Quantity"], 0), ToDecimal(dv1[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
                     }
                 }
@@ -476,7 +476,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     ZongHeUnitPrice = ToDecimal(dv1[i]["ZongHeUnitPrice"], 0);
                     if (IsPriceError(SumPrice, ZongHeUnitPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv1[i]["DanWeiGCName"].ToString(), dv1[i]["DanWeiGCNo"].ToString(), "人工费+材料费+机械费+管理费+利润＝综合单价", "措施项目错误：名称为：" + dv1[i]["MeasureItemName"].ToString(), dv1[i]["MeasureItemName"].ToString(), ZongHeUnitPrice, SumPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, dv1[i]["DanWeiGCName"].ToString(), dv1[i]["DanWeiGCNo"].ToString(), "人工费+材料费+机械费+管理费+利润＝综合单价", "措施项目错误：名称为：" + dv1[i]["MeasureItemName"].ToString(), dv1[i]["MeasureItemName"].ToString(), ZongHeUnitPrice, SumPrice,
                                         "1", "9", SumPrice - ZongHeUnitPrice, dv1[i]["MeasureItemName"].ToString(), dv1[i]["Unit"].ToString(), ToDecimal(dv1[i]["Quantity"], 0), ToDecimal(dv1[i]["ZongHeUnitPrice"], 0), ToDecimal(dv1[i]["LaborUnitPrice"], 0), ToDecimal(dv1[i]["MaterialUnitPrice"], 0), ToDecimal(dv1[i]["MachineUnitPrice"], 0), ToDecimal(dv1[i]["OverheadUnitPrice"], 0), ToDecimal(dv1[i]["Profit"], 0));
                     }
                 }
@@ -501,9 +501,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 if (IsPriceError(TotalPrice, TouBiaoTotal))
                 {
                     //此处加Error判断是为了防止_MathError表中重复记录
-                    if (MethErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=10").Length == 0)
+                    if (MathErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=10").Length == 0)
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "单位工程总价之和=工程总造价", "单项工程总价", "单项工程费汇总表", TouBiaoTotal, TotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "单位工程总价之和=工程总造价", "单项工程总价", "单项工程费汇总表", TouBiaoTotal, TotalPrice,
                                                 "1", "10", TotalPrice - TouBiaoTotal, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 }
@@ -533,7 +533,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                     price = ToDecimal(GetDvValue(dv2, string.Format("DanWeiGCNo='{0}'", DanWeiGCNo), "totalPrice"), 0);
                     if (IsPriceError(sumprice, price))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "单位工程金额之和=单位工程的单项工程金额", "专业为：" + DanWeiGCName + "的单项工程项目总价", "单项工程费汇总表", price, sumprice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "单位工程金额之和=单位工程的单项工程金额", "专业为：" + DanWeiGCName + "的单项工程项目总价", "单项工程费汇总表", price, sumprice,
                                                 "1", "27", sumprice - price, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 });
@@ -553,9 +553,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 if (IsPriceError(price, TouBiaoprice))
                 {
                     //此处加Error判断是为了防止_MathError表中重复记录
-                    if (MethErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=28").Length == 0)
+                    if (MathErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=28").Length == 0)
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "单项工程总价之和=工程总造价", "单项工程总价", "单项工程费汇总表", TouBiaoprice, price,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "单项工程总价之和=工程总造价", "单项工程总价", "单项工程费汇总表", TouBiaoprice, price,
                                                 "1", "28", price - TouBiaoprice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 }
@@ -587,9 +587,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 if (IsPriceError(QingDanTotalPrice, TotalPrice))
                 {
                     //此处加Error判断是为了防止_MathError表中重复记录
-                    if (MethErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=26").Length == 0)
+                    if (MathErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=26").Length == 0)
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "工程量清单报价=投标函报价", "工程量清单报价不等于投标函报价", "工程量清单报价不等于投标函报价", TotalPrice, QingDanTotalPrice,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "工程量清单报价=投标函报价", "工程量清单报价不等于投标函报价", "工程量清单报价不等于投标函报价", TotalPrice, QingDanTotalPrice,
                                                 "1", "26", QingDanTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 }

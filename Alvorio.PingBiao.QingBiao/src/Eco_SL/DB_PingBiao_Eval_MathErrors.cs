@@ -6,7 +6,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
 {
     /// <summary>
     /// Arithmetic checks for one bidder in a tender section; all findings are gathered in
-    /// MethErrorItem and bulk-saved together at the end of CheckItem.
+    /// MathErrorItem and bulk-saved together at the end of CheckItem.
     /// </summary>
     public class DB_PingBiao_Eval_MathErrors : Eco.DB_PingBiao_Eval_MathErrors 
     {
@@ -14,10 +14,10 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
         {          
             // The table is reused between bidders; clearing it keeps one bidder's errors from
             // being saved again with the next bidder.
-            if (MethErrorItem == null)
-                MethErrorItem = BeginInsert(tableName, fieldList);
+            if (MathErrorItem == null)
+                MathErrorItem = BeginInsert(tableName, fieldList);
             else
-                MethErrorItem.Rows.Clear();
+                MathErrorItem.Rows.Clear();
 
             #region 清单错误
             if (QingBiaoCfg.JscwQDZJ)
@@ -44,7 +44,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                     totalPrice = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
                     if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName,
                             dv[i]["DanWeiGCName"].ToString(), dv[i]["DanWeiGCNo"].ToString(), "综合单价×数量＝总价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), totalPrice, calTotalPrice, "1", "1",
                             calTotalPrice - totalPrice, dv[i]["QingDanName"].ToString(), dv[i]["Unit"].ToString(),
                             ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
@@ -72,7 +72,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
 
                         if (IsPriceError(SumTotalPrice, TotalPrice))
                         {
-                            InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName,
+                            InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName,
                                 DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单费用总价", "分部分项工程量清单计价表", TotalPrice, SumTotalPrice, "1", "4",
                                 SumTotalPrice - TotalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                         }
@@ -84,7 +84,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
             // sees the rows already added for this bidder.
             MathCheck5(BiaoDuanGuid, DanWeiGuid, DanWeiName);
             // Rows are written in batches of 500.
-            ExecDBSaveTable_SqlBulkCopy(MethErrorItem, tableName, 500, fieldList);
+            ExecDBSaveTable_SqlBulkCopy(MathErrorItem, tableName, 500, fieldList);
         }
 
         protected override void MathCheck5(string BiaoDuanGuid, string DanWeiGuid, string DanWeiName)
@@ -110,9 +110,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_SL
                 if (IsPriceError(SumTotalPrice, TotalPrice + Zdjef))
                 {
                     // Adds at most one overall-total error of type 10 per bidder.
-                    if (MethErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=10").Length == 0)
+                    if (MathErrorItem.Select("DanWeiGuid='" + DanWeiGuid + "' and ErrorType=10").Length == 0)
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName,
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName,
                             "单项工程", "", "分组工程总价之和=工程总造价", "工程项目总价", "工程项目总价表", TotalPrice + Zdjef, SumTotalPrice, "1", "10",
                             SumTotalPrice - (TotalPrice + Zdjef), "", "", 0, 0, 0, 0, 0, 0, 0);
                     }

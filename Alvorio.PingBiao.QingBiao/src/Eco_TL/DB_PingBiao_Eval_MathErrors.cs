@@ -11,7 +11,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
     {
         protected string tableName = "";
         protected string fieldList = "";
-        protected DataTable MethErrorItem = null;
+        protected DataTable MathErrorItem = null;
         protected System.Collections.ObjectModel.Collection<string> ischecked = new System.Collections.ObjectModel.Collection<string>();
         private System.Collections.ObjectModel.Collection<string> ischeckedTBInfo = new System.Collections.ObjectModel.Collection<string>();
         #region 初始化
@@ -53,7 +53,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             // The error table is created fresh for each unit project and every check appends rows
             // to it; it is written in one bulk copy at the end, so nothing is saved if any check
             // throws.
-            MethErrorItem = BeginInsert(tableName, fieldList);
+            MathErrorItem = BeginInsert(tableName, fieldList);
             MathCheck1(BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCNo, DanWeiGCName);
             MathCheck2(BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCNo, DanWeiGCName);
             MathCheck3(BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCNo, DanWeiGCName);
@@ -62,7 +62,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             MathCheckTBInfo(BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCNo, DanWeiGCName);
             // Rows are bulk-copied in batches of 500, and fieldList must list the columns in the
             // same order InsertError_MathError fills them.
-            ExecDBSaveTable_SqlBulkCopy(MethErrorItem, tableName, 500, fieldList);
+            ExecDBSaveTable_SqlBulkCopy(MathErrorItem, tableName, 500, fieldList);
         }
         /// <summary>
         /// Checks that the sum of each fee category's items equals the category total held in the
@@ -84,7 +84,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单费用总价", "分部分项工程量清单计价表", totalPrice, sumPrice, "1", "4", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单费用总价", "分部分项工程量清单计价表", totalPrice, sumPrice, "1", "4", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
             if (QingBiaoCfgTL.JscwCSXMQDJJHJError)
@@ -101,7 +101,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 totalPrice = ToDecimal(GetDataViewValue(dv, JscwCSXMQDJJHJErrorConfig2, "totalPrice"), 0);
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施项目清单费用总价", "措施项目清单计价表", totalPrice, sumPrice, "1", "5", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施项目清单费用总价", "措施项目清单计价表", totalPrice, sumPrice, "1", "5", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
             if (QingBiaoCfgTL.JscwQTXMHJError)
@@ -111,7 +111,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
 
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的其他项目费用总价", "其他项目清单计价表", totalPrice, sumPrice, "1", "6", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的其他项目费用总价", "其他项目清单计价表", totalPrice, sumPrice, "1", "6", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
 
@@ -121,7 +121,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 totalPrice = ToDecimal(ExecuteToString("select sum(je_OK) as totalPrice from PingBiao_TB_JiRiGBT   where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "'" + JscwJRGRGErrorConfig2 + ""), 0);
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目人工小计", "计日工项目人工小计", totalPrice, sumPrice, "1", "11", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目人工小计", "计日工项目人工小计", totalPrice, sumPrice, "1", "11", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
             if (QingBiaoCfgTL.JscwJRGCLError)
@@ -130,7 +130,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 totalPrice = ToDecimal(ExecuteToString("select sum(je_OK) as totalPrice from PingBiao_TB_JiRiGBT   where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "'" + JscwJRGCLErrorConfig2 + ""), 0);
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目材料小计", "计日工项目材料小计", totalPrice, sumPrice, "1", "12", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目材料小计", "计日工项目材料小计", totalPrice, sumPrice, "1", "12", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
             if (QingBiaoCfgTL.JscwJRGJXError)
@@ -139,7 +139,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 totalPrice = ToDecimal(ExecuteToString("select sum(je_OK) as totalPrice from PingBiao_TB_JiRiGBT   where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "'" + JscwJRGJXErrorConfig2 + ""), 0);
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目机械小计", "计日工项目机械小计", totalPrice, sumPrice, "1", "13", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目机械小计", "计日工项目机械小计", totalPrice, sumPrice, "1", "13", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
             if (QingBiaoCfgTL.JscwJRGXMFYZJError)
@@ -150,7 +150,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 totalPrice = ToDecimal(ExecuteToString(" select TotalPrice_OK as totalPrice from PingBiao_TB_OtherItem    where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "'" + JscwJRGXMFYZJErrorConfig2 + ""), 0);
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目费用总价", "计日工项目清单计价表", totalPrice, sumPrice, "1", "14", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的计日工项目费用总价", "计日工项目清单计价表", totalPrice, sumPrice, "1", "14", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
             if (QingBiaoCfgTL.JscwZCBFUFXMQDJJBError)
@@ -159,7 +159,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 totalPrice = ToDecimal(ExecuteToString("select TotalPrice_OK as totalPrice from PingBiao_TB_OtherItem where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "'" + JscwZCBFUFXMQDJJBErrorConfig + ""), 0);
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的总承包服务费项目费用总价", "总承包服务费项目清单计价表", totalPrice, sumPrice, "1", "15", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的总承包服务费项目费用总价", "总承包服务费项目清单计价表", totalPrice, sumPrice, "1", "15", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
             if (QingBiaoCfgTL.JscwQdzgjError)
@@ -170,7 +170,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 totalPrice = ToDecimal(GetDataViewValue(dv, JscwXMQDHJErrorConfig, "zjg"), 0);
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单暂估价合计", "清单暂估价合计", totalPrice, sumPrice, "1", "16", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的清单暂估价合计", "清单暂估价合计", totalPrice, sumPrice, "1", "16", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
             if (QingBiaoCfgTL.JscwCszgjError)
@@ -179,7 +179,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 totalPrice = ToDecimal(GetDataViewValue(dv, JscwCSXMQDJJHJErrorConfig2, "zjg"), 0);
                 if (IsPriceError(sumPrice, totalPrice))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施暂估价合计", "措施暂估价合计", totalPrice, sumPrice, "1", "17", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "各项费用分项之和=各项费用总价", "专业为：" + DanWeiGCName + "的措施暂估价合计", "措施暂估价合计", totalPrice, sumPrice, "1", "17", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
         }
@@ -197,7 +197,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 PriceTotal = ToDecimal(ExecuteToString(" select sum(je_OK) as totalPrice from PingBiao_TB_FywjMx    where BiaoDuanGuid='" + EscapeSql(BiaoDuanGuid) + "' and DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and DanWeiGCNo='" + EscapeSql(DanWeiGCNo) + "'" + JscwDwgczjConfig2 + ""), 0);
                 if (IsPriceError(sumPriceTotal, PriceTotal))
                 {
-                    InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "单位工程各项费用之和=总价", "专业为：" + DanWeiGCName + "的单位工程项目总价", "单位工程费汇总表", PriceTotal, sumPriceTotal, "1", "7", sumPriceTotal - PriceTotal, "", "", 0, 0, 0, 0, 0, 0, 0);
+                    InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "单位工程各项费用之和=总价", "专业为：" + DanWeiGCName + "的单位工程项目总价", "单位工程费汇总表", PriceTotal, sumPriceTotal, "1", "7", sumPriceTotal - PriceTotal, "", "", 0, 0, 0, 0, 0, 0, 0);
                 }
             }
         }
@@ -224,7 +224,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     totalPrice = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
                     if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), totalPrice, calTotalPrice, "1", "1", calTotalPrice - totalPrice, dv[i]["QingDanName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), totalPrice, calTotalPrice, "1", "1", calTotalPrice - totalPrice, dv[i]["QingDanName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -241,7 +241,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     totalPrice = ToDecimal(dv[i]["je"], 0);
                     if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "基数×费率＝金额", "措施项目一错误：项目为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "2", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), "", ToDecimal(dv[i]["fl"], 0), ToDecimal(dv[i]["js"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "基数×费率＝金额", "措施项目一错误：项目为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "2", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), "", ToDecimal(dv[i]["fl"], 0), ToDecimal(dv[i]["js"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -256,7 +256,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     totalPrice = ToDecimal(dv[i]["ZongHeTotalPrice"], 0);
                     if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "措施项目二错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), totalPrice, calTotalPrice, "1", "3", calTotalPrice - totalPrice, dv[i]["MeasureItemName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "措施项目二错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), totalPrice, calTotalPrice, "1", "3", calTotalPrice - totalPrice, dv[i]["MeasureItemName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -271,7 +271,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     totalPrice = ToDecimal(dv[i]["zhhj"], 0);
                     if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "计日工错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "18", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["zdsl"], 0), ToDecimal(dv[i]["zhdj"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "计日工错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "18", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["zdsl"], 0), ToDecimal(dv[i]["zhdj"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -286,7 +286,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     totalPrice = ToDecimal(dv[i]["hj"], 0);
                     if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "暂估材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "19", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["sl"], 0), ToDecimal(dv[i]["dj"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "暂估材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "19", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["sl"], 0), ToDecimal(dv[i]["dj"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -303,7 +303,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     totalPrice = ToDecimal(dv[i]["hj"], 0);
                     if (IsPriceError(calTotalPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "甲供材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "20", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["sl"], 0), ToDecimal(dv[i]["dj"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "综合单价×数量＝总价", "甲供材料错误：名称为：" + dv[i]["mc"].ToString(), dv[i]["mc"].ToString(), totalPrice, calTotalPrice, "1", "20", calTotalPrice - totalPrice, dv[i]["mc"].ToString(), dv[i]["dw"].ToString(), ToDecimal(dv[i]["sl"], 0), ToDecimal(dv[i]["dj"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -328,7 +328,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     totalPrice = ToDecimal(dv[i]["ZongHeUnitPrice"], 0);
                     if (IsPriceError(sumPrice, totalPrice))
                     {                        
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "人工费+材料费+机械费+管理费+利润＝综合单价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), totalPrice, sumPrice, "1", "8", sumPrice - totalPrice, dv[i]["QingDanName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "人工费+材料费+机械费+管理费+利润＝综合单价", "清单错误：编码为：" + dv[i]["QingDanNo"].ToString(), dv[i]["QingDanNo"].ToString(), totalPrice, sumPrice, "1", "8", sumPrice - totalPrice, dv[i]["QingDanName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0), 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -345,7 +345,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                     totalPrice = ToDecimal(dv[i]["ZongHeUnitPrice"], 0);
                     if (IsPriceError(sumPrice, totalPrice))
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "人工费+材料费+机械费+管理费+利润＝综合单价", "措施项目错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), totalPrice, sumPrice, "1", "9", sumPrice - totalPrice, dv[i]["MeasureItemName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0),ToDecimal(dv[i]["LaborUnitPrice"],0),
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, DanWeiGCName, DanWeiGCNo, "人工费+材料费+机械费+管理费+利润＝综合单价", "措施项目错误：名称为：" + dv[i]["MeasureItemName"].ToString(), dv[i]["MeasureItemName"].ToString(), totalPrice, sumPrice, "1", "9", sumPrice - totalPrice, dv[i]["MeasureItemName"].ToString(), dv[i]["Unit"].ToString(), ToDecimal(dv[i]["Quantity"], 0), ToDecimal(dv[i]["ZongHeUnitPrice"], 0),ToDecimal(dv[i]["LaborUnitPrice"],0),
                             ToDecimal(dv[i]["MaterialUnitPrice"],0),ToDecimal(dv[i]["MachineUnitPrice"],0),ToDecimal(dv[i]["OverheadUnitPrice"],0),ToDecimal(dv[i]["Profit"],0));
                     }
                 }
@@ -373,9 +373,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 if (IsPriceError(sumPrice, totalPrice))
                 {
                     // A type-10 row for this bidder is not added twice to the current table.
-                    if (MethErrorItem.Select("DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and ErrorType=10").Length == 0)
+                    if (MathErrorItem.Select("DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and ErrorType=10").Length == 0)
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "单位工程总价之和=工程总造价", "单项工程总价", "单项工程费汇总表", totalPrice, sumPrice, "1", "10", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "单位工程总价之和=工程总造价", "单项工程总价", "单项工程费汇总表", totalPrice, sumPrice, "1", "10", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 }
             }
@@ -406,9 +406,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
                 if (IsPriceError(sumPrice, totalPrice))
                 {
                     // A type-26 row for this bidder is not added twice to the current table.
-                    if (MethErrorItem.Select("DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and ErrorType=26").Length == 0)
+                    if (MathErrorItem.Select("DanWeiGuid='" + EscapeSql(DanWeiGuid) + "' and ErrorType=26").Length == 0)
                     {
-                        InsertError_MathError(ref MethErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "工程量清单报价=投标函报价", "工程量清单报价不等于投标函报价", "工程量清单报价不等于投标函报价", totalPrice, sumPrice, "1", "26", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
+                        InsertError_MathError(ref MathErrorItem, BiaoDuanGuid, DanWeiGuid, DanWeiName, "单项工程", "", "工程量清单报价=投标函报价", "工程量清单报价不等于投标函报价", "工程量清单报价不等于投标函报价", totalPrice, sumPrice, "1", "26", sumPrice - totalPrice, "", "", 0, 0, 0, 0, 0, 0, 0);
                     }
                 }
             }
