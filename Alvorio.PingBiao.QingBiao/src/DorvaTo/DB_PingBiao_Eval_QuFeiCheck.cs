@@ -31,7 +31,7 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
         /// <summary>
         /// Bidders' measure items (PingBiao_TB_Csxm1Mx)
         /// </summary>
-        public DataView OtherItemDV = null;
+        public DataView Csxm1MxDv = null;
         /// <summary>
         /// Fee bases of the bidders' measure items (PingBiao_TB_Csxm1Mx)
         /// </summary>
@@ -297,12 +297,12 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             else if (GuifeiType == "2")
             {
 
-                if (OtherItemDV == null) OtherItemDV  = ExecuteDataView("SELECT * FROM PingBiao_TB_Csxm1Mx where BiaoDuanGuid='" + SqlQuote(BiaoDuanGuid) + "'");
+                if (Csxm1MxDv == null) Csxm1MxDv  = ExecuteDataView("SELECT * FROM PingBiao_TB_Csxm1Mx where BiaoDuanGuid='" + SqlQuote(BiaoDuanGuid) + "'");
                 if (QuFeiJSDv == null) QuFeiJSDv = ExecuteDataView("SELECT  Xmlb,Js,DanWeiGCNo,DanWeiGuid  FROM PingBiao_TB_Csxm1Mx WHERE  BiaoDuanGuid='" + SqlQuote(BiaoDuanGuid) + "' ");
 
-                OtherItemDV.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'";
+                Csxm1MxDv.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'";
                 
-                if (OtherItemDV.Count > 0) double.TryParse(OtherItemDV[0]["Je"].ToString(), out TouBiaoPriced);
+                if (Csxm1MxDv.Count > 0) double.TryParse(Csxm1MxDv[0]["Je"].ToString(), out TouBiaoPriced);
             }
 
             return TouBiaoPriced;
@@ -375,10 +375,10 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
             else if (GuifeiType == "2")
             {
 
-                // OtherItemDV is also filled only in GetTouBiaoPriced, so that call must come
+                // Csxm1MxDv is also filled only in GetTouBiaoPriced, so that call must come
                 // first here too.
-                OtherItemDV.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'"; 
-                if (OtherItemDV.Count > 0) double.TryParse(OtherItemDV[0]["Fl"].ToString(), out FeiLv);
+                Csxm1MxDv.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'"; 
+                if (Csxm1MxDv.Count > 0) double.TryParse(Csxm1MxDv[0]["Fl"].ToString(), out FeiLv);
                 // This runs even when no row matches; 0 divided by 100 stays 0.
                 FeiLv /= 100; 
 

@@ -12,7 +12,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
         protected DataView GuiFeiListDv = null;
         protected DataView dvGuiFeiProjectSet = null;
         public DataView FeiYongWjDv = null;
-        public DataView OtherItemDV = null;
+        public DataView Csxm1MxDv = null;
         public DataView QuFeiJSDv = null;
 
         public DB_PingBiao_Eval_QuFeiCheck()
@@ -94,7 +94,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco
                 string guifeiType = this.GuiFeiListDv.Table.Rows[i]["GuifeiType"].ToString();
                 string guifeiLb = this.GuiFeiListDv.Table.Rows[i]["GuifeiLb"].ToString();
                 // GetTouBiaoPriced must run before GetQuFeiJS and GetFeiLv, because only it loads
-                // FeiYongWjDv, OtherItemDV and QuFeiJSDv; the other getters use those views
+                // FeiYongWjDv, Csxm1MxDv and QuFeiJSDv; the other getters use those views
                 // without a null check.
                 double zBFeiLv = this.GetZBFeiLv(guifeiType, guifeiLb, BiaoDuanGuid, DanWeiGCNo);
                 double touBiaoPriced = this.GetTouBiaoPriced(guifeiType, guifeiLb, DanWeiGuid, DanWeiGCNo);
@@ -157,15 +157,15 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             }
             else if (GuifeiType == "2")
             {
-                if (OtherItemDV == null)
-                    OtherItemDV = ExecuteDataView("SELECT * FROM PingBiao_TB_Csxm1Mx where BiaoDuanGuid='" + SqlText(this.BiaoDuanGuid) + "'");
+                if (Csxm1MxDv == null)
+                    Csxm1MxDv = ExecuteDataView("SELECT * FROM PingBiao_TB_Csxm1Mx where BiaoDuanGuid='" + SqlText(this.BiaoDuanGuid) + "'");
                 // A second view over the same table is kept so the base lookup and the amount
                 // lookup can hold separate row filters.
                 if (QuFeiJSDv == null)
                     QuFeiJSDv = ExecuteDataView("SELECT  Xmlb,Js,DanWeiGCNo,DanWeiGuid  FROM PingBiao_TB_Csxm1Mx WHERE  BiaoDuanGuid='" + SqlText(this.BiaoDuanGuid) + "' ");
-                this.OtherItemDV.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'";
-                if (OtherItemDV.Count > 0)
-                    double.TryParse(OtherItemDV[0]["Je"].ToString(), out result);
+                this.Csxm1MxDv.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'";
+                if (Csxm1MxDv.Count > 0)
+                    double.TryParse(Csxm1MxDv[0]["Je"].ToString(), out result);
             }
             return result;
         }
@@ -205,9 +205,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco
             }
             else if (GuifeiType == "2")
             {
-                this.OtherItemDV.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'";
-                if (OtherItemDV.Count > 0)
-                    double.TryParse(OtherItemDV[0]["Fl"].ToString(), out result);
+                this.Csxm1MxDv.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'";
+                if (Csxm1MxDv.Count > 0)
+                    double.TryParse(Csxm1MxDv[0]["Fl"].ToString(), out result);
                 // Runs even when no row matched, which leaves 0 / 100 = 0.
                 result /= 100.0;
             }

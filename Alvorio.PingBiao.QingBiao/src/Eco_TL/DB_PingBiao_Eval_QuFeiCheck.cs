@@ -18,7 +18,7 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
         protected DataView GuiFeiListDv = null;
         protected DataView dvGuiFeiProjectSet = null;
         public DataView FeiYongWjDv = null;
-        public DataView OtherItemDV = null;
+        public DataView Csxm1MxDv = null;
         public DataView QuFeiJSDv = null;
         public DB_PingBiao_Eval_QuFeiCheck()
         {
@@ -198,13 +198,13 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             }
             else if (GuifeiType == "2")
             {
-                if (OtherItemDV == null)
-                    OtherItemDV = ExecuteDataView("SELECT * FROM PingBiao_TB_Csxm1Mx where BiaoDuanGuid='" + QuoteValue(BiaoDuanGuid) + "'");//逻辑需要投标单位议标的取数判断
+                if (Csxm1MxDv == null)
+                    Csxm1MxDv = ExecuteDataView("SELECT * FROM PingBiao_TB_Csxm1Mx where BiaoDuanGuid='" + QuoteValue(BiaoDuanGuid) + "'");//逻辑需要投标单位议标的取数判断
                 if (QuFeiJSDv == null)//调整为不通过循环在数据库执行,性能考虑
                     QuFeiJSDv = ExecuteDataView("SELECT  Xmlb,Js,DanWeiGCNo,DanWeiGuid  FROM PingBiao_TB_Csxm1Mx WHERE  BiaoDuanGuid='" + QuoteValue(BiaoDuanGuid) + "' ");//获取取费基数
-                OtherItemDV.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'";
-                if (OtherItemDV.Count > 0)
-                    double.TryParse(OtherItemDV[0]["Je"].ToString(), out result);
+                Csxm1MxDv.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'";
+                if (Csxm1MxDv.Count > 0)
+                    double.TryParse(Csxm1MxDv[0]["Je"].ToString(), out result);
             }
             return result;
         }
@@ -248,9 +248,9 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             {
                 double JeVal = 0;
                 double JsVal = 0;
-                OtherItemDV.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'";
-                if (OtherItemDV.Count > 0)
-                    double.TryParse(OtherItemDV[0]["Je"].ToString(), out JeVal);
+                Csxm1MxDv.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'";
+                if (Csxm1MxDv.Count > 0)
+                    double.TryParse(Csxm1MxDv[0]["Je"].ToString(), out JeVal);
 
                 QuFeiJSDv.RowFilter = "Xmlb='" + GuifeiLb + "' and DanWeiGCNo='" + DanWeiGCNo + "' and DanWeiGuid='" + DanWeiGuid + "'";
                 if (QuFeiJSDv.Count > 0)
