@@ -543,16 +543,16 @@ namespace Alvorio.PingBiao.QingBiao.DorvaTo
                 return "";
             return dv[0][Field].ToString();
         }
-        protected decimal ToDecimal(object str, decimal defaultValue)
+        protected decimal ToDecimal(object value, decimal defaultValue)
         {
-            if (str == null)
+            if (value == null)
                 return defaultValue;
-            else if (str.ToString() == "")
+            else if (value.ToString() == "")
                 return defaultValue;
             else
             {
                 decimal result = 0M;
-                if (!decimal.TryParse(str.ToString(), out result))
+                if (!decimal.TryParse(value.ToString(), out result))
                     result = defaultValue;
                 return result;
             }

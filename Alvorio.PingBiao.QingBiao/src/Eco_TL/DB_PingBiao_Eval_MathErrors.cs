@@ -450,17 +450,17 @@ namespace Alvorio.PingBiao.QingBiao.Eco_TL
             return IsError;
         }
 
-        protected decimal ToDecimal(object str, decimal defaultValue)
+        protected decimal ToDecimal(object value, decimal defaultValue)
         {
             // Null, an empty string, and any text decimal.TryParse rejects all give defaultValue,
             // so a missing or unparsable amount is compared as that default instead of raising.
             // DBNull converts to an empty string and lands here too.
-            if (str == null) return defaultValue;
-            else if (str.ToString() == "") return defaultValue;
+            if (value == null) return defaultValue;
+            else if (value.ToString() == "") return defaultValue;
             else
             {
                 decimal d = 0;
-                if (!decimal.TryParse(str.ToString(), out d))
+                if (!decimal.TryParse(value.ToString(), out d))
                     d = defaultValue;
                 return d;
             }
